@@ -1,0 +1,39 @@
+using CAMV2.Hardware.Detect;
+using Microsoft.Owin;
+using Newtonsoft.Json;
+using System;
+using System.Threading.Tasks;
+
+namespace CAMV2.Core
+{
+    public class ApiHourList : OwinMiddleware
+    {
+        public ApiHourList(OwinMiddleware next)
+            : base(next)
+        { }
+
+        public override Task Invoke(IOwinContext context)
+        {
+            try
+            {
+                IOwinResponse response = context.Response;
+                response.ContentType = "application/json";
+                ComputerDataHub cms = new ComputerDataHub();
+                var temp = cms.GetHourList_Graph();
+                string jsonstring;
+
+                jsonstring = JsonConvert.SerializeObject(temp);
+
+                response.StatusCode = 200;
+            }
+            catch (Exception ex)
+            {
+                CAMV2.Hardware.Detect.GlobalMessageQueue.PostMessage(ex.StackTrace,
+                MessageType.ERROR, -1);
+
+            }
+            return null;
+
+        }
+    }
+}

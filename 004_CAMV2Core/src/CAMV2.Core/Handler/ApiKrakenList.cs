@@ -1,0 +1,44 @@
+using CAMV2.Data;
+using CAMV2.Data.Gaming;
+using CAMV2.Data.Gaming.SEBase;
+using CAMV2.Hardware.Detect;
+using CAMV2.Hardware.NVIDIA.Entity;
+using Microsoft.Owin;
+using Newtonsoft.Json;
+using System;
+using System.Threading.Tasks;
+
+namespace CAMV2.Core
+{
+    public class ApiKrakenList : OwinMiddleware
+    {
+        public ApiKrakenList(OwinMiddleware next)
+            : base(next)
+        { }
+
+        public override Task Invoke(IOwinContext context)
+        {
+            try
+            {
+                IOwinResponse response = context.Response;
+                response.ContentType = "application/json";
+                ComputerDataHub cms = new ComputerDataHub();
+                var temp = cms.GetKrakenData();
+                string jsonstring;
+
+                jsonstring = JsonConvert.SerializeObject(temp);
+
+                response.StatusCode = 200;
+                return response.WriteAsync(jsonstring);
+            }
+            catch (Exception ex)
+            {
+                CAMV2.Hardware.Detect.GlobalMessageQueue.PostMessage(ex.StackTrace,
+                MessageType.ERROR, -1);
+
+            }
+            return null;
+        }
+
+    }
+}

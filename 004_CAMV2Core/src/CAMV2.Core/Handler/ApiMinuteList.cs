@@ -1,0 +1,42 @@
+using Microsoft.Owin;
+using Newtonsoft.Json;
+using CAMV2.Hardware.Detect;
+using CAMV2.Hardware.Sensors;
+using Microsoft.AspNet.SignalR;
+using System;
+using System.Threading.Tasks;
+
+namespace CAMV2.Core
+{
+    public class ApiMinuteList : OwinMiddleware
+    {
+        public ApiMinuteList(OwinMiddleware next)
+            : base(next)
+        { }
+
+        public override Task Invoke(IOwinContext context)
+        {
+            try
+            {
+                IOwinResponse response = context.Response;
+                response.ContentType = "application/json";
+                ComputerDataHub cms = new ComputerDataHub();
+                var temp = cms.GetMinuteList_Graph();
+                string jsonstring;
+
+                jsonstring = JsonConvert.SerializeObject(temp);
+
+                response.StatusCode = 200;
+                return response.WriteAsync(jsonstring);
+            }
+            catch (Exception ex)
+            {
+                CAMV2.Hardware.Detect.GlobalMessageQueue.PostMessage(ex.StackTrace,
+                MessageType.ERROR, -1);
+
+            }
+            return null;
+
+        }
+    }
+}

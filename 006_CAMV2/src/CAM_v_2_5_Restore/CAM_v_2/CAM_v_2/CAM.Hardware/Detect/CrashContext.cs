@@ -1,0 +1,9 @@
+using System;
+
+namespace CAMV2.Hardware.Detect
+{
+    public static class CriticalCrashContext
+    {
+        public static Action<string> CrashHandler = null;
+    }
+}

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-namespace CAM.Data
+namespace CAMV2.Data.HardwareStructure
 {
-	[Serializable()]
-	public class HardwareStructure
-	{
 		[Serializable()]
 		public class ByteSentReceiveRecord
 		{
@@ -448,6 +445,9 @@ namespace CAM.Data
 		[Serializable()]
 		public class CPU
 		{
+			public string BaseClock { get; set; }
+			public string Multiplier { get; set; }
+
 			private string name;
 			private Double clock;
 			private Double temperature;
@@ -742,6 +742,27 @@ namespace CAM.Data
 		[Serializable()]
 		public class GPU
 		{
+			public string BiosVersion { get; set; }
+			public double BooseCoreClock { get; set; }
+			public int BusWidth { get; set; }
+			public string CodeName { get; set; }
+			public string DriverVersion { get; set; }
+			public string IsMobileGPU { get; set; }
+			public string Manufacturer { get; set; }
+			public double MaxCoreClock { get; set; }
+			public double MaxMemoryCock { get; set; }
+			public double MemoryBandwidth { get; set; }
+			public double MemorySize { get; set; }
+			public string MemoryType { get; set; }
+			public double PixelRate { get; set; }
+			public string ReferenceName { get; set; }
+			public bool SLIOrCrossFire { get; set; }
+			public int Shaders { get; set; }
+			public int TDP { get; set; }
+			public string Technology { get; set; }
+			public double TextureRate { get; set; }
+			public double Voltage { get; set; }
+
 			private string name;
 			private Double temperature;
 			private Double coreClock;
@@ -916,6 +937,9 @@ namespace CAM.Data
 		[Serializable()]
 		public class HDD
 		{
+			public string[] Drives { get; set; }
+			public HDDSmartData[] SmartData { get; set; }
+
 			private string name;
 			private Double temperature;
 			private Fan[] fans;
@@ -999,6 +1023,10 @@ namespace CAM.Data
 		[Serializable()]
 		public class MainBoard
 		{
+			public string BIOSDate { get; set; }
+			public string BIOSVendor { get; set; }
+			public string BIOSVersion { get; set; }
+
 			private string name;
 			private Fan[] fans;
 			private Double vBat;
@@ -1108,6 +1136,8 @@ namespace CAM.Data
 		[Serializable()]
 		public class Slot
 		{
+			public string VDD { get; set; }
+
 			private string manufacturer;
 			private string channel;
 			private string type;
@@ -1165,6 +1195,8 @@ namespace CAM.Data
 		[Serializable()]
 		public class RAM
 		{
+			public string Frequency { get; set; }
+
 			private Double load;
 			private Double usedMemory;
 			private Double availableMemory;
@@ -1331,6 +1363,12 @@ namespace CAM.Data
 		[Serializable()]
 		public class MyComputer
 		{
+			public static MyComputer Current { get; set; }
+			public KrakenX[] KrakenX_Cooler { get; set; }
+			public LumiH7[] LumiH7_Cooler { get; set; }
+			public string CAMVersion { get; set; }
+			public string IfLapTop { get; set; }
+
 
 			private CPU[] cPUs;
 			private GPU[] gPUs;
@@ -1347,7 +1385,7 @@ namespace CAM.Data
 
 			private GridPlus[] gridFanHub;
 			private Kraken[] krakenCooler;
-			private Hue[] hueLed;
+			private HuePlus[] huePlusLed;
 
 			private DateTime lastUpdateTime;
 
@@ -1511,15 +1549,15 @@ namespace CAM.Data
 				}
 			}
 
-			public Hue[] HueLed
+			public HuePlus[] HuePlusLed
 			{
 				get
 				{
-					return hueLed;
+					return huePlusLed;
 				}
 				set
 				{
-					hueLed = value;
+					huePlusLed = value;
 				}
 			}
 
@@ -1547,5 +1585,17 @@ namespace CAM.Data
 				}
 			}
 		}
-	}
+
+		[Serializable()]
+		public class HDDSmartData
+		{
+			public string Firmware { get; set; }
+			public string ID { get; set; }
+			public string Description { get; set; }
+			public string RawValue { get; set; }
+			public string Worst { get; set; }
+			public string Value { get; set; }
+			public string Thres { get; set; }
+			public string Physical { get; set; }
+		}
 }

@@ -3,7 +3,6 @@ using CAMV2.Data.Remoting;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting;
-using CAMV2.Data.Extensions;
 
 namespace CAMLauncher
 {

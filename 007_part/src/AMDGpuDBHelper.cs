@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-namespace AzureGPUDB
+namespace CAMV2.Hardware.Detect
 {
     /// <summary>
     /// Classe représentant une ligne dans la db

@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections.Concurrent;
 using CAMV2.Hardware.Detect;
-using CAMV2.Hardware.Detect.Audio;
 using CAMV2.Data;
 using CAMV2.Core.XMLRecord;
 using CAMV2.Hardware.Detect.GarvanorComponents;
 using CAMV2.Hardware.Detect.GarvanorComponentSetting;
-using static DataXMLRecord;
+using DataXMLRecord;
 using System.Threading.Tasks;
 
 namespace KrakenX_Backend

@@ -20,9 +20,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using CAMV2.Data.HardwareStructure;
 using CAMV2.Core.XMLRecord;
-using CAM.Gaming;
-using CAMNiceDesign.Helper;
-using HardDriveMon.Smart.Interpreter;
 namespace CAMV2.Hardware.Detect
 {
     /// <summary>

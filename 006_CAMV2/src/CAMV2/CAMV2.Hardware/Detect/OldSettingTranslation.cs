@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
-using static CAMV2.Hardware.Detect.GarvanorComponentSetting;
+using CAMV2.Hardware.Detect.GarvanorComponentSetting;
 
 namespace CAMV2.Hardware.Detect
 {

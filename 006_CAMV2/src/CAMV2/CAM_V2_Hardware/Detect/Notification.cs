@@ -1,4 +1,3 @@
-using CAMV2.Core.XMLType;
 using System;
 using System.Collections.Generic;
 using Microsoft.WindowsAzure.Storage.Table;
@@ -6,9 +5,6 @@ using Newtonsoft.Json;
 using Microsoft.WindowsAzure.Storage.Blob;
 using System.Linq.Expressions;
 using Newtonsoft.Json.Linq;
-using CAM_Custom_Control_LS.Classes;
-using CSCore.Codecs.AAC;
-using CAM_Custom_Control_LS.Views;
 using System.Linq;
 using CAMV2.Core.XMLRecord;
 using CAMV2.Hardware.Detect.GarvanorComponentSetting;

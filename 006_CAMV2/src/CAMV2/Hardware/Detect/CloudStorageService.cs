@@ -1,6 +1,3 @@
-using CAM.Update.Interfaces;
-using CAMV2.Common.Detect;
-using CAMV2.Hardware.Fans;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Auth;
 using Microsoft.WindowsAzure.Storage.Blob;

@@ -1,4 +1,3 @@
-using CAMV2.Data.Helper;
 using CAMV2.Data.Remoting;
 using CAMV2.Hardware.Detect;
 using Newtonsoft.Json;

@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using CAMV2.Core.GlobalMessage;
 using CAMV2.Data;
 using CAMV2.Data.HardwareStructure;
-using IntelOverclockingSDK;
 using CAMV2.Hardware.Detect;
 using CAMV2.Hardware.Detect.GarvanorComponentSetting;
 using CAMV2.Core.XMLRecord;
 using CAMV2.Hardware.Detect.AudioBassDetect;
-using CAM.Gaming;
 
 namespace CAMV2.Hardware.Detect.GarvanorComponents
 {

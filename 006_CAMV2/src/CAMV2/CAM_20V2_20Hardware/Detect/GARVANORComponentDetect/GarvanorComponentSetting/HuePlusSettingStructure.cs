@@ -1,5 +1,3 @@
-using CAM_Custom_Control_LS.CoreClasses.GARVANORComponents;
-using CAM_Custom_Control_LS.Views;
 using CAMV2.Core.XMLRecord;
 using System;
 

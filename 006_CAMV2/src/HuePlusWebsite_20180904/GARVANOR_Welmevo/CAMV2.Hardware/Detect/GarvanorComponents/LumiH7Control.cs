@@ -1,16 +1,13 @@
-using CAMV2.Common.Models;
 using CAMV2.Core.XMLRecord;
 using CAMV2.Hardware.Detect.AudioBassDetect;
-using CAMV2.Hardware.Detect.HID_USB_driver;
 using CAMV2.Hardware.Detect.GarvanorComponentSetting;
-using HardwareDetector;
+using static CAMV2.Hardware.Detect.HardwareDetector;
 using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Win32;
 using System.Diagnostics;
-using CSCore.CoreAudioAPI;
 
 namespace CAMV2.Hardware.Detect.GarvanorComponents
 {

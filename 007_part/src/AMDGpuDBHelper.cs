@@ -161,7 +161,7 @@ namespace CAMV2.Hardware.Detect
             UpdateOrLoadCache();
         }
 
-        private static void UpdateOrLoadCache()
+        public static void UpdateOrLoadCache()
         {
             try
             {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Telerik.Windows.Controls.Chart;
 using Telerik.Windows.Controls.ChartView;
 using Telerik.Charting;
 using CAMV2.V2_UserControl;

@@ -1,5 +1,3 @@
-using CAMV2.Config;
-using CAMV2.Core.ServerClient;
 using CAMV2.Core.XMLRecord;
 using CAMV2.Data;
 using CAMV2.Data.HardwareStructure;
@@ -13,7 +11,6 @@ using System.Threading.Tasks;
 using System.Timers;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Charting;
 using System.Windows;
 using CAMV2;
 using AD = CAMV2.Data.HardwareStructure;

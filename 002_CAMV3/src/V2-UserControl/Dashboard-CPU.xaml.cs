@@ -2,11 +2,8 @@ using System;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using CAMV2.Core.DataProcess;
-using CAMV2.Core.ErrorCheck;
 using CAMV2.Data;
 using CAMV2.Data.HardwareStructure;
-using CAMV2.Hardware.CpuAnalysis;
 using CAMV2.Hardware.Detect;
 using CAMV2.V2_Class;
 

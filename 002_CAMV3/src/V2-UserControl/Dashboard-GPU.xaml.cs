@@ -3,7 +3,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using CAMV2.Core.DataProcess;
 using CAMV2.Data;
 using CAMV2.Data.HardwareStructure;
 using CAMV2.Hardware.Detect;

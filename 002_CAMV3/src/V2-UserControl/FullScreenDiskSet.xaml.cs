@@ -14,7 +14,6 @@ using CAMV2.Core;
 using Telerik.Windows;
 using Ionic.Zip;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Charting;
 using Delay = System.Threading.Timer;
 using System.Windows.Threading;
 using CAMV2.Hardware.Detect;

@@ -1,13 +1,8 @@
 using CAMV2.Core.XMLRecord;
-using CAMV2.Core.XMLRecord.DataBaseFunction.CasingModel;
-using CAMV2.Core.XMLRecord.DataBaseFunction.LightingModel;
 using CAMV2.Data;
 using CAMV2.Data.HardwareStructure;
 using CAMV2.Hardware.Detect;
 using CAMV2.Hardware.Detect.GarvanorComponentSetting;
-using CAMV2.V2_ViewModel;
-using CAMV2.V2_Visualization;
-using Nat;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -16,8 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
-using static CAMV2.Hardware.Detect.GarvanorDeviceMode;
-using static CAMV2.Hardware.Detect.GarvanorComponentSetting.AivaLightingSetting;
 
 namespace CAMV2.V2_UserControl
 {

@@ -2,7 +2,6 @@ using CAMV2.Core.XMLRecord;
 using CAMV2.Data.HardwareStructure;
 using CAMV2.Hardware.Detect;
 using CAMV2.Hardware.Detect.GarvanorComponentSetting;
-using SetGraph2;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -11,6 +10,7 @@ using System.Windows.Input;
 
 namespace CAMV2.V2_UserControl
 {
+    using static CAMV2.SetGraph2;
     /// <summary>
     /// OverclockCpu.xaml 的互動邏輯
     /// </summary>

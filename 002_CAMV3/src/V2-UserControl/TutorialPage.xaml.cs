@@ -19,8 +19,8 @@ namespace CAMV2.V2_UserControl
     using CAMV2.Hardware.Detect;
     using CAMV2.V2_Class;
 
-    using SetGraph2;
-    using SetGraph2.V2_UserControl;
+    using static CAMV2.SetGraph2;
+    using CAMV2.V2_UserControl;
 
     #endregion
 

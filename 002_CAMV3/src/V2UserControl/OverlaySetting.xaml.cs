@@ -3,7 +3,6 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using CAMV2.FPS;
 using System.Windows.Media;
 using CAMV2.V2_UserControl;
 using Newtonsoft.Json.Linq;

@@ -1,8 +1,6 @@
-using CAMV2.Core.ServerConnection;
 using CAMV2.V2_Class;
 using CAMV2.Core.XMLRecord;
 using CAMV2.Data.HardwareStructure;
-using CAMV2.Data.ToolStructure;
 using CAMV2.Hardware.Detect;
 using Newtonsoft.Json;
 using System;

@@ -1,4 +1,3 @@
-using CAMV2.AppLogic;
 using CAMV2.Core.XMLRecord;
 using CAMV2.Data;
 using CAMV2.Data.HardwareStructure;
@@ -14,7 +13,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 
 using CAMV2.Core;
-using CAMV2.Core.CAMRemoteObject;
+using static CAMV2.Core.CAMRemoteObject;
 using System.ServiceModel.Web;
 
 using System.Management;
@@ -31,7 +30,6 @@ using System.Web.Script.Serialization;
 using System.Windows.Threading;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
-using System.Data.SqlServerCe;
 using System.Management.Instrumentation;
 using System.Globalization;
 using System.Resources;

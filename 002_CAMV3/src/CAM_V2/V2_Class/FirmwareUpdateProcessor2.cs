@@ -4,32 +4,18 @@ using System.Linq;
 using CAMV2;
 using System.Timers;
 using CAMV2.V2_UserControl;
-using CAMV2_NotificationBase;
-using CAMV2.OtherWindow.WarringWindow;
 using CAMV2.Hardware;
 using CAMV2.Hardware.Detect;
 using System.Threading;
-using CAMV2.V2_Alert;
 using CAMV2.Core.XMLRecord;
 using Microsoft.Win32.TaskScheduler;
-using CAMV2.V2_Converter;
-using CAMV2.Data.DataDownload;
 using Facebook;
-using CAMV2.Data.PatternImageConvert;
 using CAMV2.Data;
-using CAMV2.OtherWindow.NotificationWindow;
-using CAMV2.WindowsRegistrySetting;
-using CAMV2.Core.ExportCsvStructure;
-using CAMV2.OtherWindow.MessageBoxWindow;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.GridView;
-using Telerik.Windows.Controls.Primitives;
-using CAMV2.Core.Setting;
 using System.IO;
 using System.Windows;
 using System.Windows.Shell;
 using System.Windows.Controls;
-using CAMV2.ModalWindow.DownloadProfile;
 
 namespace CAMV2.V2_Class
 {

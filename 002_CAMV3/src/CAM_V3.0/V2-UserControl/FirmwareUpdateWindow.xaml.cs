@@ -2,7 +2,6 @@ using CAMV2.Hardware;
 using CAMV2.Hardware.Detect;
 using CAMV2.V2_Class;
 using MyProtocol;
-using SetGraph2.MainWindow;
 using System;
 using System.IO;
 using System.Linq;
@@ -14,6 +13,7 @@ using System.Windows.Input;
 
 namespace CAMV2.V2_UserControl
 {
+    using static CAMV2.SetGraph2;
     /// <summary>
     /// Interaction logic for FirmwareUpdateWindow.xaml
     /// </summary>

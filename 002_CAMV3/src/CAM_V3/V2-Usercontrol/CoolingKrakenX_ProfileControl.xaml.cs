@@ -19,7 +19,6 @@ using System.Linq.Expressions;
 using System.Timers;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.ChartView;
-using Telerik.Windows.Data;
 using Telerik.Charting;
 
 namespace CAMV2.V2_UserControl

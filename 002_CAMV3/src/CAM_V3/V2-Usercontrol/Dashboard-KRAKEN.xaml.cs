@@ -1,7 +1,7 @@
 using CAMV2.Data.HardwareStructure;
 using CAMV2.Hardware.Detect;
 using CAMV2.V2_Class;
-using SetGraph2;
+using static CAMV2.SetGraph2;
 using System;
 using System.Linq;
 using System.Windows;

@@ -3,17 +3,11 @@ using System.Windows;
 using System.Windows.Input;
 using CAMV2.Data.HardwareStructure;
 using System.Windows.Controls;
-using CAMV2.V2_Class.CommonMethod;
+using static CAMV2.V2_Class.CommonMethod;
 using CAMV2.Hardware.Detect;
-using CAMV2.V2_DataComponent.KrakenComponent;
-using SetGraph2;
-using CAMV2.V2_DataComponent.GridComponent;
-using CAMV2.V2_DataComponent;
+using static CAMV2.SetGraph2;
 using System.ComponentModel;
-using SignalR;
 using System.Resources;
-using CAMV2.V2_UserControl.CAM_HueResource;
-using CAMV2.V2_DataComponent.KrakenXComponent;
 
 namespace CAMV2.V2_UserControl
 {

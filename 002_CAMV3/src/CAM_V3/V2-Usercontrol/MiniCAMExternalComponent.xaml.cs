@@ -1,6 +1,5 @@
 using CAMV2.Hardware.Detect;
 using CAMV2.V2_Class;
-using SetGraph2.V2_Dialog;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -12,7 +12,6 @@ using System.Net.Sockets;
 using Microsoft.Win32;
 using CAMV2.V2_Class;
 using CAMV2.Hardware.Detect;
-using CAMV2.Hardware.Device_Class;
 namespace CAMV2.V2_UserControl
 {
     public partial class SettingWindows : Window

@@ -1,7 +1,6 @@
 using CAMV2.Data.HardwareStructure;
 using CAMV2.Hardware.Detect;
 using CAMV2.V2_Class;
-using CAMV2.V2_Class.MySocket;
 using System;
 using System.Collections.Generic;
 using System.Windows;

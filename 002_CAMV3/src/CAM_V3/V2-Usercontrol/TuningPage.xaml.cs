@@ -2,7 +2,6 @@ using CAMV2.Data.HardwareStructure;
 using CAMV2.Hardware.Detect;
 using CAMV2.Hardware.Detect.GarvanorComponentSetting;
 using CAMV2.V2_Class;
-using SetGraph2;
 using System;
 using System.Diagnostics;
 using System.Windows;
@@ -11,6 +10,7 @@ using System.Windows.Input;
 
 namespace CAMV2.V2_UserControl
 {
+    using static CAMV2.SetGraph2;
     public partial class TuningPage : UserControl, IComputerDataHandler, ITuningDataHandelr, IConnectionReadyNotifyHandler
     {
         public static bool IsClickTab = false;

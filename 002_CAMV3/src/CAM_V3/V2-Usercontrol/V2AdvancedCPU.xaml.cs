@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Visibility = System.Windows.Visibility;
-using SetGraph2 = CAMV2.V2_Class.SetGraph2;
+using SetGraph2 = CAMV2.SetGraph2;
 using et = CAMV2.Hardware.Detect.GlobalMessageQueue;
 using Detect = CAMV2.Hardware.Detect;
 using Telerik.Charting;

@@ -5,11 +5,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Telerik.Windows.Controls.ChartView;
-using CAMV2.Core.MessageBox;
-using CAMV2.Core.Runtime.Widget;
 using CAMV2.Data;
 using CAMV2.Hardware.Detect;
-using CAMV2.Hardware.TraceGraph.Util;
 using CAMV2.V2_Class;
 
 #pragma warning disable 1591

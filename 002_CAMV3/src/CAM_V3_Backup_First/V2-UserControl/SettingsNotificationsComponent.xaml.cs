@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CAMV2.Hardware.Detect;
-using CAMV2.V2_Class.SetMultipleServer;
+using static CAMV2.V2_Class.SetMultipleServer;
 using RestSharp.Extensions;
 using System.Text.RegularExpressions;
 

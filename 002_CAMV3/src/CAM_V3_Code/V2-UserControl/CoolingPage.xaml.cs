@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Resources;
-using CAMV2.Core.CommonClass;
 using CAMV2.Hardware.Detect;
 using CAMV2.Core;
 using CAMV2.V2_Class;

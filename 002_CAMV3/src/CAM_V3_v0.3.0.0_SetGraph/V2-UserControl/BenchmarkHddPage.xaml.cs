@@ -2,7 +2,7 @@
 namespace CAMV2.V2_UserControl {
 	using CAMV2.Data.HardwareStructure;
 	using CAMV2.Hardware.Detect;
-	using CAMV2.Hardware.Detect.BenchmarkStructure;
+	using static CAMV2.Hardware.Detect.BenchmarkStructure;
 	using System;
 	using System.Collections.Generic;
 	using System.Diagnostics;

@@ -12,7 +12,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
-using static CAMV2.Hardware.Detect.GarvanorComponentSetting;
+using CAMV2.Hardware.Detect.GarvanorComponentSetting;
 
 namespace CAMV2.V2_UserControl
 {

@@ -1,25 +1,19 @@
-using CAMV2.Client;
 using CAMV2.V2_UserControl;
 using System;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Threading.Tasks;
-using Util;
 using CAMV2.Data.HardwareStructure;
 using CAMV2.Data.Remoting;
 using System.Windows;
-using SetGraph2;
 using CAMV2.V2_Class;
-using CAMV2.Hardware.Definition;
 using CAMV2.Core;
-using CAMV2.Hardware.DataRelated;
-using GarvanorApplication.Global;
 using CAMV2.Hardware.Detect;
-using GarvanorApplication;
 
 namespace CAMV2.Testing
 {
+    using static CAMV2.SetGraph2;
     public class CAMTestObject : MarshalByRefObject, Data.Remoting.ICAMTestObject
     {
         private string topComponent = string.Empty;

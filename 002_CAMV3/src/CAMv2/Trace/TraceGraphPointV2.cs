@@ -6,7 +6,6 @@ using CAMV2;
 using CAMV2.Core.XMLRecord;
 using CAMV2.Hardware;
 using CAMV2.Hardware.Detect;
-using CAMV2.Core.Timer;
 using CAMV2.Data;
 using CAMV2.V2_UserControl;
 

@@ -1,20 +1,12 @@
 using CAM;
-using CAM_V2;
-using CAM.ThermometerInterface;
 using CAMV2;
 using CAMV2.Core;
 using CAMV2.Core.XMLRecord;
 using CAMV2.Hardware;
 using CAMV2.Hardware.Detect;
 using CAMV2.IconByCode;
-using CAMV2.Topmost;
 using CAMV2.V2_Class;
-using CAMV2.V2_Class.Localization;
 using CAMV2.V2_UserControl;
-using CAMV2.PageViewModel;
-using CAMV2.V2_Class.DataAccessLayerService;
-using DataHelper;
-using HardwareTool;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -34,11 +26,8 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using System.Xml.Serialization;
 using RestSharp;
-using CAMV2.Hardware.LoginAccount;
 using System.Diagnostics.Eventing.Reader;
-using CAMV2.V2_DisposeCAM;
 using System.Windows.Automation.Peers;
-using CAMV2.V2_TopMost;
 using ColorRGB = CAMV2.Hardware.Detect.GarvanorComponentSetting.ColorRGB;
 namespace CAMV2.V2_UserControl
 {

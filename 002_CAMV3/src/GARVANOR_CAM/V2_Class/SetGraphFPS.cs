@@ -4,10 +4,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using SetGraph2;
 using System.Windows.Media.Animation;
 namespace CAMV2.V2_Class
 {
+    using static CAMV2.SetGraph2;
     public class SetGraphFPS
     {
         public static DateTime FPSLatestTime = new DateTime();

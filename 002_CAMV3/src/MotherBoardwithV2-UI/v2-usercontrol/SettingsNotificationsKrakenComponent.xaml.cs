@@ -1,8 +1,7 @@
 using System;
 using System.Text;
 using System.Windows.Controls;
-using CAMV2.V2_Class.SetMultipleServer.SetDevice;
-using CAMV2.V2_Class.SetMultipleServer;
+using static CAMV2.V2_Class.SetMultipleServer;
 using System.Windows;
 
 namespace CAMV2.V2_UserControl

@@ -14,7 +14,7 @@ using CAMV2.Hardware.Detect;
 using System.Diagnostics;
 using CAMV2.Data.HardwareStructure;
 using System.Reflection;
-using SetGraph2;
+using static CAMV2.SetGraph2;
 using System.Globalization;
 using Color = System.Windows.Media.Color;
 using CAMV2.Hardware;

@@ -32,9 +32,7 @@ using System.ComponentModel;
 using System.Management;
 using Ionic.Zip;
 using CAMV2.Core.XMLRecord;
-using CAMV2.Hardware.Detect.IHM;
-using CAMV2.Hardware.DriverInteract;
-using CAMV2.V2_LoginWindow;
+using CAMV2.V2_UserControl;
 
 namespace CAMV2
 {

@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using Newtonsoft.Json.Linq;
-using CAM.V2.MyChart;
 using System.Windows.Media;
 using System.Windows.Input;
 using CAMV2.Core;
@@ -16,7 +15,6 @@ using Telerik.Windows.Controls.ChartView;
 using CAMV2.Core.XMLRecord;
 using CAM;
 using CAMV2.Data;
-using CAMV2.Core.SystemInfoDetector;
 using CAMV2.Hardware.Detect;
 
 namespace CAMV2.V2_Class

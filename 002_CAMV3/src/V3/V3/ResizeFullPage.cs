@@ -3,15 +3,12 @@ using CAMV2.Core;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using CAM.V2.MyChart;
 using CAM;
 using CAMV2.Data;
 using Telerik.Windows.Controls.ChartView;
 using CAMV2.Core.XMLRecord;
-using CAMV2.Core.SystemInfoDetector;
 using System.Management;
 using Newtonsoft.Json.Linq;
-using CAMV2.Core.AzureWorker;
 using CAMV2.Hardware.Detect;
 
 

@@ -1,6 +1,6 @@
 using CAMV2.Core.XMLRecord;
 using CAMV2.Hardware.Detect;
-using CAMV2.Hardware.Detect.AzureCloud;
+using static CAMV2.Hardware.Detect.AzureCloud;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

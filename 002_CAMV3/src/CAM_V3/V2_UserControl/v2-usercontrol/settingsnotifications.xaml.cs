@@ -13,12 +13,12 @@ using CAMV2.Core.XMLRecord;
 using CAMV2.Core;
 using System.Net.NetworkInformation;
 using System.Net.Mail;
-using CAMV2.Setting;
 using CAMV2.Data;
 
 
 namespace CAMV2.V2_UserControl
 {
+    using V2_UserControl = CAMV2;
     public partial class SettingsNotifications : UserControl, INotificationHandelr, IConnectionReadyNotifyHandler
     {
         private const int _notificationComponentPageChildCount = 12;

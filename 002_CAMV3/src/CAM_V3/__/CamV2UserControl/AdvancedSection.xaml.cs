@@ -1,5 +1,4 @@
 using CAMV2.Hardware.Detect;
-using CAMV2.NetData;
 using CAMV2.V2_Class;
 using System;
 using System.CodeDom.Compiler;

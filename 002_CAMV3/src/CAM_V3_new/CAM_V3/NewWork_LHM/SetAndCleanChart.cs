@@ -1,7 +1,5 @@
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Charting;
 using Telerik.Windows.Controls.ChartView;
-using Telerik.Windows.Data;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
@@ -10,7 +8,6 @@ using CAMV2.Hardware;
 using CAMV2.Data;
 using CAMV2.V2_Class;
 using CAMV2.Properties;
-using CAMV2.Themes;
 
 namespace CAMV2
 {

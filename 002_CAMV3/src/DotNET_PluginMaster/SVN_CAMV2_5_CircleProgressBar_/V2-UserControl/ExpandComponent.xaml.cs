@@ -1,6 +1,5 @@
 using Ionic.Zip;
-using SetGraph;
-using SetGraph2.MainWindow;
+using static CAMV2.SetGraph2;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -15,14 +14,10 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Xml.Linq;
-using Telerik.Windows.Controls.Charting;
-using CAMV2.Class;
 using CAMV2.Hardware;
 using CAMV2.Hardware.Detect;
-using CAMV2.Tools;
 using System.Management;
 using System.Net.NetworkInformation;
-using AppUpdateHelper.FileFunction;
 using CAMV2.V2_Class;
 namespace CAMV2.V2_UserControl {
 	public partial class ExpandComponent : UserControl {
@@ -928,14 +923,14 @@ namespace CAMV2.V2_UserControl {
 
 		void UpdateMaxAndMinData(int index,ExpandDetailComponent whichDetail,double currentData,string unit) {
 			try {
-			if (_maxValue [index] < currentData || (ExpandPopoutWindow._isFirstBuild && _maxValue[index] == 0)) { 
+			if (_maxValue [index] < currentData || (SetGraph2.MainWindow.ExpandPopoutWindow._isFirstBuild && _maxValue[index] == 0)) { 
 				_maxValue [index] = currentData;
 				if(unit!="°C")
 				whichDetail.MaxLB.Content = CommonMethod.IsDataExist(_maxValue [index], unit);
 				else
 					whichDetail.MaxLB.Content = CommonMethod.IsDataExist(CommonMethod.DegreeValue(_maxValue [index]), CommonMethod.DegreeUnit());
 			}
-			if (_minValue [index] > currentData || (ExpandPopoutWindow._isFirstBuild && _minValue[index] == 0)) {
+			if (_minValue [index] > currentData || (SetGraph2.MainWindow.ExpandPopoutWindow._isFirstBuild && _minValue[index] == 0)) {
 				_minValue [index] = currentData;
 				if(unit!="°C")
 					whichDetail.MinLB.Content = CommonMethod.IsDataExist(_minValue [index], unit);

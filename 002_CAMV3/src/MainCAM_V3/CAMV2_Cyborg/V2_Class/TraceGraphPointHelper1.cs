@@ -1,4 +1,3 @@
-using CAMV2.Core.JSONRecord.Common;
 using System;
 
 namespace CAMV2.V2_Class

@@ -96,7 +96,7 @@ namespace CAMV2.V2_UserControl
                 if (Index != -1 && ratioValueChange != null&& Value != Math.Round(RatioSlider.Value, 0))
                 {
                     Value = Math.Round(RatioSlider.Value, 0);
-                    Hardware.Detect.OverclockCpu.CoreIndex = Index;
+                    OverclockCpu.CoreIndex = Index;
                     ratioValueChange();
                 }
             }

@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using Facebook;
 using System.Windows.Navigation;
 using CAMV2.Core.XMLRecord;
-using CAMV2.Msg;
 using CAMV2.V2_Class;
 using System.Threading.Tasks;
 using System.Windows.Threading;

@@ -1,17 +1,12 @@
 using CAMV2.Core.XMLRecord;
 using CAMV2.Hardware.Detect;
-using CAMV2.Hardware.Detect.LightingAction;
-using CAMV2.Hardware.Detect.GarvanorComponentDevice;
 using CAMV2.Hardware.Detect.GarvanorComponentSetting;
 using CAMV2.V2_Class;
-using CAMV2.V2_UserControl.FormulaControl;
-using CAMV2.V2_UserControl.LightingTabPageControl;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using static CAMV2.V2_Class.GeneralFan;
 
 namespace CAMV2.V2_UserControl
 {

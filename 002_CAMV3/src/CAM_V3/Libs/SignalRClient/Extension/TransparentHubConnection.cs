@@ -49,7 +49,7 @@ namespace CAMV2
                 return _host;
             }
         }
-        private Microsoft.AspNet.SignalR.Client.Hubs.HubConnection _externalConnection = null;
+        private Microsoft.AspNet.SignalR.Client.HubConnection _externalConnection = null;
         private Dictionary<string, string> _dummyHeaders = new Dictionary<string, string>();
         internal ComputerDataHub _localHub = null;
         private List<TransparentHubProxy> _transparentProxys = new List<TransparentHubProxy>();
@@ -59,7 +59,7 @@ namespace CAMV2
 
             if (!host.StartsWith("http://localhost:9143"))
             {
-                _externalConnection = new Microsoft.AspNet.SignalR.Client.Hubs.HubConnection(host);
+                _externalConnection = new Microsoft.AspNet.SignalR.Client.HubConnection(host);
                 _externalConnection.Error += (ex) =>
                 {
                     if (_connectionError != null)

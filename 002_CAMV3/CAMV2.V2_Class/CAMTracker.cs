@@ -1,0 +1,7 @@
+namespace CAMV2.V2_Class
+{
+    /// <summary>Tracked actions of the user.</summary>
+    public class CAMTracker
+    {
+    }
+}

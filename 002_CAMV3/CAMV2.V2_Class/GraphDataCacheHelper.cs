@@ -1,0 +1,7 @@
+namespace CAMV2.V2_Class
+{
+    /// <summary>Copies of a GraphDataCache.</summary>
+    public static class GraphDataCacheHelper
+    {
+    }
+}

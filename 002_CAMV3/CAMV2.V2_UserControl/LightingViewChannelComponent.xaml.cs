@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace CAMV2.V2_UserControl
+{
+    public partial class LightingViewChannelComponent : UserControl
+    {
+        public LightingViewChannelComponent()
+        {
+            InitializeComponent();
+        }
+    }
+}

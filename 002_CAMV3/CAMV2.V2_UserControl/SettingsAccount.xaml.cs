@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace CAMV2.V2_UserControl
+{
+    public partial class SettingsAccount : UserControl
+    {
+        public SettingsAccount()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CAMV2
+{
+    /// <summary>Time the user spends on pages.</summary>
+    public class UserTimeTracker
+    {
+    }
+}

@@ -45,7 +45,7 @@ namespace CAMV2.Hardware.Detect
         /// <summary>
         /// GPU fan speed (%) from the overclock setting: mode 1 manual speed, mode 2+ a custom curve over the GPU temperature.
         /// </summary>
-        public void SetFan(MyComputer data, ref TuningSettingStructure settings, Hysteresis gpuHysteresis)
+        public void SetFan(MyComputer data, ref TuningSettingStructure settings, Hysteresis[] gpuHysteresis)
         {
             if (settings == null || settings.OverclockSetting == null || settings.OverclockSetting.GpuSetting == null || data.GPUs == null) return;
             var gpuSetting = settings.OverclockSetting.GpuSetting;
@@ -54,7 +54,7 @@ namespace CAMV2.Hardware.Detect
             {
                 int mode = gpuSetting.FanModeIndex[i];
                 if (mode == 0) continue; // fan left to the driver
-                double temperature = gpuHysteresis != null && Hysteresis.IsHysteresis ? gpuHysteresis.LastValue : data.GPUs[i].Temperature;
+                double temperature = gpuHysteresis != null && i < gpuHysteresis.Length && Hysteresis.IsHysteresis ? gpuHysteresis[i].LastValue : data.GPUs[i].Temperature;
                 data.GPUs[i].FanControl = mode == 1 || gpuSetting.CustomMode == null || mode - 2 >= gpuSetting.CustomMode.Count
                     ? gpuSetting.ManualRPMValue[i]
                     : Common.CalculateSlopeValue(temperature, gpuSetting.CustomMode[mode - 2].SpeedTempCurve);

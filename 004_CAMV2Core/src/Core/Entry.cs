@@ -1,7 +1,5 @@
-using CAM.Gaming;
 using CAMV2.Core.XMLRecord;
 using CAMV2.Data;
-using CAMV2.Data.DashBoard;
 using CAMV2.Data.HardwareStructure;
 using CAMV2.Data.Remoting;
 using CAMV2.Hardware.Detect;
@@ -24,7 +22,7 @@ using System.ServiceProcess;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Timers;
-using static CAMV2.Hardware.Detect.GarvanorComponentSetting;
+using CAMV2.Hardware.Detect.GarvanorComponentSetting;
 
 namespace CAMV2.Core
 {
@@ -1002,6 +1000,7 @@ namespace CAMV2.Core
                 using (WebApp.Start<Startup>("http://*:9143/"))
                 {
                     _serverIsRun = true;
+                    _ = Task.Run(BoardcastHelper.StartBoardcasting);
                     while (_serverIsRun)
                     {
                         await Task.Delay(2000);

@@ -191,7 +191,7 @@ namespace MyProtocol
             return port.BaseStream;
         }
 
-        private static void ClosePort(string portName)
+        public static void ClosePort(string portName)
         {
             lock (_openStreams)
             {

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
-using CAMV2.Hardware.Gaming;
 using CAMV2.Core;
 using CAMV2.Hardware.Detect;
 
@@ -10,7 +9,6 @@ using CAMV2.Hardware;
 namespace CAMV2.Core
 {
     using CAMV2.Data;
-    using CAMV2.Hardware.NVIDIA.Entity;
     using Microsoft.Owin;
 
     public class ApiCsGo : OwinMiddleware
@@ -47,7 +45,7 @@ namespace CAMV2.Core
                 MessageType.ERROR, -1);
 
             }
-            return null;
+            return Task.CompletedTask;
         }
     }
 }

@@ -1,6 +1,5 @@
 using CAMV2.Core.XMLRecord;
 using CAMV2.Data.Remoting;
-using CAMV2.Hardware.NVIDIA;
 using Microsoft.Owin;
 using Newtonsoft.Json;
 using System;

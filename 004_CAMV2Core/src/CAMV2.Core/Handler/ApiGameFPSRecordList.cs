@@ -1,5 +1,4 @@
 using CAMV2.Hardware.Detect;
-using CAMV2.Hardware.NVIDIA.Entity;
 using Microsoft.Owin;
 using Newtonsoft.Json;
 using System;
@@ -50,7 +49,7 @@ namespace CAMV2.Core
                 MessageType.ERROR, -1);
             }
 
-            return null;
+            return Task.CompletedTask;
         }
     }
 }

@@ -25,6 +25,7 @@ namespace CAMV2.Core
                 jsonstring = JsonConvert.SerializeObject(temp);
 
                 response.StatusCode = 200;
+                return response.WriteAsync(jsonstring);
             }
             catch (Exception ex)
             {
@@ -32,7 +33,7 @@ namespace CAMV2.Core
                 MessageType.ERROR, -1);
 
             }
-            return null;
+            return Task.CompletedTask;
 
         }
     }

@@ -1,8 +1,5 @@
 using CAMV2.Data;
-using CAMV2.Data.Gaming;
-using CAMV2.Data.Gaming.SEBase;
 using CAMV2.Hardware.Detect;
-using CAMV2.Hardware.NVIDIA.Entity;
 using Microsoft.Owin;
 using Newtonsoft.Json;
 using System;
@@ -37,7 +34,7 @@ namespace CAMV2.Core
                 MessageType.ERROR, -1);
 
             }
-            return null;
+            return Task.CompletedTask;
         }
 
     }

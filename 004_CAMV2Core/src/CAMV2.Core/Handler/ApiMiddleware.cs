@@ -1,6 +1,5 @@
 using Microsoft.Owin;
 using CAMV2.Hardware.Detect;
-using CAMV2.Hardware.Sensors;
 using Microsoft.AspNet.SignalR;
 
 using System;
@@ -30,7 +29,7 @@ namespace CAMV2.Core
                 MessageType.ERROR, -1);
 
             }
-            return null;
+            return Task.CompletedTask;
         }
 
 

@@ -1,7 +1,6 @@
 using Microsoft.Owin;
 using Newtonsoft.Json;
 using CAMV2.Hardware.Detect;
-using CAMV2.Hardware.Sensors;
 using Microsoft.AspNet.SignalR;
 using System;
 using System.Threading.Tasks;
@@ -35,7 +34,7 @@ namespace CAMV2.Core
                 MessageType.ERROR, -1);
 
             }
-            return null;
+            return Task.CompletedTask;
 
         }
     }

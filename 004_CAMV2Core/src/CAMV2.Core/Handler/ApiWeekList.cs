@@ -33,7 +33,7 @@ namespace CAMV2.Core
                 MessageType.ERROR, -1);
 
             }
-            return null;
+            return Task.CompletedTask;
         }
     }
 }

@@ -1,7 +1,4 @@
 using CAMV2.Data;
-using CAMV2.Data.Gaming;
-using CAMV2.Data.Gaming.SEBase;
-using CAMV2.Hardware.NVIDIA.Entity;
 
 namespace CAMV2.Core
 {

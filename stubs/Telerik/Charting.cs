@@ -2,10 +2,14 @@
 // A renderer stand-in: it holds the data it is given and draws nothing.
 namespace Telerik.Charting
 {
-    public class DataPoint
+    public class ChartNode
+    {
+        public int Index { get; set; }
+    }
+
+    public class DataPoint : ChartNode
     {
         public object Label { get; set; }
-        public int Index { get; set; }
         public object DataItem { get; set; }
     }
 
@@ -15,7 +19,7 @@ namespace Telerik.Charting
         public object Category { get; set; }
     }
 
-    public struct DataTuple
+    public class DataTuple
     {
         public DataTuple(object first, object second)
         {

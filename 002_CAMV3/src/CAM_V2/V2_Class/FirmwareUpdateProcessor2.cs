@@ -48,7 +48,7 @@ namespace CAMV2.V2_Class
             {
                 if (!_isTimerTriggered)
                 {
-                    System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    System.Windows.Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
                     {
                         FirmwareUpdateDialog.Show();
                         FirmwareUpdateDialog.Topmost = true;

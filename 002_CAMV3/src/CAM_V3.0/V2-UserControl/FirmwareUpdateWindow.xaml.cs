@@ -199,7 +199,7 @@ namespace CAMV2.V2_UserControl
             try
             {
                 if (FirmwareUpdateProcessor.Connection == null)
-                    FirmwareUpdateProcessor.Connection = LoginWindow.Connection;
+                    FirmwareUpdateProcessor.Connection = SetGraph2.MainWindow.LoginWindow.Connection;
 
                 //0 -> Send entering update mode command.
                 if (await FirmwareUpdateProcessor.Connection.Invoke<bool>("KrakenXDriveWrite", index, new byte[] { 1, 100 }) == false)

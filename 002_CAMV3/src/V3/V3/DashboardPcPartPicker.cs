@@ -74,7 +74,7 @@ namespace CAMV2.V2_Class
 
             try
             {
-                PcPartPicker.Result = XMLRecord.PcPartPickerAPI.GetPartsDescribe(link);
+                PcPartPicker.Result = PcPartPickerAPI.GetPartsDescribe(link);
                 string success = PcPartPicker.Result["success"].ToString();
                 if (success == "True")
                 {

@@ -390,7 +390,7 @@ namespace CAMV2.V2_Class
                                 using (Stream fs = new MemoryStream(AzureCloud.AzureStorage_API_Download(param2, "https://cloud-api.example/v1/blob/download", AzureCloud.getToken())))
                                 {
                                     fs.Position = 0;
-                                    using (ZipFile zip = ZipFile.Read(fs))
+                                    using (Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(fs))
                                     using (MemoryStream ms = new MemoryStream())
                                     {
                                         foreach (ZipEntry e in zip)

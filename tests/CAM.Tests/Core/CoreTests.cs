@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using CAMV2.Core;
+using CAMV2.Core.XMLRecord;
+using CAMV2.Data.HardwareStructure;
+using CAMV2.Data.Remoting;
+using CAMV2.Hardware.Detect;
+using CAMV2.Hardware.Detect.GarvanorComponentSetting;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace CAM.Tests.Core
+{
+    [Collection("Core")]
+    public class CoreTests
+    {
+        private readonly CoreFixture _core;
+
+        public CoreTests(CoreFixture core)
+        {
+            _core = core;
+        }
+
+        private static void RecordMinuteNow()
+        {
+            int before = EntryPoint.MinDataList.Count;
+            EntryPoint.RecordMinuteTime = DateTime.Now.AddMinutes(-2);
+            CoreFixture.WaitFor(() => EntryPoint.MinDataList.Count > before || EntryPoint.MinDataList.Count == 60, 15);
+        }
+
+        [Fact]
+        public void WebApiAnswersWithTheInputReadings()
+        {
+            Assert.Equal("alive", _core.Get("lifetime"));
+            RecordMinuteNow();
+            EntryPoint._graphProcess.SaveXMLPerPeriod(EntryPoint._aNode, EntryPoint._computer);
+
+            Assert.Equal(50, (double)JArray.Parse(_core.Get("GetMinuteList"))[0]["CPUs"][0]["Temperature"]);
+            foreach (string path in new[] { "GetHourList", "GetWeekList", "GetMonthList", "GetYearList?p0=" + (DateTime.Now.Month - 1) + "&p1=false" })
+                Assert.Equal(50, (double)JArray.Parse(_core.Get(path))[0]["NowTime"]["Cpus"][0]["Temperature"]);
+            foreach (string path in new[] { "GetKrakenList", "GetGridList", "GetHueList" })
+                Assert.False(JToken.Parse(_core.Get(path)).HasValues); // no such device in the input
+        }
+
+        [Fact]
+        public void MalformedQueryAnswersEmptyAndTheServerGoesOn()
+        {
+            Assert.Equal("", _core.Get("GetYearList?p0=x&p1=y"));
+            Assert.Equal(JTokenType.Array, JToken.Parse(_core.Get("GetGameHistory?date=2020")).Type); // bad date: every game
+            Assert.Equal("alive", _core.Get("lifetime"));
+        }
+
+        [Fact]
+        public void CsGoGameStatePostReachesTheDetector()
+        {
+            string state = "{\"provider\":{\"steamid\":\"7\"},\"map\":{\"round\":3},\"round\":{\"phase\":\"live\"},\"player\":{\"steamid\":\"7\",\"name\":\"tester\",\"team\":\"CT\",\"activity\":\"playing\"," +
+                "\"state\":{\"health\":75,\"armor\":10,\"helmet\":true,\"flashed\":0,\"smoked\":0,\"burning\":0,\"money\":800,\"round_kills\":1,\"round_killhs\":0}}}";
+            var response = _core.Http.PostAsync("GetCsGoInfo", new StringContent(state, Encoding.UTF8, "application/json")).Result;
+
+            Assert.Equal(state, response.Content.ReadAsStringAsync().Result); // answered only when the detector took the state
+        }
+
+        [Fact]
+        public void IpcServerObjectReachesTheRunningCore()
+        {
+            ICAMRemoteObject remote = GARRIDEX.Remoting.CAMConnection.GetInstance();
+            string rendered = null;
+            EventHandler<MessageSubscribeArgs> onMessage = (s, e) => { if (e.MessageType == MessageType.RenderMessage) rendered = e.Message; };
+            GlobalMessageQueue.MessageReceive += onMessage;
+
+            remote.ReceiveMessage("overlay ready");
+
+            GlobalMessageQueue.MessageReceive -= onMessage;
+            Assert.Equal(50, remote.GetData().CPUs[0].Temperature);
+            Assert.Equal("guest", remote.GetAccount());
+            Assert.NotNull(remote.GetOverlaySetting());
+            Assert.Equal("overlay ready", rendered);
+        }
+
+        [Fact]
+        public void FpsSamplesOverIpcGiveTheGameHistory()
+        {
+            ICAMRemoteObject remote = GARRIDEX.Remoting.CAMConnection.GetInstance();
+            CAMRemoteObject.OverlaySettings.Enabled = true;
+            LoginAccountAPI.IfAnyAccountLogin = true; // samples are kept only with the overlay on and an account
+            try
+            {
+                DateTime start = DateTime.Now;
+                for (int i = 0; i < 5; i++)
+                    remote.ReceiveFPSData(new FPSDataEntity { InstanceID = "game-1", GameName = "Test Game", RecordTime = start.AddSeconds(i), RawFPS = 60 + i, Resolution = "1920x1080" });
+                CoreFixture.WaitFor(() => FPSRecordProcessor.FPSRecordListsSec.Any(a => a.Count > 0 && a[0].InstanceID == "game-1"), 15);
+            }
+            finally { LoginAccountAPI.IfAnyAccountLogin = false; }
+
+            var history = JArray.Parse(_core.Get("GetGameHistory?date=" + DateTime.Now.AddDays(-1).ToString("yyyyMMddHHmmss")));
+            var lists = JArray.Parse(_core.Get("GetGameList?id=game-1"));
+            Assert.Contains(history, a => (string)a["InstanceID"] == "game-1");
+            Assert.Equal("game-1", (string)lists[0][0]["InstanceID"]);
+        }
+
+        [Fact]
+        public void HubAnswersTheLocalUi()
+        {
+            var hub = new ComputerDataHub();
+            hub.StartReport();
+            RecordMinuteNow();
+
+            Assert.Equal(50, hub.GetMinuteList(0, true).CPUs[0].Temperature);
+            Assert.Equal(EntryPoint.MinDataList.Count, hub.Get60MinuteList().Count);
+
+            CamPageRootTabItem setting = hub.DownloadCAMSetting();
+            setting.CAMSetting.Language = "Deutsch";
+            hub.UploadCAMSetting(setting);
+            EntryPoint.LoadCAMSetting();
+            Assert.Equal("Deutsch", new ComputerDataHub().DownloadCAMSetting().CAMSetting.Language);
+        }
+
+        [Fact]
+        public void KrakenXSettingsFromTheHubLeaveForTheDevice()
+        {
+            var device = new RecordingStream();
+            EntryPoint._controlKrakenX.HidHelper.OpenDevices(5902, new List<Stream> { device }, new List<string> { "KX-1" });
+            var setting = new KrakenXSettingStructure();
+            setting.InitialKrakenXSettings(DateTime.Now, 0);
+            setting.CoolingPage[0].Mode = 0;
+            setting.CoolingPage[0].ManualSpeed = 77;
+            var hub = new ComputerDataHub();
+
+            hub.UpdateServerKrakenXLightingSetting(new List<KrakenXSettingStructure> { setting }, false);
+            int lightingBytes = device.Written.Count;
+            hub.UpdateServerKrakenXFanSetting(new List<KrakenXSettingStructure> { setting });
+
+            Assert.True(lightingBytes > 0);
+            Assert.Contains(device.Reports.Skip(lightingBytes / 65), r => r[0] == 0x02 && r[1] == 0x4D && r[2] == 0 && r[4] == 77);
+            Assert.Equal(77, JObject.Parse(File.ReadAllText("TuningSettings.json"))["KrakenXSettingsList"][0]["CoolingPage"][0]["ManualSpeed"]);
+        }
+
+        [Fact]
+        public void NotificationSettingsDecideWhenAReadingGivesARecord()
+        {
+            Func<bool> hasCpuTempRecord = () => JArray.Parse(_core.Get("GetNotifyList")).Any(r => (int)r["Type"] == (int)DataXMLRecord.AlertType.CpuTemp);
+            System.Threading.Thread.Sleep(4000); // a few notification rounds at 50 °C under the default limit
+            Assert.False(hasCpuTempRecord());
+
+            var setting = DeepCloneHelper.DeepClone(EntryPoint.Notification);
+            setting.BasicSetting.CpuTemperatureUpperLimit = 45;
+            new ComputerDataHub().SetNotificationSettings(setting);
+
+            CoreFixture.WaitFor(hasCpuTempRecord, 15);
+        }
+
+        private class RecordingStream : MemoryStream
+        {
+            public readonly List<byte[]> Reports = new List<byte[]>();
+            public List<byte> Written = new List<byte>();
+
+            public override int Read(byte[] buffer, int offset, int count) { System.Threading.Thread.Sleep(50); return 0; }
+
+            public override void Write(byte[] buffer, int offset, int count)
+            {
+                lock (Reports) { Reports.Add(buffer.Skip(offset).Take(count).ToArray()); Written.AddRange(buffer.Skip(offset).Take(count)); }
+            }
+        }
+    }
+}

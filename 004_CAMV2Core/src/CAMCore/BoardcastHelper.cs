@@ -57,7 +57,9 @@ namespace CAMV2.Core
                 sock.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, true);
                 foreach (var item in ListIP())
                 {
-                    IPEndPoint iep = new IPEndPoint(IPAddress.Parse(GetBroadcastAddress(item.Key, item.Value)), port);
+                    // CAM_BROADCAST_ADDRESS (a setting) sends the broadcast to that address instead, e.g. 127.0.0.1 in tests.
+                    string target = Environment.GetEnvironmentVariable("CAM_BROADCAST_ADDRESS");
+                    IPEndPoint iep = new IPEndPoint(IPAddress.Parse(target ?? GetBroadcastAddress(item.Key, item.Value)), port);
                     BoardcastingData bd = new BoardcastingData()
                     {
                         HostName = Dns.GetHostName(),

@@ -29,6 +29,7 @@ namespace CAM.Tests.Core
             SensorsFile = Path.Combine(dir, "sensors.json");
             WriteCpu(50);
             Environment.SetEnvironmentVariable("CAM_OHM_SENSORS", SensorsFile);
+            Environment.SetEnvironmentVariable("CAM_BROADCAST_ADDRESS", "127.0.0.1");
 
             CriticalCrashContext.CrashHandler = message => { lock (Crashes) Crashes.Add(message); };
             EntryPoint.Initialize();

@@ -154,6 +154,20 @@ namespace CAM.Tests.Core
             CoreFixture.WaitFor(hasCpuTempRecord, 15);
         }
 
+        [Fact]
+        public void LanBroadcastAnnouncesThisHost()
+        {
+            using (var udp = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 2333)))
+            {
+                udp.Client.ReceiveTimeout = 5000;
+                var from = new System.Net.IPEndPoint(System.Net.IPAddress.Any, 0);
+                var data = JsonConvert.DeserializeObject<BoardcastingData>(Encoding.ASCII.GetString(udp.Receive(ref from)));
+
+                Assert.Equal(System.Net.Dns.GetHostName(), data.HostName);
+                Assert.False(string.IsNullOrEmpty(data.IP));
+            }
+        }
+
         private class RecordingStream : MemoryStream
         {
             public readonly List<byte[]> Reports = new List<byte[]>();

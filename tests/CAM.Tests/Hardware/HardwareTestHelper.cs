@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using Xunit;
 
 namespace CAM.Tests.Hardware
 {
@@ -29,4 +30,8 @@ namespace CAM.Tests.Hardware
             return Path.Combine(Path.GetDirectoryName(source), "Data", name);
         }
     }
+
+    // the records and settings use the working directory and static state that the core shares: run alone
+    [CollectionDefinition("Hardware", DisableParallelization = true)]
+    public class HardwareCollection { }
 }

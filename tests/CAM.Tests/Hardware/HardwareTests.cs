@@ -12,8 +12,7 @@ using Xunit;
 
 namespace CAM.Tests.Hardware
 {
-    // the records and settings use the working directory and static state that the core shares: run with the core tests
-    [Collection("Core")]
+    [Collection("Hardware")]
     public class HardwareTests
     {
         [Fact]

@@ -37,7 +37,6 @@ namespace CAMV2.Hardware.Detect
         {
             try
             {
-                _productId = pid;
                 var devices = DeviceList.Local.GetHidDevices(vid, pid).OrderBy(SerialOf).ToList();
                 if (_isUsbOpened && devices.Count == _deviceCount) return;
                 var streams = new List<Stream>();
@@ -50,7 +49,7 @@ namespace CAMV2.Hardware.Detect
                         serials.Add(SerialOf(device));
                     }
                 }
-                OpenDevices(streams, serials);
+                OpenDevices(pid, streams, serials);
             }
             catch (Exception ex)
             {
@@ -67,8 +66,9 @@ namespace CAMV2.Hardware.Detect
         /// Takes the opened device streams: numbers the devices, builds their data entries and
         /// starts reading their status reports.
         /// </summary>
-        public void OpenDevices(List<Stream> streams, List<string> serials)
+        public void OpenDevices(int pid, List<Stream> streams, List<string> serials)
         {
+            _productId = pid;
             foreach (var driver in _deviceDriver) driver.Close();
             _deviceCount = streams.Count;
             _deviceDriver = streams.Select(s => new HidDeviceDriver(s)).ToArray();

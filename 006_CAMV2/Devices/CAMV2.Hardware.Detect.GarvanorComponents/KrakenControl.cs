@@ -31,7 +31,7 @@ namespace CAMV2.Hardware.Detect.GarvanorComponents
             {
                 HidHelper.InitialUsbPort(0x2433, 0xB200);
                 int count = HidHelper._deviceCount;
-                if (_detector._aComputer.KrakenCooler != null && _detector._aComputer.KrakenCooler.Length == count) return;
+                if ((_detector._aComputer.KrakenCooler?.Length ?? 0) == count) return;
                 _detector.BuildKraken((uint)count);
                 _lastLighting = new string[count];
                 _lastFanPercent = Enumerable.Repeat(-1, count).ToArray();

@@ -38,7 +38,7 @@ namespace CAMV2.Hardware.Detect
             try
             {
                 var devices = DeviceList.Local.GetHidDevices(vid, pid).OrderBy(SerialOf).ToList();
-                if (_isUsbOpened && devices.Count == _deviceCount) return;
+                if (_isUsbOpened && devices.Count == _deviceCount && _deviceDriver.All(d => !d.IsClosed)) return;
                 var streams = new List<Stream>();
                 var serials = new List<string>();
                 foreach (var device in devices)

@@ -56,11 +56,12 @@ namespace MyProtocol
         }
 
         /// <summary>
-        /// Asks every port not yet known to hold a device whether a device answers at this baud rate.
+        /// Asks every port (the list is read anew) not yet known to hold a device whether a device answers at this baud rate.
         /// Each port's probe counts up WaitingCount when it ends.
         /// </summary>
         public static void DetectAllPorts(int baudRate)
         {
+            InitialDetectPort();
             lock (DevicePortList)
             {
                 DevicePortList.RemoveAll(d => d.BaudRate == baudRate);

@@ -272,7 +272,7 @@ namespace CAMV2.V2_UserControl
             }
         }
 
-        public async void LoginAtStartingPage(string accountType)
+        public async Task LoginAtStartingPage(string accountType)
         {
             try
             {

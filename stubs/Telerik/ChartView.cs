@@ -5,6 +5,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -32,10 +34,43 @@ namespace Telerik.Windows.Controls
             object first = point.X / width;
             if (HorizontalAxis is LinearAxis h)
                 first = h.Minimum + (h.Maximum - h.Minimum) * point.X / width;
+            else if (Series.Count > 0 && Series[0] is CategoricalSeries c && c.DataPoints.Count > 0)
+                first = c.DataPoints[CategoryIndexAt(point.X, c.DataPoints.Count)].Category ?? CategoryIndexAt(point.X, c.DataPoints.Count);
             object second = 1 - point.Y / height;
             if (VerticalAxis is LinearAxis v)
                 second = v.Maximum - (v.Maximum - v.Minimum) * point.Y / height;
             return new DataTuple(first, second);
+        }
+
+        private int CategoryIndexAt(double x, int count)
+        {
+            double width = ActualWidth > 0 ? ActualWidth : 1;
+            return Math.Max(0, Math.Min(count - 1, (int)(x / width * count)));
+        }
+
+        // Hit-testable, though nothing is drawn.
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+            drawingContext.DrawRectangle(Brushes.Transparent, null, new Rect(RenderSize));
+        }
+
+        // The trackball: the points of every series under the mouse are reported to the trackball behaviours.
+        protected override void OnMouseMove(System.Windows.Input.MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            var context = new ChartDataContext();
+            foreach (var series in Series)
+            {
+                if (series is CategoricalSeries c && c.DataPoints.Count > 0)
+                {
+                    var point = c.DataPoints[CategoryIndexAt(e.GetPosition(this).X, c.DataPoints.Count)];
+                    context.DataPointInfos.Add(new DataPointInfo { DataPoint = point, Series = series });
+                }
+            }
+            if (context.DataPointInfos.Count == 0)
+                return;
+            foreach (var behavior in Behaviors)
+                (behavior as ChartTrackBallBehavior)?.OnTrackInfoUpdated(this, new TrackBallInfoEventArgs(context));
         }
     }
 }
@@ -79,7 +114,8 @@ namespace Telerik.Windows.Controls.ChartView
     public abstract class CartesianSeries : Control
     {
         public static readonly DependencyProperty ItemsSourceProperty =
-            DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(CartesianSeries));
+            DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(CartesianSeries),
+                new PropertyMetadata(null, (d, e) => ((CartesianSeries)d).OnItemsSourceChanged((IEnumerable)e.OldValue, (IEnumerable)e.NewValue)));
 
         public IEnumerable ItemsSource
         {
@@ -92,11 +128,72 @@ namespace Telerik.Windows.Controls.ChartView
         public DataTemplate PointTemplate { get; set; }
         public DataTemplate TrackBallTemplate { get; set; }
         public DataTemplate TrackBallInfoTemplate { get; set; }
+
+        protected virtual void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)
+        {
+        }
     }
 
     public abstract class CategoricalSeries : CartesianSeries
     {
-        public ObservableCollection<CategoricalDataPoint> DataPoints { get; } = new ObservableCollection<CategoricalDataPoint>();
+        public DataPointCollection DataPoints { get; } = new DataPointCollection();
+
+        // The points follow the items: the value (and category) from the bindings, or the item itself as the value.
+        protected override void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)
+        {
+            if (oldValue is INotifyCollectionChanged oldItems)
+                oldItems.CollectionChanged -= Items_CollectionChanged;
+            if (newValue is INotifyCollectionChanged newItems)
+                newItems.CollectionChanged += Items_CollectionChanged;
+            LoadPoints();
+        }
+
+        private void Items_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            LoadPoints();
+        }
+
+        private void Item_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            foreach (var point in DataPoints)
+                if (point.DataItem == sender)
+                    point.Value = ToValue(ValueBinding.GetValue(sender));
+        }
+
+        private void LoadPoints()
+        {
+            foreach (var point in DataPoints)
+                if (point.DataItem is INotifyPropertyChanged item)
+                    item.PropertyChanged -= Item_PropertyChanged;
+            DataPoints.Clear();
+            if (ItemsSource == null)
+                return;
+            foreach (var item in ItemsSource)
+            {
+                var point = new CategoricalDataPoint { DataItem = item };
+                point.Value = ToValue(ValueBinding == null ? item : ValueBinding.GetValue(item));
+                point.Category = CategoryBinding?.GetValue(item);
+                if (ValueBinding != null && item is INotifyPropertyChanged notify)
+                    notify.PropertyChanged += Item_PropertyChanged;
+                DataPoints.Add(point);
+            }
+        }
+
+        private static double? ToValue(object value)
+        {
+            return value == null ? (double?)null : Convert.ToDouble(value);
+        }
+    }
+
+    // The points of a series; each knows its place (Index).
+    public class DataPointCollection : ObservableCollection<CategoricalDataPoint>
+    {
+        protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
+        {
+            for (int i = 0; i < Count; i++)
+                this[i].Index = i;
+            base.OnCollectionChanged(e);
+        }
     }
 
     public abstract class CategoricalStrokedSeries : CategoricalSeries

@@ -9,14 +9,32 @@ namespace Telerik.Charting
 
     public class DataPoint : ChartNode
     {
-        public object Label { get; set; }
+        private object _label;
+
+        // Without a label of its own, a point is labelled with its value.
+        public object Label
+        {
+            get { return _label ?? DefaultLabel(); }
+            set { _label = value; }
+        }
+
         public object DataItem { get; set; }
+
+        protected virtual object DefaultLabel()
+        {
+            return string.Empty;
+        }
     }
 
     public class CategoricalDataPoint : DataPoint
     {
         public double? Value { get; set; }
         public object Category { get; set; }
+
+        protected override object DefaultLabel()
+        {
+            return Value?.ToString() ?? string.Empty;
+        }
     }
 
     public class DataTuple

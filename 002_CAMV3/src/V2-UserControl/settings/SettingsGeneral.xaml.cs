@@ -491,6 +491,7 @@ namespace CAMV2.V2_UserControl
 
             _connection.Invoke("GetHysteresis", SetMultipleServer.CamPageRoot.CAMSetting.EnableHysteresis);
             EnsureServiceSetting();
+            AddAutoStartToStartup();
 
             SetGraph2.MainWindow.EnableHDDDetection(SetMultipleServer.CamPageRoot.CAMSetting.HddDetection);
             SetGraph2.MainWindow.MainWin.ChangeTryIconLanguage(SetGraph2.MainWindow.MainWin._trayIcon.ContextMenu);

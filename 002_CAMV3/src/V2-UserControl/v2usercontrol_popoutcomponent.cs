@@ -673,8 +673,8 @@ namespace CAMV2.V2_UserControl
                             UpdateMaxAndMinData(i, _allContentBar[i], Math.Round(data.RAM.Load, 2), " %");
                             break;
                         case "Voltage":
-                            _allContentBar[i].CurrentLB.Content = CommonMethod.IsDataExist(Math.Round((double)data.RAM.RamSlot[0].VDD, 2), " V");
-                            UpdateMaxAndMinData(i, _allContentBar[i], Math.Round((double)data.RAM.RamSlot[0].VDD, 2), " V");
+                            _allContentBar[i].CurrentLB.Content = CommonMethod.IsDataExist(Math.Round(Convert.ToDouble(data.RAM.RamSlot[0].VDD), 2), " V");
+                            UpdateMaxAndMinData(i, _allContentBar[i], Math.Round(Convert.ToDouble(data.RAM.RamSlot[0].VDD), 2), " V");
                             break;
                     }
                 }

@@ -1190,7 +1190,7 @@ namespace CAMV2.V2_UserControl {
 							UpdateMaxAndMinData(i, _allContentBar[i], load, " %");
                         break;
                     case "Voltage":
-						double v = data.RAM!=null && data.RAM.RamSlot!=null? Math.Round ((double)data.RAM.RamSlot[0].VDD,2) : -1;
+						double v = data.RAM!=null && data.RAM.RamSlot!=null? Math.Round (Convert.ToDouble(data.RAM.RamSlot[0].VDD),2) : -1;
 						_allContentBar[i].CurrentLB.Content = CommonMethod.IsDataExist(v," V");
                             UpdateMaxAndMinData(i, _allContentBar[i], v, " V");
                         break;

@@ -230,7 +230,8 @@ namespace CAMV2.V2_Class
                 s.TraceGraphPointHelper.BigChartOpen = true;
                 s.TraceGraphPointHelper.BigChartIndex = index;
                 s.TraceGraphPointHelper.RowIndex = index;
-                s.DetailDataGrid.Visibility = Visibility.Visible;
+                if (_componentType != "Fps")
+                    s.DetailDataGrid.Visibility = Visibility.Visible;
                 s.DetailName.Content = nameLegend.Content?.ToString();
                 s.BackToMultiChartLabel.Visibility = count > 1 ? Visibility.Visible : Visibility.Hidden;
 

@@ -34,8 +34,15 @@ namespace Telerik.Windows.Controls
             object first = point.X / width;
             if (HorizontalAxis is LinearAxis h)
                 first = h.Minimum + (h.Maximum - h.Minimum) * point.X / width;
-            else if (Series.Count > 0 && Series[0] is CategoricalSeries c && c.DataPoints.Count > 0)
-                first = c.DataPoints[CategoryIndexAt(point.X, c.DataPoints.Count)].Category ?? CategoryIndexAt(point.X, c.DataPoints.Count);
+            else
+                foreach (var series in Series)
+                    if (series is CategoricalSeries c && c.DataPoints.Count > 0)
+                    {
+                        int index = CategoryIndexAt(point.X, c.DataPoints.Count);
+                        first = c.DataPoints[index].Category ?? index;
+                        if (c.DataPoints[index].Category != null)
+                            break;
+                    }
             object second = 1 - point.Y / height;
             if (VerticalAxis is LinearAxis v)
                 second = v.Maximum - (v.Maximum - v.Minimum) * point.Y / height;

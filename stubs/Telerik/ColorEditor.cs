@@ -21,6 +21,7 @@ namespace Telerik.Windows.Controls
             {
                 if (_selectedColor == value)
                     return;
+                _selectedColor = value; // the CAM lighting pages read SelectedColor inside SelectedColorChanging
                 SelectedColorChanging?.Invoke(this, new ColorChangeEventArgs(value));
                 _selectedColor = value;
                 SelectedColorChanged?.Invoke(this, new ColorChangeEventArgs(value));

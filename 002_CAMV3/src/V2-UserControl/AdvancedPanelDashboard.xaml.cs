@@ -162,6 +162,8 @@ namespace CAMV2.V2_UserControl
             AdvancedFullPage.MotherboardPanel.Children.Add(V2AdvancedMotherboardPart);
             AdvancedFullPage.RamPanel.Children.Add(V2AdvancedRamPart);
             AdvancedFullPage.HddPanel.Children.Add(HddContain);
+            AdvancedFullPage.HddPanel.Children.Add(HddPage);
+            HddPage.VerticalAlignment = VerticalAlignment.Bottom;
             AdvancedFullPage.NetPanel.Children.Add(V2AdvancedNetPart);
             #endregion--Assign part for user control--
 
@@ -475,6 +477,7 @@ namespace CAMV2.V2_UserControl
             V2AdvancedRamPart.UpdateAdvancedRamData(data);
             V2AdvancedNetPart.UpdateAdvancedNetData(data);
 
+            HddPage.UpdateData(data);
             if (data.HDDs != null)
             {
                 if (!HddContain.isHDDBuild)
@@ -684,6 +687,7 @@ namespace CAMV2.V2_UserControl
             V2AdvancedCpuPart.ChangeLanguage();
             V2AdvancedGpuPart.ChangeLanguage();
             HddContain.ChangeLanguage();
+            HddPage.ChangeLanguage();
             V2AdvancedMotherboardPart.ChangeLanguage(SetGraph2.MainWindow.SpecAllView.OnceData); //一定要放 清單生成之後
             V2AdvancedNetPart.ChangeLanguage();
             V2AdvancedRamPart.ChangeLanguage();

@@ -94,6 +94,8 @@ namespace CAMV2.V2_UserControl
             if (Cooling.Mode >= 3)
             {
                 CustomLineData = CustomLinePlotInfo.SetLine(Cooling.CustomProfile[Cooling.Mode - 3].SpeedTempCurve);
+                foreach (CustomLinePlotInfo point in CustomLineData)
+                    point.PropertyChanged += CustomPoint_PropertyChanged;
                 CustomCurve.ItemsSource = CustomLineData;
             }
         }
@@ -145,11 +147,10 @@ namespace CAMV2.V2_UserControl
             SetSaveEnable();
         }
 
-        private void CurveSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        private void CustomPoint_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (_isUpdatingUI || TemporarySettings == null || Cooling.Mode < 3 || CustomLineData == null)
+            if (_isUpdatingUI || TemporarySettings == null || Cooling.Mode < 3)
                 return;
-            ((CustomLinePlotInfo)((Slider)sender).DataContext).Percentage = e.NewValue;
             Cooling.CustomProfile[Cooling.Mode - 3].SpeedTempCurve = CustomLineData.Select(p => (byte)Math.Round(p.Percentage)).ToArray();
             SetSaveEnable();
         }

@@ -8,5 +8,11 @@ namespace CAMV2.IconByCode
         {
             InitializeComponent();
         }
+
+        /// <summary>The icon on a black ground (dark pages).</summary>
+        public void ChangeBackgroundBlack()
+        {
+            IconBackground.Background = System.Windows.Media.Brushes.Black;
+        }
     }
 }

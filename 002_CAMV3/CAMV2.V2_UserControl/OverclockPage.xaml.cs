@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -69,6 +71,8 @@ namespace CAMV2.V2_UserControl
                     }
                     if (data.GPUs != null && data.GPUs.Length > 0)
                     {
+                        if (GpuOverclokSettings == null)
+                            GpuOverClockPage.NotifyUpdate(DefaultGpuSetting(data.GPUs.Length));
                         GpuOverClockPage.InitialUI(data, _connection);
                         if (GpuOverClockPage.IsGpuComputerDataReady)
                             GpuOverClockPage.UpdateView(data);
@@ -84,14 +88,18 @@ namespace CAMV2.V2_UserControl
             }));
         }
 
-        /// <summary>The overclock settings of the tuning settings the hub broadcast.</summary>
+        /// <summary>
+        /// The overclock settings of the tuning settings the hub broadcasts (every second): a page takes a setting
+        /// only when it is newer than the one it holds, so edits not yet saved stay.
+        /// </summary>
         public void NotifyUpdate(TuningSettingStructure data)
         {
             if (data == null || data.OverclockSetting == null)
                 return;
-            if (data.OverclockSetting.CpuSetting != null)
+            CpuOverclockStructure cpu = data.OverclockSetting.CpuSetting;
+            if (cpu != null && (CpuOverclokSettings == null || cpu.UpdateDate > CpuOverclokSettings.UpdateDate))
             {
-                CpuOverclokSettings = data.OverclockSetting.CpuSetting;
+                CpuOverclokSettings = cpu;
                 _isCpuSettingPending = true;
                 if (CpuOverClockPage.IsCpuComputerDataReady)
                 {
@@ -99,8 +107,20 @@ namespace CAMV2.V2_UserControl
                     CpuOverClockPage.NotifyUpdate(CpuOverclokSettings);
                 }
             }
-            if (data.OverclockSetting.GpuSetting != null)
-                GpuOverClockPage.NotifyUpdate(data.OverclockSetting.GpuSetting);
+            GpuOverclockStructure gpu = data.OverclockSetting.GpuSetting;
+            if (gpu != null && (GpuOverclokSettings == null || gpu.UpdateDate > GpuOverclokSettings.UpdateDate))
+                GpuOverClockPage.NotifyUpdate(gpu);
+        }
+
+        /// <summary>Until the hub holds a GPU setting: overclocking off, each GPU's fan left to the driver.</summary>
+        private static GpuOverclockStructure DefaultGpuSetting(int gpuCount)
+        {
+            return new GpuOverclockStructure
+            {
+                FanModeIndex = Enumerable.Repeat(0, gpuCount).ToList(),
+                ManualRPMValue = Enumerable.Repeat(40, gpuCount).ToList(),
+                CustomMode = new List<V2CustomFan>()
+            };
         }
     }
 }

@@ -62,6 +62,10 @@ namespace CAMV2.V2_UserControl
             // Close Popup
             HostListMenu.IsOpen = false;
             IsSelectServer = true;
+            SetGraph2.MainWindow.ChangeHostComboBoxIndex = SelectedIndex;
+            SetMultipleServer.ConnectToHostName = SetMultipleServer.LinkPcData[SelectedIndex].hostname;
+            SetGraph2.MainWindow.SetCurrentHostText(((Label)sender).Content.ToString());
+            SetGraph2.MainWindow.ChangeServerFlow();
         }
 
 
@@ -105,6 +109,9 @@ namespace CAMV2.V2_UserControl
             IsSelectServer = false;
             HostListMenu.IsOpen = true;
             HostListMenu.StaysOpen = false;
+            Clear();
+            for (int i = 0; SetMultipleServer.LinkPcData != null && i < SetMultipleServer.LinkPcData.Length && i < 5; i++)
+                ShowThenSetName(i, string.IsNullOrEmpty(SetMultipleServer.LinkPcData[i].hostnickname) ? SetMultipleServer.LinkPcData[i].hostname : SetMultipleServer.LinkPcData[i].hostnickname);
         }
 
 

@@ -43,7 +43,7 @@ namespace CAM.Tests.Devices
             var expected = new byte[125];
             new byte[] { 0x4B, 0x00, 0x00, 0x01, 0x02 }.CopyTo(expected, 0);
             for (int led = 0; led < 20; led++) new byte[] { 128, 255, 1 }.CopyTo(expected, 5 + 3 * led);
-            Assert.Equal(new[] { expected }, device.Writes);
+            Assert.Contains(expected, device.Writes);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using CAMV2.Data.HardwareStructure;
+using CAMV2.Core.XMLRecord;
 using CAMV2.V2_Class;
 
 namespace CAMV2.V2_UserControl
@@ -13,6 +14,9 @@ namespace CAMV2.V2_UserControl
     {
         private readonly List<FullScreenChartComponent> _charts = new List<FullScreenChartComponent>();
         private FullScreenDiskSet _disks;
+        private LineCollection[] _builtFor;
+        private List<GraphXMLStructure> _hourList, _dayList;
+        private int _minute = -1;
 
         public FullScreenWindow()
         {
@@ -25,28 +29,57 @@ namespace CAMV2.V2_UserControl
 
         void IComputerDataHandler.NotifyUpdate(MyComputer data)
         {
+            // Runs after the advanced panel's update of the same Report (handlers are called in that order): the
+            // full-screen lines show the collections that panel builds and fills, its hour and day lists and max/min.
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                if (data == null || data.CPUs == null)
+                SetAndCleanChart shared = SetGraph2.SetAndCleanCharts;
+                if (data == null || data.CPUs == null || shared.CollectionCpuSecH == null)
                     return;
-                if (_charts.Count == 0)
-                    BuildCharts(data);
+                if (_builtFor != shared.CollectionCpuSecH)
+                    BuildCharts();
                 AdvancedLoading.Visibility = Visibility.Collapsed;
                 if (!IsVisible)
                     return;
                 GraphDataCache cache = GraphDataCacheHelper.CloneGraphDataCache(data);
+                bool newMinute = _minute != data.LastUpdateTime.Minute && AdvancedPanelDashboard.DataListPerMin.Count > 0;
+                _minute = data.LastUpdateTime.Minute;
                 foreach (FullScreenChartComponent chart in _charts)
+                {
                     chart.PrintRealTimeSec(cache);
+                    chart.PrintMaxMinTemp();
+                    if (newMinute)
+                        chart.Print60MinuteCharts(AdvancedPanelDashboard.DataListPerMin[0]);
+                    if (_hourList != AdvancedPanelDashboard._hourList)
+                        chart.PrintHistoryByHour(AdvancedPanelDashboard._hourList, data);
+                    if (_dayList != AdvancedPanelDashboard._dayList)
+                        chart.PrintHistoryByDay(AdvancedPanelDashboard._dayList, data);
+                }
+                _hourList = AdvancedPanelDashboard._hourList;
+                _dayList = AdvancedPanelDashboard._dayList;
+                // the collections stay in batch mode unless shown; full screen shows them every second
+                foreach (LineCollection[] lines in new[] { shared.CollectionCpuSecH, shared.CollectionCpuSecL, shared.CollectionGpuSecH,
+                    shared.CollectionGpuSecL, shared.CollectionRamSec, shared.CollectionNetSec, shared.CollectionCpuMinH,
+                    shared.CollectionCpuMinL, shared.CollectionGpuMinH, shared.CollectionGpuMinL, shared.CollectionRamMin, shared.CollectionNetMin })
+                    foreach (LineCollection line in lines)
+                        if (line != null && line.ValueList != null)
+                            line.ValueList.IsBatchModeActive = false;
                 _disks.RefreshDiskUI(data, 0);
             }));
         }
 
-        private void BuildCharts(MyComputer data)
+        private void BuildCharts()
         {
-            AddChart(data.CPUs.Length, "CPU");
-            AddChart(data.GPUs == null ? 0 : data.GPUs.Length, "GPU");
-            AddChart(1, "RAM");
-            AddChart(1, "NET");
+            GraphSetting count = AdvancedPanelDashboard.AllCounts.GraphCount;
+            _builtFor = SetGraph2.SetAndCleanCharts.CollectionCpuSecH;
+            _hourList = _dayList = null;
+            _minute = -1;
+            _charts.Clear();
+            ChartPanel.Children.Clear();
+            AddChart(count.CpuCount, "CPU");
+            AddChart(count.GpuCount, "GPU");
+            AddChart(count.RamCount, "RAM");
+            AddChart(count.NetCount, "NET");
             AddChart(1, "Fps");
             _disks = new FullScreenDiskSet();
             ChartPanel.Children.Add(_disks);

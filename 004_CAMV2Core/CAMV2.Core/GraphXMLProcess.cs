@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using CAMV2.Core.XMLRecord;
-using CAMV2.Data.HardwareStructure;
 using CAMV2.Hardware.Detect;
 
 namespace CAMV2.Core
@@ -20,7 +18,7 @@ namespace CAMV2.Core
             try
             {
                 if (!_isLoaded) LoadAll();
-                SetNode(node, computer._aComputer);
+                node.NowTime = TimeNow.FromData(computer._aComputer);
                 DateTime now = DateTime.Now;
                 AddNode(EntryPoint._hourList, node, 24, a => a.Year == now.Year && a.Month == now.Month && a.Day == now.Day && a.Hour == now.Hour, "DataHistory-Hour.json");
                 AddNode(EntryPoint._weekList, node, 7, a => a.Year == now.Year && a.Month == now.Month && a.Day == now.Day, "DataHistory-Week.json");
@@ -56,20 +54,6 @@ namespace CAMV2.Core
                 while (list.Count > max) list.RemoveAt(list.Count - 1);
                 XMLProcessHelper.SaveJsonRecord(list, path);
             }
-        }
-
-        private static void SetNode(GraphXMLStructure node, MyComputer data)
-        {
-            DateTime now = DateTime.Now;
-            node.NowTime = new TimeNow()
-            {
-                Year = now.Year, Month = now.Month, Day = now.Day, Hour = now.Hour, Minute = now.Minute, Second = now.Second,
-                Cpus = (data.CPUs ?? new CPU[0]).Select(a => new GraphDeviceNode() { Name = a.Name, Load = a.Load, Temperature = a.Temperature }).ToArray(),
-                Gpus = (data.GPUs ?? new GPU[0]).Select(a => new GraphDeviceNode() { Name = a.Name, Load = a.CoreLoad, Temperature = a.Temperature }).ToArray(),
-                Ram = new GraphDeviceNode() { Name = "RAM", Load = data.RAM != null ? data.RAM.Load : 0 },
-                NetWork = new GraphNetWorkNode() { Download = data.NetStatus != null ? data.NetStatus.Download : 0, Upload = data.NetStatus != null ? data.NetStatus.Upload : 0 },
-                Others = new GraphOthersNode() { RamUsedMemory = data.RAM != null ? data.RAM.UsedMemory : 0 }
-            };
         }
     }
 }

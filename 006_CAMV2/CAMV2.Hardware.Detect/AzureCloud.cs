@@ -6,6 +6,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
+using System.Runtime.Serialization.Json;
 using System.Text;
 using CAMV2.Core.XMLRecord;
 using CAMV2.Data.HardwareStructure;
@@ -219,30 +220,41 @@ namespace CAMV2.Hardware.Detect
             if (bytes != null && bytes.Length > 0) data = JsonConvert.DeserializeObject<T>(Encoding.UTF8.GetString(bytes));
         }
 
+        /// <summary>
+        /// Content of a Min/Hrs/Day blob: the history node of the data, zipped (read back by CloudConnection).
+        /// </summary>
+        public static byte[] HistoryBlob(MyComputer data)
+        {
+            return ZipJson(new GraphXMLStructure() { NowTime = TimeNow.FromData(data) }, "data.json");
+        }
+
         public static void UploadCloudBlobByMinute(MyComputer data)
         {
-            UploadBlob(AccountContainer, "Min" + data.NetStatus.HostName + "." + DateTime.Now.ToString("yyyyMMddHHmm") + ".zip", ZipJson(data, "data.json"));
+            UploadBlob(AccountContainer, "Min" + data.NetStatus.HostName + "." + DateTime.Now.ToString("yyyyMMddHHmm") + ".zip", HistoryBlob(data));
         }
 
         public static void UploadCloudBlobByHour(HardwareDetector.Computer computer)
         {
             var data = computer._aComputer;
-            UploadBlob(AccountContainer, "Hrs" + data.NetStatus.HostName + "." + DateTime.Now.ToString("yyyyMMddHH") + ".zip", ZipJson(data, "data.json"));
+            UploadBlob(AccountContainer, "Hrs" + data.NetStatus.HostName + "." + DateTime.Now.ToString("yyyyMMddHH") + ".zip", HistoryBlob(data));
         }
 
         public static void UploadCloudBlobByDay(HardwareDetector.Computer computer, ref string uploadDayTime)
         {
             var data = computer._aComputer;
-            UploadBlob(AccountContainer, "Day" + data.NetStatus.HostName + "." + DateTime.Now.ToString("yyyyMMdd") + ".zip", ZipJson(data, "data.json"));
+            UploadBlob(AccountContainer, "Day" + data.NetStatus.HostName + "." + DateTime.Now.ToString("yyyyMMdd") + ".zip", HistoryBlob(data));
             uploadDayTime = DateTime.Now.Day.ToString();
         }
 
         /// <summary>
-        /// The latest data of this PC (LastUploadData.json), read by other PCs with SyncLastUploadFile.
+        /// The latest data of this PC with its readings now (LastUploadData.json), read by other PCs with SyncLastUploadFile
+        /// and by the core at start.
         /// </summary>
-        public static void UploadCloudBlobByLast<T>(MyComputer data, T current, ref T previous)
+        public static void UploadCloudBlobByLast(MyComputer data, LastUploadStructure current, ref LastUploadStructure previous)
         {
+            current.NowTime = TimeNow.FromData(data);
             UploadBlob(AccountContainer, data.NetStatus.HostName + ".LastUploadData.json", Json(current));
+            XMLProcessHelper.SaveJsonRecord(current, "LastUploadData.json");
             previous = DeepCloneHelper.DeepClone(current);
         }
 
@@ -263,9 +275,21 @@ namespace CAMV2.Hardware.Detect
 
         #region FPS records
 
+        /// <summary>
+        /// In the format of the local file: GameFpsHistory.json is Newtonsoft JSON, the FPSList files DataContract JSON.
+        /// </summary>
         public static void UploadFpsRecord<T>(T records, string fileName)
         {
-            UploadBlob(AccountContainer, FpsFolder + "/" + fileName, Json(records));
+            UploadBlob(AccountContainer, FpsFolder + "/" + fileName, fileName == "GameFpsHistory" ? Json(records) : DataContractJson(records));
+        }
+
+        private static byte[] DataContractJson<T>(T records)
+        {
+            using (var stream = new MemoryStream())
+            {
+                new DataContractJsonSerializer(typeof(T)).WriteObject(stream, records);
+                return stream.ToArray();
+            }
         }
 
         public static void DeleteSpecificFpsRecord(string instanceID)
@@ -281,18 +305,19 @@ namespace CAMV2.Hardware.Detect
         }
 
         /// <summary>
-        /// Copies the account's FPS records to the local FPSRecord folder (GameFpsHistory.json beside the program).
+        /// Copies the account's FPS records to the FPSRecord folder beside the program (GameFpsHistory.json: working folder).
         /// </summary>
         public static void DownloadFpsRecord(ref bool isSuccess)
         {
             isSuccess = false;
             try
             {
-                Directory.CreateDirectory(FpsFolder);
+                var folder = AppDomain.CurrentDomain.BaseDirectory + FpsFolder;
+                Directory.CreateDirectory(folder);
                 foreach (var blob in ListBlobs(AccountContainer, FpsFolder + "/"))
                 {
                     var fileName = blob.name.Substring(FpsFolder.Length + 1);
-                    File.WriteAllBytes(fileName == "GameFpsHistory" ? "GameFpsHistory.json" : Path.Combine(FpsFolder, fileName), DownloadBlob(AccountContainer, blob.name));
+                    File.WriteAllBytes(fileName == "GameFpsHistory" ? "GameFpsHistory.json" : Path.Combine(folder, fileName), DownloadBlob(AccountContainer, blob.name));
                 }
                 isSuccess = true;
             }

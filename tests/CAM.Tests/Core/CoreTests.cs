@@ -155,6 +155,34 @@ namespace CAM.Tests.Core
         }
 
         [Fact]
+        public void HuePlusLightingFromTheHubLeavesAtTheSerialPort()
+        {
+            var device = new CAM.Tests.Devices.DeviceStream
+            {
+                Reply = command => command[0] == 0x8d ? new byte[] { 0, 0x12, 0x34, 0, 2 }
+                                 : command[0] == 0x8c ? new byte[] { 0xC4, 0, 3, 0, (byte)'V' }
+                                 : new byte[] { 0x01 }
+            };
+            MyProtocol.MySerialPortProcess.OpenPortStream = port => port.PortName == "HUECORE" ? device : throw new InvalidOperationException();
+            MyProtocol.MySerialPortProcess.DevicePortList.Add(new MyProtocol.DevicePort { Device = "HuePlus", PortName = "HUECORE", BaudRate = 256000 });
+            EntryPoint._controlHuePlus.DetectDevice(ref EntryPoint.TuningSettings); // as the core's port loop does
+            var settings = DeepCloneHelper.DeepClone(EntryPoint.TuningSettings.HuePlusSettingsList);
+            var page = settings[0].LightingPage;
+            page.WhichTabSelect = "PRESET";
+            page.Channels.LogoLed.IsLedOnOff = page.Channels.RingLed.IsLedOnOff = 0;
+            page.PresetTab.CurrentSelectMode = new PresetChannelInfo
+            {
+                Name = "FIXED", ProfileIndex = 0,
+                ProfileInfoList = new List<PresetSettings> { new PresetSettings { ColorThList = new List<ColorRGB> { new ColorRGB { R = 9, G = 8, B = 7 } }, Speed = 2 } }
+            };
+
+            new ComputerDataHub().UpdateServerHuePlusLightingSetting(settings);
+
+            lock (device.Writes)
+                Assert.Contains(device.Writes, w => w.Length == 125 && w[0] == 0x4B && w[2] == 0x00 && w[5] == 8 && w[6] == 9 && w[7] == 7);
+        }
+
+        [Fact]
         public void LanBroadcastAnnouncesThisHost()
         {
             using (var udp = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 2333)))

@@ -90,6 +90,9 @@ namespace CAMV2.Core
 					subApp.Use<ApiNotifyList>();
 				}));
 
+				foreach (string hubMethod in new[] { "/Get60MinuteList", "/GetCpuOverclockLimit", "/GetCpuOverclockDefault" })
+					app.Map(hubMethod, subApp => subApp.Use<ApiHubMethod>());
+
 				app.Map("/GetCsGoInfo", apiGetCsGoInfoMap ?? (apiGetCsGoInfoMap = subApp =>
 				{
 					subApp.Use<ApiCsGo>();

@@ -408,7 +408,7 @@ namespace CAMV2.V2_UserControl
                         SetGraph2.MainWindow.MainWinToolbar.ShowNormalSizeCAM();
                     else if (MainWindow.WhichCAMSize == SizeOfCAM.Mini)
                         SetGraph2.MainWindow.MainWinToolbar.ShowMinSizeCAM();
-                    else if (MainWindow.WhichCAMSize == SizeOfCAM.FullScreen)
+                    else if (MainWindow.WhichCAMSize == SizeOfCAM.Full)
                         SetGraph2.MainWindow.MainWinToolbar.ShowFullScreenCAM();
                 }
                 // Can close login window

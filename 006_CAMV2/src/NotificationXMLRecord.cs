@@ -928,11 +928,11 @@ namespace CAMV2.Core.XMLRecord
                 NotificationControl.Records.Insert(0, tmp);
                 RaiseCloudSave();
                 if (LoginAccountAPI.IfAnyAccountLogin && LoginAccountAPI.IfThisPcAdded) NotificationAPI.SendNotification(LoginAccountAPI.Account, NotificationAPI.NotificationText(NotificationControl.Records[0], LoginAccountAPI.HostName), "");
-                if (device.Device == "Grid")
+                if (device.Device.StartsWith("Grid"))
                     NotificationControl.BasicSetting.GridLastCount = _detector._aComputer.GridFanHub.Length - 1;
                 else if (device.Device == "Kraken")
                     NotificationControl.BasicSetting.KrakenLastCount = _detector._aComputer.KrakenCooler.Length - 1;
-                else if (device.Device == "Hue")
+                else if (device.Device.StartsWith("Hue"))
                     NotificationControl.BasicSetting.HueLastCount = _detector._aComputer.HuePlusLed.Length - 1;
 
                 XMLProcessHelper.SaveJsonRecord(NotificationControl, "Notification.xml");

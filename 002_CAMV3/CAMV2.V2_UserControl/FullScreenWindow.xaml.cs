@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using System.Windows.Input;
 using CAMV2.Data.HardwareStructure;
 using CAMV2.Core.XMLRecord;
 using CAMV2.V2_Class;
@@ -93,6 +94,43 @@ namespace CAMV2.V2_UserControl
             ChartPanel.Children.Add(chart);
             chart.InitializeChartComponent(count, componentType);
             _charts.Add(chart);
+        }
+
+        private void FullScreen_Loaded(object sender, RoutedEventArgs e)
+        {
+            InitializeToolbarEvent();
+        }
+
+        private void InitializeToolbarEvent()
+        {
+            FullScreenCAMToolbar.CloseBtn.MouseLeftButtonDown -= CloseBtn_MouseLeftButtonDown;
+            FullScreenCAMToolbar.MinWindowBtn.MouseLeftButtonDown -= MinWindowBtn_MouseLeftButtonDown;
+            FullScreenCAMToolbar.MaxWindowBtn.MouseLeftButtonDown -= MaxWindowBtn_MouseLeftButtonDown;
+
+            FullScreenCAMToolbar.CloseBtn.MouseLeftButtonDown += CloseBtn_MouseLeftButtonDown;
+            FullScreenCAMToolbar.MinWindowBtn.MouseLeftButtonDown += MinWindowBtn_MouseLeftButtonDown;
+            FullScreenCAMToolbar.MaxWindowBtn.MouseLeftButtonDown += MaxWindowBtn_MouseLeftButtonDown;
+        }
+
+        private void MaxWindowBtn_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            FullScreenCAMToolbar.ShowNormalSizeCAM();
+        }
+
+        private void MinWindowBtn_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            this.WindowState = WindowState.Minimized;
+        }
+
+        private void CloseBtn_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            this.Hide();
+        }
+
+        private void FullScreen_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            e.Cancel = true;
+            this.Hide();
         }
 
         public void ChangeLanuage()

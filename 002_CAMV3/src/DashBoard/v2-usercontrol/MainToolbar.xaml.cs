@@ -647,6 +647,11 @@ namespace CAMV2.V2_UserControl
 
             CameraBtn.MouseLeftButtonDown -= CameraBtn_Click;
             CameraBtn.MouseLeftButtonDown += CameraBtn_Click;
+
+            Sun.MouseLeftButtonDown -= DarkMode_MouseLeftButtonDown;
+            Moon.MouseLeftButtonDown -= DarkMode_MouseLeftButtonDown;
+            Sun.MouseLeftButtonDown += DarkMode_MouseLeftButtonDown;
+            Moon.MouseLeftButtonDown += DarkMode_MouseLeftButtonDown;
         }
 
         public void SaveWindows(MainWindow mainWin)

@@ -483,7 +483,7 @@ namespace CAMV2
                     _conn.Stop();
                     Thread.Sleep(100);
                 }
-                _conn = new ServerConnection("http://" + ipAddress + ":9143");
+                _conn = new ServerConnection("http://" + ipAddress + ":9143/");
                 _conn.BuildAuthenticatedConnection(
                     SetMultipleServer.CamPageRoot.LoginWindowRoot.UserAccount,
                     SetMultipleServer.AuthenticateToken);

@@ -46,7 +46,7 @@ namespace CAMV2
         {
             get
             {
-                return _host;
+                return _host.TrimEnd('/');
             }
         }
         private Microsoft.AspNet.SignalR.Client.HubConnection _externalConnection = null;

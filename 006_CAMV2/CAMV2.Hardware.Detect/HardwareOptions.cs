@@ -43,7 +43,8 @@ namespace CAMV2.Hardware.Detect
         public static List<IHardwareInfo> AmdGPU = new List<IHardwareInfo>();
 
         /// <summary>
-        /// GPU fan speed (%) from the overclock setting: mode 1 manual speed, mode 2+ a custom curve over the GPU temperature.
+        /// GPU fan speed (%) from the overclock setting: mode 1 manual speed, mode 2+ a custom curve over the GPU temperature;
+        /// handed to the GPU's "GPU Fan" control (the GPU of the same name, in the order the detector lists them).
         /// </summary>
         public void SetFan(MyComputer data, ref TuningSettingStructure settings, Hysteresis[] gpuHysteresis)
         {
@@ -55,9 +56,13 @@ namespace CAMV2.Hardware.Detect
                 int mode = gpuSetting.FanModeIndex[i];
                 if (mode == 0) continue; // fan left to the driver
                 double temperature = gpuHysteresis != null && i < gpuHysteresis.Length && Hysteresis.IsHysteresis ? gpuHysteresis[i].LastValue : data.GPUs[i].Temperature;
-                data.GPUs[i].FanControl = mode == 1 || gpuSetting.CustomMode == null || mode - 2 >= gpuSetting.CustomMode.Count
+                double speed = mode == 1 || gpuSetting.CustomMode == null || mode - 2 >= gpuSetting.CustomMode.Count
                     ? gpuSetting.ManualRPMValue[i]
                     : Common.CalculateSlopeValue(temperature, gpuSetting.CustomMode[mode - 2].SpeedTempCurve);
+                string name = data.GPUs[i].Name;
+                IHardware gpu = NvGPU.Concat(AmdGPU).OfType<IHardware>().Where(a => a.Name == name).ElementAtOrDefault(data.GPUs.Take(i).Count(a => a.Name == name));
+                ISensor fan = gpu?.Sensors.FirstOrDefault(a => a.Name == "GPU Fan" && a.SensorType == SensorType.Control);
+                fan?.Control.SetSoftware((float)speed);
             }
         }
     }

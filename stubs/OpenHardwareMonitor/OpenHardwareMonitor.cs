@@ -5,6 +5,7 @@
 //   "Sensors": [ { "Name": "CPU Core #1", "SensorType": "Temperature", "Value": 45.5 } ],
 //   "Values": { "GPU Vendor": "NVIDIA", ... } (GPU information), "Drives": [ "C:\\" ], "SmartData": [ {HDDSmartData} ] } ] }
 // The file is read again on each IHardware.Update(), so the values may change while the program runs.
+// A value given to a sensor's Control (SetSoftware) is kept by its hardware and reported as that sensor's value.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,6 +42,12 @@ namespace OpenHardwareMonitor.Hardware
         string Name { get; }
         SensorType SensorType { get; }
         float? Value { get; }
+        IControl Control { get; }
+    }
+
+    public interface IControl
+    {
+        void SetSoftware(float value);
     }
 
     public interface IHardware
@@ -116,17 +123,27 @@ namespace OpenHardwareMonitor.Hardware
         }
     }
 
-    internal class Sensor : ISensor
+    internal class Sensor : ISensor, IControl
     {
+        internal Dictionary<string, float> Software;
+
         public string Name { get; set; }
         public SensorType SensorType { get; set; }
         public float? Value { get; set; }
+        public IControl Control { get { return this; } }
+
+        public void SetSoftware(float value)
+        {
+            Software[Name] = value;
+            Value = value;
+        }
     }
 
     internal class SensorHardware : IHardware
     {
         private string _file;
         private int _index;
+        private readonly Dictionary<string, float> _software = new Dictionary<string, float>();
 
         public string Name { get; private set; }
         public HardwareType HardwareType { get; private set; }
@@ -140,9 +157,10 @@ namespace OpenHardwareMonitor.Hardware
             HardwareType = (HardwareType)Enum.Parse(typeof(HardwareType), (string)item["HardwareType"]);
             Sensors = (item["Sensors"] as JArray ?? new JArray()).Select(s => (ISensor)new Sensor
             {
+                Software = _software,
                 Name = (string)s["Name"],
                 SensorType = (SensorType)Enum.Parse(typeof(SensorType), (string)s["SensorType"]),
-                Value = (float?)s["Value"]
+                Value = _software.ContainsKey((string)s["Name"]) ? _software[(string)s["Name"]] : (float?)s["Value"]
             }).ToArray();
         }
 

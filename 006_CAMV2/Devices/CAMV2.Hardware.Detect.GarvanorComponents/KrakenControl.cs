@@ -63,7 +63,7 @@ namespace CAMV2.Hardware.Detect.GarvanorComponents
 
         /// <summary>
         /// 0x10, colour 1, colour 2, alert colour, alert temperature, interval 1, interval 2,
-        /// not blinking, fading, blinking, enable, 0x00, 0x01: sent when the lighting setting changed.
+        /// not blinking, fading, blinking, enable (0 when the LED is switched off), 0x00, 0x01: sent when the lighting setting changed.
         /// </summary>
         public void SetLightingToDevice(TuningSettingStructure tuningSettings)
         {
@@ -72,7 +72,8 @@ namespace CAMV2.Hardware.Detect.GarvanorComponents
                 for (int i = 0; i < HidHelper._deviceCount && tuningSettings?.KrakenSettingsList != null && i < tuningSettings.KrakenSettingsList.Count; i++)
                 {
                     PresetChannelInfo mode = tuningSettings.KrakenSettingsList[i].LightingPage.PresetTab.CurrentSelectMode;
-                    string json = JsonConvert.SerializeObject(mode);
+                    bool enable = tuningSettings.KrakenSettingsList[i].LightingPage.Channels.LogoLed.IsLedOnOff == 0; // 1: switched off on the lighting page
+                    string json = JsonConvert.SerializeObject(mode) + enable;
                     if (json == _lastLighting[i]) continue;
                     _lastLighting[i] = json;
 
@@ -84,7 +85,7 @@ namespace CAMV2.Hardware.Detect.GarvanorComponents
                     byte[] package = new byte[]
                     {
                         0x10, first.R, first.G, first.B, second.R, second.G, second.B, 0xFF, 0x00, 0x00, 0x3C,
-                        interval, interval, (byte)(blinking ? 0 : 1), (byte)(fading ? 1 : 0), (byte)(blinking ? 1 : 0), 0x01, 0x00, 0x01
+                        interval, interval, (byte)(blinking ? 0 : 1), (byte)(fading ? 1 : 0), (byte)(blinking ? 1 : 0), (byte)(enable ? 1 : 0), 0x00, 0x01
                     };
                     HidHelper._deviceDriver[i].Write(package);
                 }

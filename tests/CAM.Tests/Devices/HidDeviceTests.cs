@@ -67,6 +67,25 @@ namespace CAM.Tests.Devices
         }
 
         [Fact]
+        public void Kraken_LedSwitchedOff_SendsEnableZero()
+        {
+            var control = new KrakenControl(new HardwareDetector.Computer());
+            var device = new DeviceStream();
+            control.HidHelper.OpenDevices(0xB200, new List<Stream> { device }, new List<string> { "K-1" });
+            // DetectDevice sizes this for the coolers it finds
+            typeof(KrakenControl).GetField("_lastLighting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(control, new string[1]);
+            var setting = new KrakenSettingStructure();
+            setting.InitialKrakenSettings(DateTime.Now, 0);
+            var tuning = new TuningSettingStructure { KrakenSettingsList = new List<KrakenSettingStructure> { setting } };
+
+            control.SetLightingToDevice(tuning);
+            setting.LightingPage.Channels.LogoLed.IsLedOnOff = setting.LightingPage.Channels.RingLed.IsLedOnOff = 1; // as the lighting page's switch sets it
+            control.SetLightingToDevice(tuning);
+
+            Assert.Equal(new byte[] { 1, 0 }, device.Writes.Select(w => w[16]));
+        }
+
+        [Fact]
         public void LumiH7_TwoChannels_GiveOneHidReportEach()
         {
             var control = new LumiH7Control(new HardwareDetector.Computer());

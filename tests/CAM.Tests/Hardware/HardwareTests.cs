@@ -44,6 +44,56 @@ namespace CAM.Tests.Hardware
         }
 
         [Fact]
+        public void GpuFanSpeedFromTheOverclockPageReachesTheGpu()
+        {
+            string previous = Environment.GetEnvironmentVariable("CAM_OHM_SENSORS");
+            Environment.SetEnvironmentVariable("CAM_OHM_SENSORS", InTempFolder.DataFile("sensors.json"));
+            try
+            {
+                GpuOverclock.NvGPU.Clear(); // the detector collects the GPUs of this computer at its update
+                var computer = new HardwareDetector.Computer();
+                computer.BuildAllComponents();
+                computer.SetSDK(new CPUIDSDK());
+                computer.Update();
+                var settings = new TuningSettingStructure { OverclockSetting = new OverclockStructure { GpuSetting = new GpuOverclockStructure
+                {
+                    IsFanEnable = true, FanModeIndex = new List<int> { 1 }, ManualRPMValue = new List<int> { 55 }
+                } } };
+
+                new GpuOverclock().SetFan(computer._aComputer, ref settings, null); // as the core's loop does each second
+                computer.Update();
+
+                Assert.Equal(55, computer._aComputer.GPUs[0].FanControl);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("CAM_OHM_SENSORS", previous);
+            }
+        }
+
+        [Fact]
+        public void KrakenXFanBelowItsLimitGivesARecord()
+        {
+            InTempFolder.Run(dir =>
+            {
+                if (NotificationXMLRecord.NotificationControl.Records == null)
+                    NotificationXMLRecord.NotificationControl.Records = new List<NotificationRecordStructure>();
+                var computer = new HardwareDetector.Computer();
+                computer._aComputer.KrakenX_Cooler = new[] { new CAMV2.Data.KrakenX { Name = "Test Kraken X", FanRPM = 300, PumpRPM = 2000, LiquidTemperature = 30 } };
+                var control = new KrakenX_Backend.KrakenX_Control(computer)
+                {
+                    KrakenNotifySettingList = new List<KrakenXNotificationStructure> { new KrakenXNotificationStructure { NameAndPort = "KrakenX", FanNotify = true, FanRpmLowerLimit = 400 } }
+                };
+
+                control.AddKrakenNotification(); // as DetectDevice does for the first Kraken X
+                for (int i = 0; i < 6; i++)
+                    new NotificationXMLRecord().TriggerEvent(); // as the core's loop does
+
+                Assert.Contains(NotificationXMLRecord.NotificationControl.Records, a => a.Type == AlertType.Fan && a.Name == "Test Kraken X");
+            });
+        }
+
+        [Fact]
         public void NotificationOnlyWhenReadingCrossesLimitAndIsSaved()
         {
             InTempFolder.Run(dir =>

@@ -46,7 +46,9 @@ namespace DataXMLRecord
         MainboardAverageTemp, CpuAverageLoad, SpecModificationsHDD, SpecModificationsRAM, SpecModificationsGPU, SpecModificationsAdd, SpecModificationsRemove,
         SpecModificationsChange, WelcomeMessage, CAMComponentInstall, GridVoltageRange, GridWatt, GridFanNotWork, KrakenPump, KrakenWaterTemp, KrakenFan, 
         ClearNotifications, InternetOnOff, Disconnect, UploadSettingFailed, Custom, KrakenXPump, KrakenXWaterTemp, KrakenXFan,
-        Corsair_WaterInTemp, Corsair_WaterOutTemp, CpuOverLoadTime, CpuTemp, CustomNotification, DeviceDisconnected, DeviceInstallNotConnect, Disconnected, Fan, GpuTemp, HddHeat, HwMonitor_DeviceDisconnect, InternalError, Kraken_Fan_Speed, Kraken_Pump_Speed, Mb_Fan1_Speed, Mb_Fan2_Speed, Pump, RamUsage, Water, WelcomeUserName, cpuAverage, cpuPercentage, cpuTemp, fanSpeed, gpuPercentage, gpuTemp, gridDisconnect, gridFanDamaged, gridWattOverLoad, hddLoad, hddTemp, installComponent, krakenGOneFanError, krakenGOnePumpError, krakenGOneWaterTempError, krakenMini, krakenWaterTemp, mbAverage, ramLoad, saveSetting, voltageChanged, welcome
+        Corsair_WaterInTemp, Corsair_WaterOutTemp, CpuOverLoadTime, CpuTemp, CustomNotification, DeviceDisconnected, DeviceInstallNotConnect, Disconnected, GpuTemp, HddHeat, HwMonitor_DeviceDisconnect, InternalError, Kraken_Fan_Speed, Kraken_Pump_Speed, Mb_Fan1_Speed, Mb_Fan2_Speed, RamUsage, WelcomeUserName, cpuAverage, cpuPercentage, cpuTemp, fanSpeed, gpuPercentage, gpuTemp, gridDisconnect, gridFanDamaged, gridWattOverLoad, hddLoad, hddTemp, installComponent, krakenGOneFanError, krakenGOnePumpError, krakenGOneWaterTempError, krakenMini, krakenWaterTemp, mbAverage, ramLoad, saveSetting, voltageChanged, welcome,
+        // Kraken X alerts (KrakenX_Control) under the names NotificationXMLRecord handles: fan and pump below, liquid above the limit
+        Fan = Kraken_Fan_Speed, Pump = Kraken_Pump_Speed, Water = Corsair_WaterInTemp
     }
 
 }

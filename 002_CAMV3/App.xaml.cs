@@ -23,14 +23,19 @@ namespace CAMV2
             // files are opened by relative path beside the exe
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             CAMV2.Data.CAMDataContext.CAMVersion = _currentVesrion;
+            GlobalMessageQueue.PostMessage("------1.Set crash handler", MessageType.Developer, 0);
             CriticalCrashContext.CrashHandler = message => GlobalMessageQueue.PostMessage(message, MessageType.Error);
 
+            GlobalMessageQueue.PostMessage("------2.Initialize core", MessageType.Developer, 0);
             EntryPoint.Initialize();
+            GlobalMessageQueue.PostMessage("------3.Load CAM setting", MessageType.Developer, 0);
             EntryPoint.LoadCAMSetting();
 
+            GlobalMessageQueue.PostMessage("------4.Start IPC server", MessageType.Developer, 0);
             ChannelServices.RegisterChannel(new IpcServerChannel("CAMIPCV2"), false);
             CAMIPCServer.Intialize();
 
+            GlobalMessageQueue.PostMessage("------5.Start core thread", MessageType.Developer, 0);
             Task.Run(() => EntryPoint.InternalRun());
 
             CAMV2.MainWindow window = new CAMV2.MainWindow();

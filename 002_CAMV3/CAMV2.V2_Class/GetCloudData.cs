@@ -33,36 +33,7 @@ namespace CAMV2.V2_Class
         /// <summary>Fills the missing periods of a newest-first history with empty nodes, up to count nodes back from the newest.</summary>
         public static void InsertNoDataPoint(List<GraphXMLStructure> list, string unit, int count, MyComputer data)
         {
-            DateTime newest = list.Count > 0 ? ToTime(list[0].NowTime) : DateTime.Now;
-            Func<DateTime, DateTime> period = unit == "Day" ? (Func<DateTime, DateTime>)(a => a.Date) : unit == "Hour" ? (Func<DateTime, DateTime>)(a => a.Date.AddHours(a.Hour)) : a => a.Date.AddHours(a.Hour).AddMinutes(a.Minute);
-            Func<DateTime, int, DateTime> back = unit == "Day" ? (Func<DateTime, int, DateTime>)((a, i) => a.AddDays(-i)) : unit == "Hour" ? (Func<DateTime, int, DateTime>)((a, i) => a.AddHours(-i)) : (a, i) => a.AddMinutes(-i);
-            var filled = new List<GraphXMLStructure>();
-            for (int i = 0; i < count; i++)
-            {
-                DateTime time = period(back(newest, i));
-                GraphXMLStructure node = list.FirstOrDefault(a => a.NowTime != null && period(ToTime(a.NowTime)) == time);
-                filled.Add(node ?? new GraphXMLStructure() { NowTime = EmptyNode(time, data) });
-            }
-            list.Clear();
-            list.AddRange(filled);
-        }
-
-        private static DateTime ToTime(TimeNow t)
-        {
-            return new DateTime(t.Year, t.Month, t.Day, t.Hour, t.Minute, t.Second);
-        }
-
-        private static TimeNow EmptyNode(DateTime time, MyComputer data)
-        {
-            return new TimeNow()
-            {
-                Year = time.Year, Month = time.Month, Day = time.Day, Hour = time.Hour, Minute = time.Minute, Second = time.Second,
-                Cpus = (data.CPUs ?? new CPU[0]).Select(a => new GraphDeviceNode() { Name = a.Name }).ToArray(),
-                Gpus = (data.GPUs ?? new GPU[0]).Select(a => new GraphDeviceNode() { Name = a.Name }).ToArray(),
-                Ram = new GraphDeviceNode() { Name = "RAM" },
-                NetWork = new GraphNetWorkNode(),
-                Others = new GraphOthersNode()
-            };
+            CAMV2.Core.CheckIfDataContiuous.SetByPeriod(list, unit, count, data);
         }
 
         /// <summary>The Grid+, Kraken and Hue+ data the PC uploaded (GridData, KrakenData, HueData) into Data.</summary>

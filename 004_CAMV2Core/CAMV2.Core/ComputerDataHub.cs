@@ -73,12 +73,16 @@ namespace CAMV2.Core
             return index >= 0 && index < list.Count ? list[index] : new MyComputer();
         }
 
+        // 60 readings, a minute apart, as the charts index them (no-data readings where none was saved).
         public List<MyComputer> Get60MinuteList()
         {
+            List<MyComputer> list;
             lock (EntryPoint.MinDataList)
             {
-                return EntryPoint.MinDataList.ToList();
+                list = EntryPoint.MinDataList.ToList();
             }
+            CheckIfDataContiuous.SetByMinute(list, 60);
+            return list;
         }
 
         public List<MyComputer> GetMinuteList_Graph()
@@ -86,14 +90,26 @@ namespace CAMV2.Core
             return Get60MinuteList();
         }
 
+        // the history lists in the shape the charts index: 24 hours and 31 days back from the newest node, no-data nodes where none was saved.
+        private static List<GraphXMLStructure> Continuous(List<GraphXMLStructure> history, string unit, int count)
+        {
+            List<GraphXMLStructure> list;
+            lock (history)
+            {
+                list = history.ToList();
+            }
+            CheckIfDataContiuous.SetByPeriod(list, unit, count, EntryPoint._computer._aComputer);
+            return list;
+        }
+
         public List<GraphXMLStructure> GetHourList()
         {
-            return EntryPoint._hourList;
+            return Continuous(EntryPoint._hourList, "Hour", 24);
         }
 
         public List<GraphXMLStructure> GetHourList_Graph()
         {
-            return EntryPoint._hourList;
+            return GetHourList();
         }
 
         public List<GraphXMLStructure> GetWeekList_Graph()
@@ -103,7 +119,7 @@ namespace CAMV2.Core
 
         public List<GraphXMLStructure> GetMonthList()
         {
-            return EntryPoint._monthList;
+            return Continuous(EntryPoint._monthList, "Day", 31);
         }
 
         // whole year: one node per month; else the days of the given month (0 = January).
@@ -154,6 +170,7 @@ namespace CAMV2.Core
 
         public void SetHDDDetectionOption(bool enable)
         {
+            EntryPoint._computer.EnableHddDector(enable);
             EntryPoint.CamPageRoot.CAMSetting.HddDetection = enable;
             XMLProcessHelper.SaveXMLRecord<CamPageRootTabItem>(EntryPoint.CamPageRoot, "V2CamPageSaving.xml");
         }
@@ -541,7 +558,15 @@ namespace CAMV2.Core
                         result.RandomRead = Measure(randomSize, () => { for (int i = 0; i < randomSize / 4096; i++) { file.Position = random.Next(size / 4096) * 4096L; file.Read(block, 0, 4096); } });
                     }
                 }
-                catch (Exception ex) { GlobalMessageQueue.PostExceptionMessage("drive benchmark fail", ex); }
+                catch (Exception ex)
+                {
+                    GlobalMessageQueue.PostExceptionMessage("drive benchmark fail", ex);
+                    // the page waits for non-zero results and shows -1 as N/A
+                    if (result.SequentialWrite == 0) result.SequentialWrite = -1;
+                    if (result.SequentialRead == 0) result.SequentialRead = -1;
+                    if (result.RandomWrite == 0) result.RandomWrite = -1;
+                    if (result.RandomRead == 0) result.RandomRead = -1;
+                }
                 finally { try { File.Delete(path); } catch (Exception) { } }
             });
         }

@@ -7,7 +7,7 @@ namespace CAMV2.Core
 {
     /// <summary>
     /// Keeps the history lists of EntryPoint (24 hours, 7 days, 31 days, 12 months and each month's days)
-    /// and their files; SaveXMLPerPeriod is called by the update loop every ten minutes.
+    /// and their files: LoadAll at the core's start, SaveXMLPerPeriod from the update loop every ten minutes.
     /// </summary>
     public class GraphXMLProcess
     {
@@ -32,7 +32,7 @@ namespace CAMV2.Core
             catch (Exception ex) { GlobalMessageQueue.PostExceptionMessage("save graph record fail", ex, 15); }
         }
 
-        private void LoadAll()
+        public void LoadAll()
         {
             _isLoaded = true;
             XMLProcessHelper.LoadJsonRecord(ref EntryPoint._hourList, "DataHistory-Hour.json", "DataHistory-Hour_damaged.json");

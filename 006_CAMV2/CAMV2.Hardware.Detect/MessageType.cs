@@ -11,7 +11,6 @@ namespace CAMV2.Hardware.Detect
         Error,
         Trace,
         Loading,
-        Developer,
         UIMessage,
         Hint,
         Alert,
@@ -33,12 +32,10 @@ namespace CAMV2.Hardware.Detect
         EXCEPTION,
         Error_Icon,
         Warning,
-        Message,
         DEBUG,
         ErrorMessage,
         LogException,
         WARNING,
-        RemarkMessage,
         InternalError,
         CommonException,
         FATAL_ERROR,
@@ -46,7 +43,11 @@ namespace CAMV2.Hardware.Detect
         RELEASE_ERROR,
         BackgroundVerbose,
         UI,
-        NOTIFY
+        NOTIFY,
+        // the start's numbered loading steps are posted under these names
+        Developer = Loading,
+        Message = Loading,
+        RemarkMessage = Loading
     }
 
     public class MessageSubscribeArgs : EventArgs

@@ -131,6 +131,7 @@ namespace CAMV2.Core
             ControlCpuOC = new CpuOverclock();
             _yearListDataPath = "DataHistory-Year.xml";
             _yearListDataPathDamaged = "DataHistory-Year_damaged.xml";
+            _graphProcess.LoadAll();
             UploadDayTime = "";
             UploadHourTime = "";
             UploadMinuteTime = DateTime.Now;

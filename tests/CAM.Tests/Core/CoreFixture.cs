@@ -5,7 +5,9 @@ using System.Net.Http;
 using System.Runtime.Remoting;
 using System.Threading;
 using CAMV2.Core;
+using CAMV2.Core.XMLRecord;
 using CAMV2.Hardware.Detect;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace CAM.Tests.Core
@@ -30,6 +32,12 @@ namespace CAM.Tests.Core
             WriteCpu(50);
             Environment.SetEnvironmentVariable("CAM_OHM_SENSORS", SensorsFile);
             Environment.SetEnvironmentVariable("CAM_BROADCAST_ADDRESS", "127.0.0.1");
+            // an hour of history saved by an earlier run, at 77 °C
+            DateTime earlier = DateTime.Now.AddHours(-1);
+            File.WriteAllText("DataHistory-Hour.json", JsonConvert.SerializeObject(new[] { new GraphXMLStructure { NowTime = new TimeNow
+            {
+                Year = earlier.Year, Month = earlier.Month, Day = earlier.Day, Hour = earlier.Hour, Cpus = new[] { new GraphDeviceNode { Name = "Test CPU", Temperature = 77 } }
+            } } }));
 
             CriticalCrashContext.CrashHandler = message => { lock (Crashes) Crashes.Add(message); };
             EntryPoint.Initialize();

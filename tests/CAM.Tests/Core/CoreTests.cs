@@ -34,6 +34,14 @@ namespace CAM.Tests.Core
         }
 
         [Fact]
+        public void TheCoresStartStepsCountForTheLoginsLoadingBar()
+        {
+            // App.OnStartup posts 1-5, the window 6 and one of 7/8/9; the core's steps are these 13 (14 is posted without a suppress interval)
+            var steps = new[] { 10, 11, 12, 13, 15, 16, 17, 18, 19, 20, 21, 22, 23 };
+            CoreFixture.WaitFor(() => steps.All(n => GlobalMessageQueue.LoadingProcessList.Any(m => m.StartsWith("------" + n + "."))), 15);
+        }
+
+        [Fact]
         public void WebApiAnswersWithTheInputReadings()
         {
             Assert.Equal("alive", _core.Get("lifetime"));
@@ -45,6 +53,56 @@ namespace CAM.Tests.Core
                 Assert.Equal(50, (double)JArray.Parse(_core.Get(path))[0]["NowTime"]["Cpus"][0]["Temperature"]);
             foreach (string path in new[] { "GetKrakenList", "GetGridList", "GetHueList" })
                 Assert.False(JToken.Parse(_core.Get(path)).HasValues); // no such device in the input
+        }
+
+        [Fact]
+        public void HistoryListsAtTheStartComeInTheShapeTheChartsIndex()
+        {
+            var hub = new ComputerDataHub();
+            CoreFixture.WaitFor(() => EntryPoint._computer._aComputer.CPUs[0].Name != null, 15); // the window opens ADVANCED on the first report
+            List<MyComputer> minutes;
+            lock (EntryPoint.MinDataList)
+            {
+                // the first minute after a fresh start: nothing recorded yet
+                var recorded = EntryPoint.MinDataList.ToList();
+                EntryPoint.MinDataList.Clear();
+                minutes = hub.Get60MinuteList();
+                EntryPoint.MinDataList.AddRange(recorded);
+            }
+            List<GraphXMLStructure> hours = hub.GetHourList(), days = hub.GetMonthList();
+            Func<TimeNow, DateTime> time = t => new DateTime(t.Year, t.Month, t.Day, t.Hour, 0, 0);
+
+            Assert.Equal(60, minutes.Count); // AdvancedPanelDashboard.MinuteUnitUpdate reads [0]
+            Assert.All(minutes, m => Assert.Equal("Test CPU", m.CPUs.Single().Name));
+            Assert.Equal(Enumerable.Range(0, 24).Select(i => time(hours[0].NowTime).AddHours(-i)), hours.Select(h => time(h.NowTime)));
+            Assert.Equal(Enumerable.Range(0, 31).Select(i => time(days[0].NowTime).Date.AddDays(-i)), days.Select(d => time(d.NowTime).Date));
+            Assert.All(hours.Concat(days), h => Assert.Single(h.NowTime.Cpus));
+            Assert.Contains(hours, h => h.NowTime.Cpus[0].Temperature == 77); // saved before the start, loaded by Initialize
+        }
+
+        [Fact]
+        public void HddSwitchFromTheHubReachesTheDetector()
+        {
+            Assert.Null(EntryPoint._computer._aComputer.HDDs); // the detector starts with HDD detection off
+            new ComputerDataHub().SetHDDDetectionOption(true);
+            try
+            {
+                // the HDDs are built (here without names: Mono has no WMI) and read each update from then on
+                CoreFixture.WaitFor(() => EntryPoint._computer._aComputer.HDDs != null, 15);
+            }
+            finally { new ComputerDataHub().SetHDDDetectionOption(false); }
+        }
+
+        [Fact]
+        public void DriveBenchmarkGivesResultsOrTheFailureValueThePageWaitsFor()
+        {
+            var hub = new ComputerDataHub();
+            Func<double[]> results = () => { var r = hub.GetDriveBenchmarkResult(); return new[] { r.SequentialRead, r.SequentialWrite, r.RandomRead, r.RandomWrite }; };
+
+            hub.StartHddBenchmarkSequential(Directory.GetCurrentDirectory(), "Test disk");
+            CoreFixture.WaitFor(() => results().All(v => v > 0), 60);
+            hub.StartHddBenchmarkSequential(Path.Combine(Directory.GetCurrentDirectory(), "no-such-drive"), "Gone");
+            CoreFixture.WaitFor(() => results().All(v => v == -1), 15); // shown as N/A
         }
 
         [Fact]

@@ -38,7 +38,7 @@ namespace CAM.Tests.Core
         {
             // App.OnStartup posts 1-5, the window 6 and one of 7/8/9; the core's steps are these 13 (14 is posted without a suppress interval)
             var steps = new[] { 10, 11, 12, 13, 15, 16, 17, 18, 19, 20, 21, 22, 23 };
-            CoreFixture.WaitFor(() => steps.All(n => GlobalMessageQueue.LoadingProcessList.Any(m => m.StartsWith("------" + n + "."))), 15);
+            CoreFixture.WaitFor(() => steps.All(n => GlobalMessageQueue.LoadingProcessList.ToArray().Any(m => m.StartsWith("------" + n + "."))), 15);
         }
 
         [Fact]
@@ -151,7 +151,7 @@ namespace CAM.Tests.Core
                 DateTime start = DateTime.Now;
                 for (int i = 0; i < 5; i++)
                     remote.ReceiveFPSData(new FPSDataEntity { InstanceID = "game-1", GameName = "Test Game", RecordTime = start.AddSeconds(i), RawFPS = 60 + i, Resolution = "1920x1080" });
-                CoreFixture.WaitFor(() => FPSRecordProcessor.FPSRecordListsSec.Any(a => a.Count > 0 && a[0].InstanceID == "game-1"), 15);
+                CoreFixture.WaitFor(() => FPSRecordProcessor.FPSRecordListsSec.ToArray().Any(a => a.Count > 0 && a[0].InstanceID == "game-1"), 15);
             }
             finally { LoginAccountAPI.IfAnyAccountLogin = false; }
 

@@ -11,13 +11,10 @@ namespace CAMV2.Core
     /// </summary>
     public class GraphXMLProcess
     {
-        private bool _isLoaded = false;
-
         public void SaveXMLPerPeriod(GraphXMLStructure node, HardwareDetector.Computer computer)
         {
             try
             {
-                if (!_isLoaded) LoadAll();
                 node.NowTime = TimeNow.FromData(computer._aComputer);
                 DateTime now = DateTime.Now;
                 AddNode(EntryPoint._hourList, node, 24, a => a.Year == now.Year && a.Month == now.Month && a.Day == now.Day && a.Hour == now.Hour, "DataHistory-Hour.json");
@@ -34,7 +31,6 @@ namespace CAMV2.Core
 
         public void LoadAll()
         {
-            _isLoaded = true;
             XMLProcessHelper.LoadJsonRecord(ref EntryPoint._hourList, "DataHistory-Hour.json", "DataHistory-Hour_damaged.json");
             XMLProcessHelper.LoadJsonRecord(ref EntryPoint._weekList, "DataHistory-Week.json", "DataHistory-Week_damaged.json");
             XMLProcessHelper.LoadJsonRecord(ref EntryPoint._monthList, "DataHistory-Month.json", "DataHistory-Month_damaged.json");

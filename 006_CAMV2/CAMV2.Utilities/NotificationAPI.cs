@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using System.Net;
 using CAMV2.Hardware.Detect;
+using DataXMLRecord;
 using Newtonsoft.Json;
 
 namespace CAMV2.Utilities
@@ -12,7 +14,8 @@ namespace CAMV2.Utilities
     {
         public static string NotificationText(NotificationRecordStructure record, string hostName)
         {
-            string text = hostName + ": " + record.Type + " " + record.Name;
+            // the name the core records the type under: the mailbox's aliases of AlertType are declared after it
+            string text = hostName + ": " + typeof(AlertType).GetFields().First(f => f.IsLiteral && f.GetValue(null).Equals(record.Type)).Name + " " + record.Name;
             return record.Value != 0 ? text + " (" + record.Value + ")" : text;
         }
 

@@ -201,7 +201,7 @@ namespace CAM.Tests.Core
         [Fact]
         public void NotificationSettingsDecideWhenAReadingGivesARecord()
         {
-            Func<bool> hasCpuTempRecord = () => JArray.Parse(_core.Get("GetNotifyList")).Any(r => (int)r["Type"] == (int)DataXMLRecord.AlertType.CpuTemp);
+            Func<bool> hasCpuTempRecord = () => JArray.Parse(_core.Get("GetNotifyList")).Any(r => (int)r["Type"] == (int)DataXMLRecord.AlertType.cpuTemp);
             System.Threading.Thread.Sleep(4000); // a few notification rounds at 50 °C under the default limit
             Assert.False(hasCpuTempRecord());
 

@@ -46,9 +46,13 @@ namespace DataXMLRecord
         MainboardAverageTemp, CpuAverageLoad, SpecModificationsHDD, SpecModificationsRAM, SpecModificationsGPU, SpecModificationsAdd, SpecModificationsRemove,
         SpecModificationsChange, WelcomeMessage, CAMComponentInstall, GridVoltageRange, GridWatt, GridFanNotWork, KrakenPump, KrakenWaterTemp, KrakenFan, 
         ClearNotifications, InternetOnOff, Disconnect, UploadSettingFailed, Custom, KrakenXPump, KrakenXWaterTemp, KrakenXFan,
-        Corsair_WaterInTemp, Corsair_WaterOutTemp, CpuOverLoadTime, CpuTemp, CustomNotification, DeviceDisconnected, DeviceInstallNotConnect, Disconnected, GpuTemp, HddHeat, HwMonitor_DeviceDisconnect, InternalError, Kraken_Fan_Speed, Kraken_Pump_Speed, Mb_Fan1_Speed, Mb_Fan2_Speed, RamUsage, WelcomeUserName, cpuAverage, cpuPercentage, cpuTemp, fanSpeed, gpuPercentage, gpuTemp, gridDisconnect, gridFanDamaged, gridWattOverLoad, hddLoad, hddTemp, installComponent, krakenGOneFanError, krakenGOnePumpError, krakenGOneWaterTempError, krakenMini, krakenWaterTemp, mbAverage, ramLoad, saveSetting, voltageChanged, welcome,
+        Corsair_WaterInTemp, Corsair_WaterOutTemp, CpuOverLoadTime, CpuTemp, CustomNotification, DeviceDisconnected, DeviceInstallNotConnect, Disconnected, GpuTemp, HddHeat, HwMonitor_DeviceDisconnect, InternalError, Kraken_Fan_Speed, Kraken_Pump_Speed, Mb_Fan1_Speed, Mb_Fan2_Speed, RamUsage, WelcomeUserName, gridFanDamaged, gridWattOverLoad, krakenMini, krakenWaterTemp, mbAverage, voltageChanged,
         // Kraken X alerts (KrakenX_Control) under the names NotificationXMLRecord handles: fan and pump below, liquid above the limit
-        Fan = Kraken_Fan_Speed, Pump = Kraken_Pump_Speed, Water = Corsair_WaterInTemp
+        Fan = Kraken_Fan_Speed, Pump = Kraken_Pump_Speed, Water = Corsair_WaterInTemp,
+        // the mailbox's names (MainToolbar.SetNotificationText) for the alerts NotificationXMLRecord records
+        cpuTemp = CpuTemp, cpuPercentage = CpuLoad, fanSpeed = CpuFan, gpuTemp = GpuTemp, gpuPercentage = GpuLoad, hddLoad = HddLoad, hddTemp = HddHeat, ramLoad = RamUsage,
+        welcome = WelcomeUserName, saveSetting = UploadSettingFailed, installComponent = DeviceInstallNotConnect, gridDisconnect = Disconnected, cpuAverage = CpuOverLoadTime,
+        krakenGOneFanError = Kraken_Fan_Speed, krakenGOnePumpError = Kraken_Pump_Speed, krakenGOneWaterTempError = Corsair_WaterInTemp
     }
 
 }

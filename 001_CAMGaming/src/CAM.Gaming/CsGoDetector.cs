@@ -64,7 +64,7 @@ namespace CAMV2.Hardware.Detect
                         {
                             if (configurationLines[i].Contains("BaseInstallFolder"))
                             {
-                                var temp = Regex.Replace(configurationLines[i], @"\s+", " ").Split(' ');
+                                var temp = Regex.Replace(configurationLines[i].TrimEnd(), @"\s+(?="")", " ").Split(new[] { ' ' }, 3);
                                 if (temp[2] is not null)
                                 {
                                     var ponthPath = temp[2].TrimEnd('"').TrimStart('"').Replace(@"\\", @"\") + @"\";

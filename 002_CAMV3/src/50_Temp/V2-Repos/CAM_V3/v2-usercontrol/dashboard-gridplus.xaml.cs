@@ -193,8 +193,7 @@ namespace CAMV2.V2_UserControl
                 {
                     if (index > _whichGridSelect) break;
                     name = Name;
-                    if (Name.Contains("GridRev2"))
-                        isRev2 = true;
+                    isRev2 = Name.Contains("GridRev2");
                     index++;
                 }
                 for(int i = 0; i < CoolingPage.GridSettings.Count; i++)
@@ -311,6 +310,7 @@ namespace CAMV2.V2_UserControl
                 else if (_whichGridSelect == GridLength - 1)
                     _whichGridSelect = 0;
 
+                RefreshRevUI();
                 BigWhichGridLB.Content = "GRID + " + (_whichGridSelect + 1);
                 SmallWhichGridLB.Content = "GRID + " + (_whichGridSelect + 1);
                 RefreshDefaultComboBoxToMenu(SmallComboBox, 3 + CoolingPage.GridSettings[_settingIndex].CoolingPage[0].CustomProfile.Count);
@@ -331,6 +331,7 @@ namespace CAMV2.V2_UserControl
                     _whichGridSelect = _whichGridSelect - 1;
                 else if (_whichGridSelect == 0)
                     _whichGridSelect = GridLength - 1;
+                RefreshRevUI();
                 BigWhichGridLB.Content = "GRID + " + (_whichGridSelect + 1);
                 SmallWhichGridLB.Content = "GRID + " + (_whichGridSelect + 1);
                 RefreshDefaultComboBoxToMenu(SmallComboBox, 3 + CoolingPage.GridSettings[_settingIndex].CoolingPage[0].CustomProfile.Count);

@@ -92,6 +92,12 @@ namespace CAMV2.V2_UserControl
             string modeName = "GPU TEMP";
             try
             {
+                if (tabContent == MainWindow.MyresourceManager.GetString("LEVEL", MainWindow.MycultureInfo))
+                    tabContent = "LEVEL";
+                else if (tabContent == MainWindow.MyresourceManager.GetString("SYNC", MainWindow.MycultureInfo))
+                    tabContent = "SYNC";
+                else if (tabContent == MainWindow.MyresourceManager.GetString("GAIN", MainWindow.MycultureInfo))
+                    tabContent = "GAIN";
                 switch (tabContent)
                 {
                     case "LEVEL":

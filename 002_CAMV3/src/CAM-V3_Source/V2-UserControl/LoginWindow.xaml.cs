@@ -306,11 +306,31 @@ namespace CAMV2.V2_UserControl
                 counter = 0;
                 while (true)
                 {
-                    if (Connection == null)
+                    if (Connection == null && counter <= 300)
+                    {
                         Thread.Sleep(100);
+                        counter++;
+                    }
                     else
                         break;
                 }
+                if (Connection == null)
+                {
+                    await Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        if (accountType == "cam")
+                        {
+                            FailLogin();
+                            HideLoginingUI();
+                            LoginPanel.Visibility = Visibility.Visible;
+                            LoadingPanel.Visibility = Visibility.Hidden;
+                        }
+                        else
+                            CloseLoadingBar();
+                    }), null);
+                    return;
+                }
+                counter = 0;
                 SetGraph2.MainWindow.SetMultipleServer.LoginAccount(Connection, accountType);
                 _accountType = accountType;
                 while (true)

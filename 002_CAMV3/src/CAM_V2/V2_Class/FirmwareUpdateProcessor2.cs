@@ -127,6 +127,7 @@ namespace CAMV2.V2_Class
                                     }
 
                                 }
+                                break;
                             }
                         }
                     }
@@ -167,7 +168,7 @@ namespace CAMV2.V2_Class
                                 HueFirmwareFilePath = file;
                                 for (int i = 0; i < data.HuePlusLed.Length; i++)
                                 {
-                                    if (data.HuePlusLed[i].FirmwareVersion == null) return;
+                                    if (data.HuePlusLed[i].FirmwareVersion == null) continue;
                                     serverVersion = ulong.Parse(data.HuePlusLed[i].FirmwareVersion.Replace("V", "").Replace(".", ""));
                                     hueVersion = int.Parse(file.Replace(AppDomain.CurrentDomain.BaseDirectory, "").Replace("ComponentFW", "").Replace("\\", "").
                                         Replace("HuePlusFirmware", "").Replace(".", "").Replace("V", ""));
@@ -205,6 +206,7 @@ namespace CAMV2.V2_Class
 
                                     }
                                 }
+                                break;
 
                             }
                         }

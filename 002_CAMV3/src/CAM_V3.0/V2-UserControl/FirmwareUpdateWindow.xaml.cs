@@ -64,6 +64,7 @@ namespace CAMV2.V2_UserControl
                     if (f.Contains("KrakenXFirmware"))
                     {
                         FirmwareUpdateProcessor.KrakenXFirmwareFilePath = f;
+                        break;
                     }
                 }
 

@@ -175,7 +175,7 @@ namespace CAMV2.V2_Class
                         }
                     case "COVERING MARQUEE":
                         {
-                            return MainWindow.MyresourceManager.GetString("BREATHING", MainWindow.MycultureInfo);
+                            return MainWindow.MyresourceManager.GetString("COVERING_MARQUEE", MainWindow.MycultureInfo);
                         }
                     case "PULSE":
                         {

@@ -92,7 +92,7 @@ namespace CAMV2
                 webRequest.Timeout = 3000;
                 try
                 {
-                    WebResponse webResponse = webRequest.GetResponse();
+                    using (WebResponse webResponse = webRequest.GetResponse())
                     if (((HttpWebResponse)webResponse).StatusCode == HttpStatusCode.OK)
                     {
                         return _externalConnection.Start();

@@ -464,6 +464,8 @@ namespace CAMV2.V2_UserControl
                         return true;
                 }
                 // Custom Temperature and Percentage
+                if (CoolingPage.GridSettings[SettingIndex].CoolingPage[0].CustomProfile.Count != TemporarySettings.CoolingPage[0].CustomProfile.Count)
+                    return true;
                 for (int i = 0; i < TemporarySettings.CoolingPage[0].CustomProfile.Count; i++)
                 {
                     if (CoolingPage.GridSettings[SettingIndex].CoolingPage[0].CustomProfile[i].Name != TemporarySettings.CoolingPage[0].CustomProfile[i].Name)
@@ -526,7 +528,15 @@ namespace CAMV2.V2_UserControl
         {
             try
             {
-                TemporarySettings.CoolingPage[0].CustomProfile.RemoveAt(ModeComboBox.SelectedIndex - 3);
+                int deletedMode = ModeComboBox.SelectedIndex;
+                TemporarySettings.CoolingPage[0].CustomProfile.RemoveAt(deletedMode - 3);
+                for (int i = 0; i < 6; i++)
+                {
+                    if (TemporarySettings.CoolingPage[i].Mode > deletedMode)
+                        TemporarySettings.CoolingPage[i].Mode--;
+                    else if (TemporarySettings.CoolingPage[i].Mode == deletedMode)
+                        TemporarySettings.CoolingPage[i].Mode = 0;
+                }
                 ModeComboBox.Items.Remove(ModeComboBox.Items[ModeComboBox.SelectedIndex]);
                 if (ModeComboBox.Items.Count > 6)
                     CustomMode.Visibility = Visibility.Collapsed;

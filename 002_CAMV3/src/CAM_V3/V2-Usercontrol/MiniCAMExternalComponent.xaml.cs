@@ -303,7 +303,6 @@ namespace CAMV2.V2_UserControl
                 {
                     if (_componentType == CommonMethod.ComponentType.GRID)
                     {
-                        CoolingPage.GridSettings[GridSettingIndex].CoolingPage[0].Mode = ComboBoxMenu.SelectedIndex;
                         if (!CoolingPage.GridSettings[GridSettingIndex].DeviceNumber.Contains("GridRev2"))
                             CoolingPage.GridSettings[GridSettingIndex].CoolingPage[0].Mode = ComboBoxMenu.SelectedIndex;
                         else

@@ -132,7 +132,7 @@ namespace CAMV2.V2_UserControl
                         if (_checkKrakenXIsBootCount < 30)
                         {
                             bool KrakenXIsBoot = _connection != null ? await _connection.Invoke<bool>("KrakenXIsBoots") : true;
-                            if (!KrakenXIsBoot)
+                            if (!KrakenXIsBoot && _checkKrakenXIsBootCount < 30)
                             {
                                 _checkKrakenXIsBootCount = 31;
                                 FirmwareUpdateProcessor.FirmwareUpdateDialog = new FirmwareUpdateWindow();

@@ -122,6 +122,8 @@ namespace CAMV2.V2_UserControl
                     Computerdata = computerdata;
                     Dispatcher.BeginInvoke(new Action(async () =>
                     {
+                        try
+                        {
                         if (Computerdata.KrakenX_Cooler != null && Computerdata.KrakenX_Cooler.Length > 0 &&
                             KrakenX_Settings != null)
                         {
@@ -153,6 +155,11 @@ namespace CAMV2.V2_UserControl
                             syncComponentCounts > 1 && syncComponentCounts != totalSynCounts)
                         {
                             BuildSynViewComponent(syncComponentCounts);
+                        }
+                        }
+                        catch (Exception ex)
+                        {
+                            GlobalMessageQueue.PostMessage(ex.StackTrace, MessageType.Error);
                         }
                     }));
                 }
@@ -388,6 +395,8 @@ namespace CAMV2.V2_UserControl
             {
                 if (_allLumiH7ViewComponent == null || _allLumiH7ViewComponent.Length != lumiCounts)
                 {
+                    if (_allLumiH7ViewComponent != null)
+                        foreach (var oldComponent in _allLumiH7ViewComponent) KrakenPanel.Children.Remove(oldComponent);
                     _allLumiH7ViewComponent = new LightingViewKrakenX[lumiCounts];
                     LumiH7Update = new DateTime[lumiCounts];
                     for (int i = 0; i < lumiCounts; i++)
@@ -428,6 +437,8 @@ namespace CAMV2.V2_UserControl
             {
                 if (_allKrakenXViewComponent == null || _allKrakenXViewComponent.Length != krakenX_Counts)
                 {
+                    if (_allKrakenXViewComponent != null)
+                        foreach (var oldComponent in _allKrakenXViewComponent) KrakenPanel.Children.Remove(oldComponent);
                     _allKrakenXViewComponent = new LightingViewKrakenX[krakenX_Counts];
                     krakenXUpdate = new DateTime[krakenX_Counts];
                     for (int i = 0; i < krakenX_Counts; i++)
@@ -797,6 +808,8 @@ namespace CAMV2.V2_UserControl
             {
                 if (_allKrakenViewComponent == null || _allKrakenViewComponent.Length != krakenCounts)
                 {
+                    if (_allKrakenViewComponent != null)
+                        foreach (var oldComponent in _allKrakenViewComponent) KrakenPanel.Children.Remove(oldComponent);
                     _allKrakenViewComponent = new LightingViewKraken[krakenCounts];
                     krakenUpdate = new DateTime[krakenCounts];
                     for (int i = 0; i < krakenCounts; i++)
@@ -1014,7 +1027,11 @@ namespace CAMV2.V2_UserControl
                             LumiH7Settings[i].WhichChannelSelect, _allLumiH7ViewComponent[i].LogoModeLabel,
                             _allLumiH7ViewComponent[i].RingModeLabel);
 
+                        _allLumiH7ViewComponent[i].LogoOnOffButton.MouseLeftButtonDown -=
+                            LumiH7LedOnffMouseLeftButtonDown;
                         _allLumiH7ViewComponent[i].LogoOnOffButton.MouseLeftButtonDown +=
+                            LumiH7LedOnffMouseLeftButtonDown;
+                        _allLumiH7ViewComponent[i].RingOnOffButton.MouseLeftButtonDown -=
                             LumiH7LedOnffMouseLeftButtonDown;
                         _allLumiH7ViewComponent[i].RingOnOffButton.MouseLeftButtonDown +=
                             LumiH7LedOnffMouseLeftButtonDown;

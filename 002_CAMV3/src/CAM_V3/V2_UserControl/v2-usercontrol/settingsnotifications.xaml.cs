@@ -603,9 +603,9 @@ namespace CAMV2.V2_UserControl
 
         private void SaveNotificationSettings()
         {
-            BasicUIToSettingData(Notification.BasicSetting);
             try
             {
+                BasicUIToSettingData(Notification.BasicSetting);
 
                 _processXML.SaveXMLRecord<CamPageRootTabItem>( SetMultipleServer.CamPageRoot, CamPageXMLPath);
                 if (SetMultipleServer.ConnectToHostName == SetMultipleServer.CamPageRoot.LocalHostName)
@@ -638,7 +638,7 @@ namespace CAMV2.V2_UserControl
                 {
                     if (!IsNotifyDisable)
                     {
-                        data[i].WaterTempUpperLimit = _krakenSettingComponent[i].KrakenLiquidHeat.NotifySlider.Value;
+                        data[i].WaterTempUpperLimit = SetMultipleServer.CamPageRoot.CAMSetting.IsFahrenheit ? (_krakenSettingComponent[i].KrakenLiquidHeat.NotifySlider.Value - 32) * 5 / 9 : _krakenSettingComponent[i].KrakenLiquidHeat.NotifySlider.Value;
                         data[i].WaterTempNotify = _krakenSettingComponent[i].KrakenLiquidHeat.NotifyTitle.IsChecked == true;
                         data[i].PumpNotify = _krakenSettingComponent[i].KrakenPump.IsChecked == true;
                         data[i].FanNotify = _krakenSettingComponent[i].KrakenFan.IsChecked == true;
@@ -666,7 +666,7 @@ namespace CAMV2.V2_UserControl
                 {
                     if (!IsNotifyDisable)
                     {
-                        data[i].WaterTempUpperLimit = _krakenXSettingComponent[i].KrakenLiquidHeat.NotifySlider.Value;
+                        data[i].WaterTempUpperLimit = SetMultipleServer.CamPageRoot.CAMSetting.IsFahrenheit ? (_krakenXSettingComponent[i].KrakenLiquidHeat.NotifySlider.Value - 32) * 5 / 9 : _krakenXSettingComponent[i].KrakenLiquidHeat.NotifySlider.Value;
                         data[i].WaterTempNotify = _krakenXSettingComponent[i].KrakenLiquidHeat.NotifyTitle.IsChecked == true;
                         data[i].PumpNotify = _krakenXSettingComponent[i].KrakenPump.IsChecked == true;
                         data[i].FanNotify = _krakenXSettingComponent[i].KrakenFan.IsChecked == true;

@@ -334,6 +334,8 @@ namespace CAMV2.V2_UserControl
                             {
                                 GridDataIndex = new Dictionary<string, int>();
                                 GridPanel.Children.Clear();
+                                GridV1Page = null;
+                                GridV2Page = null;
                                 int v1cnt = 0;
                                 int v2cnt = 0;
                                 for (int i = 0; i < data.GridFanHub.Length; i++)

@@ -55,6 +55,7 @@ namespace CAMV2.V2_Class
         private DateTime _lastHourTime = new DateTime(1, 1, 1, 1, 1, 1);
         private DateTime _lastDayTime = new DateTime(1, 1, 1, 1, 1, 1);
         public Task RunHistory = null;
+        private TaskCompletionSource<bool> _historyCompletion;
         private object _updateLock = new object();
 
         public CloudConnection(string account)
@@ -99,8 +100,9 @@ namespace CAMV2.V2_Class
             {
                 if (RunHistory == null || RunHistory.Status == TaskStatus.RanToCompletion)
                 {
-                    RunHistory = new Task(DownloadHistory);
-                    RunHistory.Start();
+                    _historyCompletion = new TaskCompletionSource<bool>();
+                    RunHistory = _historyCompletion.Task;
+                    new Task(DownloadHistory).Start();
                 }
                 string lastuploadFile = AzureCloud.SyncLastUploadFile(computerName);
                 if (lastuploadFile != null)
@@ -350,6 +352,11 @@ namespace CAMV2.V2_Class
             catch (Exception ex)
             {
                 GlobalMessageQueue.PostMessage(ex.StackTrace);
+            }
+            finally
+            {
+                if (_historyCompletion != null)
+                    _historyCompletion.TrySetResult(true);
             }
         }
         private Task<List<GraphXMLStructure>> DownloadPeriodData(int periodCounts, string periodPrefix)

@@ -225,7 +225,7 @@ namespace CAMV2.V2_UserControl
                 {
                     string NotificationText = SetNotificationText(NotifyHistory[index]); //Get Text Content
 
-                    if (NotificationText == "") return;
+                    if (NotificationText == "") continue;
 
                     notificationUI[index] = new NotificationDetail();
                     notificationUI[index].DeleteBtn.MouseLeftButtonDown += new MouseButtonEventHandler(DeleteBtn_MouseLeftButtonDown);
@@ -289,14 +289,14 @@ namespace CAMV2.V2_UserControl
                             SetGraph2.MainWindow.MinCAMScreen.MinCAMToolbar.DiamondShapeFill.Background = Brushes.White;
                             SetGraph2.MainWindow.FullScreenWindowView.FullScreenCAMToolbar.DiamondShapeFill.Background = Brushes.White;
                         }
-                        notificationUI[count].FullComponent.Background = Brushes.White;
+                        if (notificationUI[count] != null) notificationUI[count].FullComponent.Background = Brushes.White;
                         _totalUnReadNotify++;
                     }
-                    if (count == NotifyHistory.Count - 1)
+                    if (count == NotifyHistory.Count - 1 && notificationUI[count] != null)
                         ClearAllBg.Background = notificationUI[count].FullComponent.Background;
                 }
                 //顯示UI的新通知，跳出彈窗用
-                if (_totalUnReadNotify > 0 && _isFirstNotify)
+                if (_totalUnReadNotify > 0 && _isFirstNotify && notificationUI[0] != null)
                 {
                     _isFirstNotify = false;
                     SetGraph2.MainWindow.ShowBalloonTip(notificationUI[0].NotifyDetail1.Text.ToString(), true);
@@ -331,7 +331,7 @@ namespace CAMV2.V2_UserControl
                             SetGraph2.MainWindow.MinCAMScreen.MinCAMToolbar.DiamondShapeFill.Background = new SolidColorBrush(Color.FromRgb(243, 243, 243));
                             SetGraph2.MainWindow.FullScreenWindowView.FullScreenCAMToolbar.DiamondShapeFill.Background = new SolidColorBrush(Color.FromRgb(243, 243, 243));
                         }
-                        notificationUI[count].FullComponent.Background = new SolidColorBrush(Color.FromRgb(243, 243, 243));
+                        if (notificationUI[count] != null) notificationUI[count].FullComponent.Background = new SolidColorBrush(Color.FromRgb(243, 243, 243));
 
                         NotifyHistory[count].isRead = "YES";
                     }

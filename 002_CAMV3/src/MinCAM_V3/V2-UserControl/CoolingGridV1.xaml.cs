@@ -696,7 +696,7 @@ namespace CAMV2.V2_UserControl
                 {
                     if (CoolingPage.GridSettings[SettingIndex].CoolingPage[0].CustomProfile[i].Name != TemporarySettings.CoolingPage[0].CustomProfile[i].Name)
                         return true;
-                    for (int x = 0; x < 11; x++)
+                    for (int x = 0; x < 21; x++)
                     {
                         if (CoolingPage.GridSettings[SettingIndex].CoolingPage[0].CustomProfile[i].SpeedTempCurve[x] != TemporarySettings.CoolingPage[0].CustomProfile[i].SpeedTempCurve[x])
                             return true;

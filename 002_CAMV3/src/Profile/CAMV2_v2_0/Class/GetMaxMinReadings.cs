@@ -623,7 +623,7 @@ namespace CAMV2.V2_Class
                         for (int a = 0; a < maxMinRecord.HddHeat.Length; a++)
                         {
                             maxMinRecord.HddHeat[a] = new MaxMinDouble() { Min = -1 };
-                            maxMinRecord.HddHeat[a] = new MaxMinDouble() { Max = 0 };
+                            maxMinRecord.HddHeat[a].Max = 0;
                         }
                     }
 

@@ -113,6 +113,8 @@ namespace CAMV2.V2_UserControl
         /// <returns></returns>
         public bool IsNumeric(string strNumber)
         {
+            if (!IsCoreRatio)
+                return Regex.IsMatch(strNumber, @"^[0-9]+(\.[0-9]+)?$");
             Regex NonNumericRegEx = new Regex(@"[^0-9]");
             return !NonNumericRegEx.IsMatch(strNumber);
         }

@@ -237,7 +237,7 @@ namespace CAMV2.V2_UserControl
                             else
                             {
                                 var _tempData = new AD.MyComputer();
-                                for (int i = 0; i < GetCloudData.ListFromCloudByMinute.Count; i++)
+                                for (int i = GetCloudData.ListFromCloudByMinute.Count - 1; i >= 0; --i)
                                 {
                                     TransferRecordAndData.TransferGraphRecordToData(GetCloudData.ListFromCloudByMinute[i], ref _tempData);
                                     DataListPerMin.Insert(0, GraphDataCacheHelper.CloneGraphDataCache(_tempData));
@@ -311,6 +311,7 @@ namespace CAMV2.V2_UserControl
                 catch (Exception ex)
                 {
                     CAMV2.Hardware.Detect.GlobalMessageQueue.PostMessage(ex.StackTrace, CAMV2.Hardware.Detect.MessageType.Error, -1);
+                    _isLoadDayListOK = true;
                 }
             });
         }
@@ -326,27 +327,35 @@ namespace CAMV2.V2_UserControl
 
             Task.Run(async () =>
             {
-                if (MainWindow.IfConnectingToRealtimeServer)
-                    _hourList = await _connection.Get<List<GraphXMLStructure>>("GetHourList");
-                else
-                    _hourList = GetCloudData.ListFromCloudByHour.ToList();
-
-                TraceGraphPointV2.CopyLists(_hourList, _dayList);
-                await Dispatcher.BeginInvoke(new Action(() =>
+                try
                 {
-                    SetGraphHistory.PrintHistoryByHour(AllCounts, _hourList, data);
+                    if (MainWindow.IfConnectingToRealtimeServer)
+                        _hourList = await _connection.Get<List<GraphXMLStructure>>("GetHourList");
+                    else
+                        _hourList = GetCloudData.ListFromCloudByHour.ToList();
 
-                    if (DateTime.Now.Hour >= 1)
+                    TraceGraphPointV2.CopyLists(_hourList, _dayList);
+                    await Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        Task.Run(() =>
-                        {
-                            if (MainWindow.IfConnectingToRealtimeServer)
-                                _connection.Invoke("ClearServerOldRawData");
-                        });
-                    }
+                        SetGraphHistory.PrintHistoryByHour(AllCounts, _hourList, data);
 
+                        if (DateTime.Now.Hour >= 1)
+                        {
+                            Task.Run(() =>
+                            {
+                                if (MainWindow.IfConnectingToRealtimeServer)
+                                    _connection.Invoke("ClearServerOldRawData");
+                            });
+                        }
+
+                        _isLoadHourListOK = true;
+                    }));
+                }
+                catch (Exception ex)
+                {
+                    CAMV2.Hardware.Detect.GlobalMessageQueue.PostMessage(ex.StackTrace, CAMV2.Hardware.Detect.MessageType.Error, -1);
                     _isLoadHourListOK = true;
-                }));
+                }
             });
         }
 
@@ -367,14 +376,21 @@ namespace CAMV2.V2_UserControl
             //從雲端只取得一筆或一分鐘sampling(60筆)的資料
             if (MainWindow.IfConnectingToRealtimeServer)
             {
-                List<AD.MyComputer> _tempData = await _connection.Get<List<AD.MyComputer>>("Get60MinuteList");
-                DataListPerMin.Clear();
-                _tempData.ForEach((i) => DataListPerMin.Add(GraphDataCacheHelper.CloneGraphDataCache(i)));
-                data = _tempData[0];
-                SaveDataPerMin(data);
-                _hostTimeSpan = DateTime.Now - _hostSecond;
-                SetGraphRealTime.Print60MinuteCharts(AllCounts, DataListPerMin[0]);
-                SetGraphRealTime.Print60MinuteCharts2(AllCounts, DataListPerMin[0]);
+                try
+                {
+                    List<AD.MyComputer> _tempData = await _connection.Get<List<AD.MyComputer>>("Get60MinuteList");
+                    DataListPerMin.Clear();
+                    _tempData.ForEach((i) => DataListPerMin.Add(GraphDataCacheHelper.CloneGraphDataCache(i)));
+                    data = _tempData[0];
+                    SaveDataPerMin(data);
+                    _hostTimeSpan = DateTime.Now - _hostSecond;
+                    SetGraphRealTime.Print60MinuteCharts(AllCounts, DataListPerMin[0]);
+                    SetGraphRealTime.Print60MinuteCharts2(AllCounts, DataListPerMin[0]);
+                }
+                catch (Exception ex)
+                {
+                    CAMV2.Hardware.Detect.GlobalMessageQueue.PostMessage(ex.StackTrace, CAMV2.Hardware.Detect.MessageType.Error, -1);
+                }
             }
             else
             {

@@ -66,7 +66,7 @@ namespace CAMV2.V2_UserControl
             try
             {
                 if (_whichGpuSelect > 0)
-                    _whichGpuSelect -= 2;
+                    _whichGpuSelect = Math.Max(_whichGpuSelect - 2, 0);
                 else if (_whichGpuSelect == 0)
                     _whichGpuSelect = _gpuLength - 2;
 
@@ -86,7 +86,7 @@ namespace CAMV2.V2_UserControl
             try
             {
                 if (_whichGpuSelect < _gpuLength - 2)
-                    _whichGpuSelect += 2;
+                    _whichGpuSelect = Math.Min(_whichGpuSelect + 2, _gpuLength - 2);
                 else if (_whichGpuSelect == _gpuLength - 2)
                     _whichGpuSelect = 0;
 

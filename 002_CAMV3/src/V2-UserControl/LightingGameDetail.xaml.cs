@@ -274,6 +274,7 @@ namespace CAMV2.V2_UserControl
                 }
                 else
                 {
+                    GameUiSettings.CsGoSetting.IsApply = GameLocalSettings.CsGoSetting.IsApply;
                     for (int i = 0; i < CsgoColorPickerPanel.Children.Count; i++)
                     {
                         StackPanel modeStackPanel = (StackPanel)CsgoColorPickerPanel.Children[i];

@@ -380,7 +380,7 @@ namespace CAMV2.V2_UserControl
                     if (ProfileCountFullGrid.Visibility != Visibility.Visible)
                     {
                         SolidColorBrush presetColor = new SolidColorBrush(ColorEditorComponent.ColorEditor.SelectedColor);
-                        if (latestBrush.Color.R != presetColor.Color.R && latestBrush.Color.G != presetColor.Color.G && latestBrush.Color.B != presetColor.Color.B)
+                        if (latestBrush.Color.R != presetColor.Color.R || latestBrush.Color.G != presetColor.Color.G || latestBrush.Color.B != presetColor.Color.B)
                         {
                             IsDefaultProfileColorChanged = true;
                             ColorEditorComponent.ColorEditor.SelectedColor = Color.FromRgb(latestBrush.Color.R, latestBrush.Color.G, latestBrush.Color.B);

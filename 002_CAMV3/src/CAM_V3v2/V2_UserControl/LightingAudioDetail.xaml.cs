@@ -272,8 +272,8 @@ namespace CAMV2.V2_UserControl
                         var brush = new SolidColorBrush(ColorEditorComponent.ColorEditor.SelectedColor);
                         // solve the problem of releaseCapture
                         if (tempBrush.Color.R != brush.Color.R
-                            && tempBrush.Color.G != brush.Color.G
-                            && tempBrush.Color.B != brush.Color.B)
+                            || tempBrush.Color.G != brush.Color.G
+                            || tempBrush.Color.B != brush.Color.B)
                         {
                             IsDefaultProfileColorChanged = true;
                             this.ColorEditorComponent.ColorEditor.SelectedColor = Color.FromRgb(tempBrush.Color.R, tempBrush.Color.G, tempBrush.Color.B);

@@ -626,7 +626,7 @@ namespace CAMV2.V2_UserControl
                     if (ProfileCountFullGrid.Visibility != Visibility.Visible)
                     {
                         SolidColorBrush editorColorBrush = new SolidColorBrush(ColorEditorComponent.ColorEditor.SelectedColor);
-                        if (newColorBrush.Color.R != editorColorBrush.Color.R && newColorBrush.Color.G != editorColorBrush.Color.G && newColorBrush.Color.B != editorColorBrush.Color.B)
+                        if (newColorBrush.Color.R != editorColorBrush.Color.R || newColorBrush.Color.G != editorColorBrush.Color.G || newColorBrush.Color.B != editorColorBrush.Color.B)
                         {
                             this.IsDefaultProfileColorChanged = true;
                             ColorEditorComponent.ColorEditor.SelectedColor = Color.FromRgb(newColorBrush.Color.R, newColorBrush.Color.G, newColorBrush.Color.B);

@@ -394,10 +394,10 @@ namespace CAMV2.V2_UserControl
         {
             try
             {
-                bool flag = false;
+                bool flag = true;
                 for (int i = 0; i < _coreCount - 1; i++)
                 {
-                    if (_cpuCoreRatioControl[i].Value == _cpuCoreRatioControl[i + 1].Value) flag = true;
+                    if (_cpuCoreRatioControl[i].Value != _cpuCoreRatioControl[i + 1].Value) flag = false;
                 }
 
                 if (flag)

@@ -331,6 +331,7 @@ namespace CAMV2.V2_UserControl
                     break;
                 case 8:
                     MainWindow.MainSectionSwitch.TabClick("DashBoard");
+                    this.NewStep6.Visibility = Visibility.Collapsed;
                     this.NewStep7.Visibility = Visibility.Collapsed;
                     this.NewStep8.Visibility = Visibility.Visible;
                     break;

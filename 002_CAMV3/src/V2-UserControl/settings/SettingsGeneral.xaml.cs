@@ -739,6 +739,7 @@ namespace CAMV2.V2_UserControl
                 IsInterfaceColorChange = false;
             IsPictureBanner = false;
             SetGraph2.MainWindow.UpdateBanner(System.Drawing.Color.FromArgb(SetGraph2.MainWindow._defaultBackColor.R, SetGraph2.MainWindow._defaultBackColor.G, SetGraph2.MainWindow._defaultBackColor.B));
+            if (LoginAccountAPI.Account == null) return;
             string accName = LoginAccountAPI.Account.Remove(LoginAccountAPI.Account.IndexOf("@"));
             string path = string.Format(@".\pcimages\{0}Pic.bmp", accName);
             if (File.Exists(path))

@@ -714,7 +714,7 @@ namespace CAMV2.V2_UserControl
                 for (int i = startIndex; i < data.HDDs.Length + startIndex; i++)
                 {
                     if (data.HDDs[i - startIndex].Temperature == 0)
-                        break;
+                        continue;
                     _allContentBar[i].CurrentLB.Content = CommonMethod.IsDataExist(CommonMethod.DegreeValue(data.HDDs[i - startIndex].Temperature), CommonMethod.DegreeUnit());
                     UpdateMaxAndMinData(i, _allContentBar[i], data.HDDs[i - startIndex].Temperature, "°C");
 

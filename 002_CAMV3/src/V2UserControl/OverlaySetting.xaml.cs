@@ -220,7 +220,7 @@ namespace CAMV2.V2_UserControl
 		{
 			try
 			{
-				Core.CAMRemoteObject.OverlaySettings.FontFamily = "Microsoft Sans Serif";
+				Core.CAMRemoteObject.OverlaySettings.FontFamily = ((ListBoxItem)cbFontFamily.SelectedValue).Content.ToString();
 				Core.CAMRemoteObject.OverlaySettings.FontColor = System.Drawing.Color.FromArgb((int)((SolidColorBrush)brFontColor.Background).Color.A, (int)((SolidColorBrush)brFontColor.Background).Color.R, (int)((SolidColorBrush)brFontColor.Background).Color.G, (int)((SolidColorBrush)brFontColor.Background).Color.B);
 				_beforeSaveColors = new SolidColorBrush(Color.FromArgb(Core.CAMRemoteObject.OverlaySettings.FontColor.A, Core.CAMRemoteObject.OverlaySettings.FontColor.R, Core.CAMRemoteObject.OverlaySettings.FontColor.G, Core.CAMRemoteObject.OverlaySettings.FontColor.B));
 				Core.CAMRemoteObject.OverlaySettings.Enabled = chkEnableOverlay.IsChecked.Value;

@@ -324,7 +324,7 @@ namespace CAMV2.V2_UserControl
                         HddSpec[i].UpdateHddSpecData(data, i);
                         #endregion 
 
-                    if (SetMultipleServer.CamPageRoot.CAMSetting.HddDetection == true & HddComponent.Visibility == Visibility.Collapsed)
+                    if (SetMultipleServer.CamPageRoot.CAMSetting.HddDetection == true & HddComponent.Visibility != Visibility.Visible)
                     {
                         HddComponent.Visibility = Visibility.Visible;
                         for (int i = 0; i < HddSpec.Length; i++)

@@ -243,7 +243,7 @@ namespace CAMV2.V2_UserControl
                     //for在host_roompage上需要做的改變
                     for (int i = 1; i < SetGraph2.MainWindow.ChangeHostList.HostListStackPanel.Children.Count - 1; i++)
                     {
-                        if (((System.Windows.Controls.Label)SetGraph2.MainWindow.ChangeHostList.HostListStackPanel.Children[i]).Content == SetGraph2.MainWindow.ShowCurrentHost.Content)
+                        if (object.Equals(((System.Windows.Controls.Label)SetGraph2.MainWindow.ChangeHostList.HostListStackPanel.Children[i]).Content, SetGraph2.MainWindow.ShowCurrentHost.Content))
                             ((System.Windows.Controls.Label)SetGraph2.MainWindow.ChangeHostList.HostListStackPanel.Children[i]).Content = NameForChange;
                     }
 

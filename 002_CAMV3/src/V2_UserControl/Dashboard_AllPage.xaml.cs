@@ -80,16 +80,16 @@ namespace CAMV2.V2_UserControl
         {
             try
             {
-                if (data.GridFanHub != null && _previousData.GridFanHub == null)
+                if (data.GridFanHub != null && (_previousData == null || _previousData.GridFanHub == null))
                     _ifReBuild = true;
 
-                if (data.GridFanHub != null && _previousData.GridFanHub != null && data.GridFanHub.Length != _previousData.GridFanHub.Length)
+                if (data.GridFanHub != null && _previousData != null && _previousData.GridFanHub != null && data.GridFanHub.Length != _previousData.GridFanHub.Length)
                     _ifReBuild = true;
 
-                if (data.KrakenCooler != null && _previousData.KrakenCooler == null)
+                if (data.KrakenCooler != null && (_previousData == null || _previousData.KrakenCooler == null))
                     _ifReBuild = true;
 
-                if (data.KrakenCooler != null && _previousData.KrakenCooler != null && data.KrakenCooler.Length != _previousData.KrakenCooler.Length)
+                if (data.KrakenCooler != null && _previousData != null && _previousData.KrakenCooler != null && data.KrakenCooler.Length != _previousData.KrakenCooler.Length)
                     _ifReBuild = true;
 
                 if (_ifReBuild == true)
@@ -525,7 +525,7 @@ namespace CAMV2.V2_UserControl
                 }
 
                 //fan
-                if (data.CPUs != null && data.CPUs.Length > 1 && data.CPUs[0].Fans != null && data.CPUs[0].Fans.Length > 0)
+                if (data.CPUs != null && data.CPUs.Length > 0 && data.CPUs[0].Fans != null && data.CPUs[0].Fans.Length > 0)
                 {
                     if (data.KrakenX_Cooler != null && data.KrakenX_Cooler.Length > 0)
                         FanUI.UpdateCpuFanRPM(CommonMethod.ValueString(Math.Round((double)data.KrakenX_Cooler[0].FanRPM, 0)));

@@ -303,9 +303,9 @@ namespace CAMV2.V2_UserControl
                     {
                         if (data.GPUs != null && data.GPUs.Length > 0)
                         {
-                            if (data.CPUs.Average(a => a.Load) > 90)
+                            if (data.GPUs.Average(a => a.CoreLoad) > 90)
                             {
-                                CPUCurrentTmp = data.GPUs.Average(a => a.Temperature).ToString("N0");
+                                SelfAvgLoadTemp.Content = data.GPUs.Average(a => a.Temperature).ToString("N0");
                                 CommunityAvgLoadTemp.Content = data.GPUs.Average(a => a.Temperature).ToString("N0");
                             }
                             else

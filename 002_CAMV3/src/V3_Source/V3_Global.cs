@@ -204,7 +204,7 @@ namespace CAMV2
                 GlobalMessageQueue.PostMessage("get monitor dpi", MessageType.Info);
                 string d = System.AppDomain.CurrentDomain.BaseDirectory + "Icon\\CAMV3.ico";
                 var bmp = new System.Drawing.Bitmap(d);
-                var s = System.Drawing.Graphics.FromImage(bmp);
+                var s = System.Drawing.Graphics.FromHwnd(IntPtr.Zero);
                 DpiX = s.DpiX;
                 DpiY = s.DpiY;
                 s.Dispose();

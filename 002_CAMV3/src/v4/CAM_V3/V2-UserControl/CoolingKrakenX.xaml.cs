@@ -663,7 +663,7 @@ namespace CAMV2.V2_UserControl
                 {
                     if (CoolingPage.KrakenXSettings[SettingIndex].CoolingPage[0].CustomProfile[i].Name !=
                         TemporarySettings.CoolingPage[0].CustomProfile[i].Name) return true;
-                    for (var j = 0; j < 11; j++)
+                    for (var j = 0; j < 21; j++)
                     {
                         if (CoolingPage.KrakenXSettings[SettingIndex].CoolingPage[0].CustomProfile[i].SpeedTempCurve[j] !=
                             TemporarySettings.CoolingPage[0].CustomProfile[i].SpeedTempCurve[j]) return true;
@@ -683,7 +683,7 @@ namespace CAMV2.V2_UserControl
                 {
                     if (CoolingPage.KrakenXSettings[SettingIndex].CoolingPage[1].CustomProfile[i].Name !=
                         TemporarySettings.CoolingPage[1].CustomProfile[i].Name) return true;
-                    for (var j = 0; j < 11; j++)
+                    for (var j = 0; j < 21; j++)
                     {
                         if (CoolingPage.KrakenXSettings[SettingIndex].CoolingPage[1].CustomProfile[i].SpeedTempCurve[j] !=
                             TemporarySettings.CoolingPage[1].CustomProfile[i].SpeedTempCurve[j]) return true;

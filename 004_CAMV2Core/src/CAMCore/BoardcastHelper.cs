@@ -76,7 +76,14 @@ namespace CAMV2.Core
             {
                 while (true)
                 {
-                    BroadcastMessage(2333);
+                    try
+                    {
+                        BroadcastMessage(2333);
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine(ex.Message);
+                    }
                     System.Threading.Thread.Sleep(500);
                 }
             });

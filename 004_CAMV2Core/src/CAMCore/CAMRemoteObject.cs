@@ -40,9 +40,9 @@ namespace CAMV2.Core
 
         public void ReceiveFPSData(FPSDataEntity inputData)
         {
-            _messageQueue.Enqueue(inputData);
             lock (_lock)
             {
+                _messageQueue.Enqueue(inputData);
                 if (_processThread == null)
                 {
                     _processThread = Task.Run(async () => 
@@ -53,7 +53,11 @@ namespace CAMV2.Core
                             {
                                 if (_messageQueue.Count > 0)
                                 {
-                                    FPSDataEntity data = _messageQueue.Dequeue();
+                                    FPSDataEntity data;
+                                    lock (_lock)
+                                    {
+                                        data = _messageQueue.Dequeue();
+                                    }
                                     FPSRecordProcessor.Current = data;
                                     if (OverlaySettings.Enabled && LoginAccountAPI.IfAnyAccountLogin)
                                     {
@@ -111,6 +115,10 @@ namespace CAMV2.Core
                         catch (Exception ex)
                         {
                             GlobalMessageQueue.PostMessage(ex.StackTrace, MessageType.Error);
+                            lock (_lock)
+                            {
+                                _processThread = null;
+                            }
                         }
                     });
                 }

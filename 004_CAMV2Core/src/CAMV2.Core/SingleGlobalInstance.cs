@@ -48,7 +48,7 @@ namespace CAMV2.Core
         }
 
         public SingleGlobalInstance()
-            : this("Global\\Access_USB_Sensors")
+            : this("Access_USB_Sensors")
         {
         }
 

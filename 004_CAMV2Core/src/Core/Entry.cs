@@ -211,6 +211,8 @@ namespace CAMV2.Core
             {
                 while(true)
                 {
+                    try
+                    {
                     if (!_ifSuspending)
                     {
                         if (DateTime.Now - dtNow < TimeSpan.FromSeconds(75))
@@ -232,6 +234,8 @@ namespace CAMV2.Core
                         // control Kraken 
                         _controlKraken.GetKrakenData();
                     }
+                    }
+                    catch (Exception ex) { GlobalMessageQueue.PostMessage(ex.StackTrace, MessageType.Error); }
                     Thread.Sleep(300);
                 }                
             }
@@ -1088,7 +1092,7 @@ namespace CAMV2.Core
             try
             {                
                 // sync to kraken x
-                if (_controlKrakenX != null)
+                if (_controlKrakenX != null && EntryPoint.TuningSettings.KrakenXSettingsList != null)
                 {
                     // Force Disable sync setting  when Sending setting...
                     List<KrakenXSettingStructure> tempSettings = DeepCloneHelper.DeepClone(EntryPoint.TuningSettings.KrakenXSettingsList);
@@ -1108,7 +1112,7 @@ namespace CAMV2.Core
                 }
 
                 // sync to lumi h7
-                if (_controlLumiH7 != null)
+                if (_controlLumiH7 != null && EntryPoint.TuningSettings.LumiH7SettingsList != null)
                 {
                     // Force Disable sync setting  when Sending setting...
 

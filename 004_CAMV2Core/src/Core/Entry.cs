@@ -742,7 +742,7 @@ namespace CAMV2.Core
                         }
                         else
                         {
-                            MySerialPortProcess.WaitingCount++;
+                            Interlocked.Increment(ref MySerialPortProcess.WaitingCount);
                             Thread.Sleep(500);
                         }
                     }

@@ -70,7 +70,7 @@ namespace MyProtocol
             {
                 if (DevicePortList.Any(d => d.PortName == portName))
                 {
-                    WaitingCount++;
+                    Interlocked.Increment(ref WaitingCount);
                     continue;
                 }
                 new Thread(() => ProbePort(portName, baudRate)) { IsBackground = true }.Start();
@@ -102,7 +102,7 @@ namespace MyProtocol
             }
             finally
             {
-                WaitingCount++;
+                Interlocked.Increment(ref WaitingCount);
             }
         }
 

@@ -113,6 +113,7 @@ namespace KrakenX_Backend
                         }
 
                         if (hasNewKraken) XMLProcessHelper.SaveJsonRecord<NotificationStructure>(notification, "Notification.xml");
+                        KrakenNotifySettingList = notification.KrakenXSetting.Where(x => x.NameAndPort == "KrakenX").ToList();
 
                     }
 
@@ -634,7 +635,7 @@ namespace KrakenX_Backend
 
         public void SendFanSpeed(List<KrakenXSettingStructure> KrakenXSettingsList, int whichKraken)
         {            
-            if (HidHelper._detector._aComputer.KrakenX_Cooler != null && HidHelper._detector._aComputer.KrakenX_Cooler.Length > 0 && _preFanSpeed == null || _prePumpSpeed == null)
+            if (HidHelper._detector._aComputer.KrakenX_Cooler != null && HidHelper._detector._aComputer.KrakenX_Cooler.Length > 0 && (_preFanSpeed == null || _prePumpSpeed == null))
             {
                 _preFanSpeed = new int[HidHelper._detector._aComputer.KrakenX_Cooler.Length];
                 _prePumpSpeed = new int[HidHelper._detector._aComputer.KrakenX_Cooler.Length];

@@ -61,10 +61,11 @@ namespace CAMV2.Hardware.Detect
             get { return _ifAnyAccountLogin; }
             set
             {
-                if (IsLoginChanged != null && _ifAnyAccountLogin != value)
-                    IsLoginChanged();
-
+                bool changed = _ifAnyAccountLogin != value;
                 _ifAnyAccountLogin = value;
+
+                if (IsLoginChanged != null && changed)
+                    IsLoginChanged();
             }
         }
         public static string HostNickname

@@ -346,7 +346,7 @@ namespace CAMV2.Core.XMLRecord
                         CurrentGameMaxMinLatestTime = recordLists[0].RecordTime.DeepClone();
                         CurrentGameAverageFps = 0;
 
-                        var j = 1;
+                        var j = 0;
                         for (int h = 0; h < recordLists.Count; h++)
                         {
                             if (recordLists[h].RawFPS > 1 && CurrentGame == recordLists[h].GameName && (CurrentGameMaxMinLatestTime - recordLists[h].RecordTime).TotalMinutes < 10)
@@ -356,7 +356,7 @@ namespace CAMV2.Core.XMLRecord
                             }
                         }
 
-                        CurrentGameAverageFps = CurrentGameAverageFps / j;
+                        CurrentGameAverageFps = j > 0 ? CurrentGameAverageFps / j : 0;
                         CurrentGameAverageFps = Math.Round(CurrentGameAverageFps, 1);
                     }
                     #endregion

@@ -604,6 +604,8 @@ namespace CAMV2.Hardware.Detect
                                         _aComputer.CPUs[CpuID].Fans[0].Speed = _aComputer.MainBoard.Fans[0].Speed;
                                 }
                             }
+                            else if (temp.Name.ToString() == HWNames.CPUPackage && temp.SensorType.ToString() == HWNames.Power)
+                                _aComputer.CPUs[0].Power_Package = temp.Value.Value;
                         }
                     }
 
@@ -766,7 +768,7 @@ namespace CAMV2.Hardware.Detect
                                         if (sensor.Name.ToString() == "GPU Fan" && sensor.SensorType.ToString() == "Control")
                                             _aComputer.GPUs[i].FanControl = sensor.Value.Value;
                                         if (sensor.SensorType.ToString() == HWNames.Fan) {
-                                            _aComputer.GPUs[i].GpuFan[index].Speed = sensor.Value.Value;
+                                            _aComputer.GPUs[i].GpuFan[index++].Speed = sensor.Value.Value;
                                         }
                                         if (sensor.Name.ToString() == "GPU Shader" && sensor.SensorType.ToString() == HWNames.Clock)
                                             _aComputer.GPUs[i].ShaderClock = sensor.Value.Value;
@@ -1356,6 +1358,7 @@ namespace CAMV2.Hardware.Detect
                     if (_previDiskCounts != diskCounts) {
                         BuildDisk();
                         _previDiskCounts = diskCounts;
+                        UpdateDiskPart1();
                     }
                     if(_miscUnitWorkTask == null)
                         _miscUnitWorkTask = Task.Run(new Action(MiscUnitWork));
@@ -1399,6 +1402,7 @@ namespace CAMV2.Hardware.Detect
                 try {
                     int upload = 0;
                     int donwload = 0;
+                    lock (_pendingData) {
                     foreach (TcpDataReportArgs Item in _pendingData) {
                         Item.RecvSpeed = (int)(Item.RecvSize / 1.6);
                         Item.SendSpeed = (int)(Item.SendSize / 1.6);
@@ -1427,6 +1431,7 @@ namespace CAMV2.Hardware.Detect
                     _aComputer.NetStatus.Download = donwload < 0 ? 0 : donwload;
                     _ifProcessNetStatusFirstRun = false;
                     _aComputer.NetStatus.NetUseOfCpuProcess = _pendingData.OrderByDescending(x => x.TotalSpeed).ToList();
+                    }
                 } catch (Exception ex) {
                     GlobalMessageQueue.PostExceptionMessage("CheckProcessNetStatus Failed", ex, -1);
                 }

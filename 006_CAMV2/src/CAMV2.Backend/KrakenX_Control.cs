@@ -375,11 +375,14 @@ namespace KrakenX_Backend
                     newSettings.Speed = (byte)pack;
                 }
                 SendLedToDriver(whichKraken, newSettings, whichChannel, newMode, Channels);
-                System.Threading.Thread.Sleep(1500);
             }
             catch (Exception ex)
             {
                 GlobalMessageQueue.PostMessage(ex.StackTrace, MessageType.Error, -1);
+            }
+            finally
+            {
+                System.Threading.Thread.Sleep(1500);
             }
 
         }

@@ -126,13 +126,21 @@ namespace CAMV2.Hardware.Detect.GarvanorComponents
                 List<LumiH7SettingStructure> deviceSettingsList = new List<LumiH7SettingStructure>();
                 for (int i = 0; i < HidHelper._deviceCount; i++)
                 {
+                    bool isFound = false;
                     for (int j = 0; j < tunningSetting.LumiH7SettingsList.Count; j++)
                     {
                         if (HidHelper.AllDeviceNumeber[i] == tunningSetting.LumiH7SettingsList[j].DeviceNumber)
                         {
                             deviceSettingsList.Add(tunningSetting.LumiH7SettingsList[j]);
+                            isFound = true;
                             break;
                         }
+                    }
+                    if (!isFound)
+                    {
+                        LumiH7SettingStructure newDeviceSetting = new LumiH7SettingStructure();
+                        newDeviceSetting.InitialLumiH7Settings(new DateTime(), HidHelper.AllDeviceNumeber[i]);
+                        deviceSettingsList.Add(newDeviceSetting);
                     }
                 }
                 tunningSetting.LumiH7SettingsList = deviceSettingsList;
@@ -375,11 +383,14 @@ namespace CAMV2.Hardware.Detect.GarvanorComponents
                 }
 
                 SendLedToDriver(whichDevice, presetSetting, whichChannel, staticMode, Channels);
-                Thread.Sleep(1500);
             }
             catch (Exception ex)
             {
                 GlobalMessageQueue.PostMessage(ex.StackTrace, MessageType.Error, -1);
+            }
+            finally
+            {
+                Thread.Sleep(1500);
             }
         }
 

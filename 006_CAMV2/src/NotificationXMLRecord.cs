@@ -1050,7 +1050,7 @@ namespace CAMV2.Core.XMLRecord
 
             SetHddAlertLimits(settings.BasicSetting);
 
-            if (!settings.BasicSetting.GarvanorComponentsNotification)
+            if (settings.BasicSetting.GarvanorComponentsNotification)
                 SetAlertLimit(AlertType.DeviceInstallNotConnect, new AlertLimit());
             else
                 _stores.Remove(AlertType.DeviceInstallNotConnect);

@@ -95,6 +95,8 @@ namespace CAMV2.Hardware.Detect.GarvanorComponents
             try
             {
                 allHusPlus = new MyProtocol.DevicePort[detectHueCounts];
+                allChannelLedCounts.Clear();
+                allChannelItemCounts.Clear();
                 InitialDevice(detectHueCounts);
                 _detector.BuildPrismLed(detectHueCounts);
                 for (int i = 0; i < detectHueCounts; i++)
@@ -411,14 +413,23 @@ namespace CAMV2.Hardware.Detect.GarvanorComponents
                 List<HuePlusSettingStructure> listTemp = new List<HuePlusSettingStructure>();
                 for (int i = 0; i < _huePlusCounts; i++)
                 {
+                    bool found = false;
                     for (int j = 0; j < tunningSetting.HuePlusSettingsList.Count; j++)
                     {
                         if (_detector._aComputer.HuePlusLed[i].DeviceID ==
                             tunningSetting.HuePlusSettingsList[j].DeviceID)
                         {
                             listTemp.Add(tunningSetting.HuePlusSettingsList[j]);
+                            found = true;
                             break;
                         }
+                    }
+                    if (!found)
+                    {
+                        HuePlusSettingStructure hp = new HuePlusSettingStructure();
+                        hp.InitialHuePlusSettings(new DateTime(), _detector._aComputer.HuePlusLed[i].DeviceID,
+                            _detector._aComputer.HuePlusLed[i].FirmwareVersion);
+                        listTemp.Add(hp);
                     }
                 }
                 tunningSetting.HuePlusSettingsList = listTemp;
@@ -801,11 +812,14 @@ namespace CAMV2.Hardware.Detect.GarvanorComponents
                 PresetSettings layeredSetting = colorCalculate.GetLayeredColor(lightingSetting.ColorThList, maxValue, 2, minValue);
                 if (mode == "RPM") { double speed = 275 - 2.5 * maxValue; layeredSetting.OptionByte = (byte)speed; }
                 SendLedToDriver(allHusPlus[whichDevice], layeredSetting, Channels, whichDevice, whichChannel, realMode);
-                Thread.Sleep(1500);
             }
             catch (Exception ex)
             {
                 GlobalMessageQueue.PostMessage(ex.StackTrace, MessageType.Error);
+            }
+            finally
+            {
+                Thread.Sleep(1500);
             }
         }
 

@@ -21,8 +21,8 @@ namespace AppUpdateHelper
 
                 if (update["message"] == null)
                 {
-                    double current = Double.Parse(version);
-                    double newver = Double.Parse(update.Value<string>("currentversion"));
+                    Version current = ParseVersion(version);
+                    Version newver = ParseVersion(update.Value<string>("currentversion"));
 
                     if (newver > current)
                     {
@@ -38,6 +38,12 @@ namespace AppUpdateHelper
             {
             }
             return null;
+        }
+
+        private static Version ParseVersion(string value)
+        {
+            string trimmed = value.Trim();
+            return Version.Parse(trimmed.Contains(".") ? trimmed : trimmed + ".0");
         }
     }
 }

@@ -23,7 +23,7 @@ namespace CAM.Tests.Data
             listener.Prefixes.Add(prefix);
             listener.Start();
             string lastQuery = null;
-            string[] replies = { "{\"currentversion\":\"3.2\",\"url\":\"u\"}", "{\"currentversion\":\"3.0\"}", "{\"message\":\"unknown app\"}" };
+            string[] replies = { "{\"currentversion\":\"2.5.10\"}", "{\"currentversion\":\"3.2\",\"url\":\"u\"}", "{\"currentversion\":\"3.0\"}", "{\"message\":\"unknown app\"}" };
             Task server = Task.Run(async () =>
             {
                 foreach (string reply in replies)
@@ -34,6 +34,7 @@ namespace CAM.Tests.Data
                 }
             });
 
+            var threeParts = await UpdateHelper.HasUpdate("CAM", "2.5.05"); // the window's version form
             var newer = await UpdateHelper.HasUpdate("CAM", "3.1");
             var same = await UpdateHelper.HasUpdate("CAM", "3.1");
             var message = await UpdateHelper.HasUpdate("CAM", "3.1");
@@ -43,6 +44,7 @@ namespace CAM.Tests.Data
             Assert.Equal("u", (string)newer["url"]);
             Assert.Null(same);
             Assert.Null(message);
+            Assert.NotNull(threeParts);
             Assert.Equal("/api/checkappversion?appname=CAM&version=3.1", lastQuery);
         }
     }

@@ -438,13 +438,13 @@ namespace CAMV2.V2_UserControl
             {
                 preActionIndex = SetGraph2.MainWindow._CamTracker.preActionIndex;
                 SetGraph2.MainWindow._CamTracker.RecordTimeAction(SetGraph2.MainWindow._CamTracker.preActionIndex, false);
-                SetGraph2.MainWindow._CamTracker.RecordTimeAction(8, true);
+                SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.ExpandedPage, true);
             }
             else
             {
-                if(SetGraph2.MainWindow._CamTracker.preActionIndex == 8)
+                if(SetGraph2.MainWindow._CamTracker.preActionIndex == CAMTrackerActionIndex.ExpandedPage)
                 {
-                    SetGraph2.MainWindow._CamTracker.RecordTimeAction(8, false);
+                    SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.ExpandedPage, false);
                     SetGraph2.MainWindow._CamTracker.RecordTimeAction(preActionIndex, true);
                 }
             }

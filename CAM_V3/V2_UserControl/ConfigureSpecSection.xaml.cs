@@ -414,7 +414,7 @@ namespace CAMV2.V2_UserControl
         public void GetPcPartPicker(string link)
         {
             _pcPartPicker.GetPcPartPickerData(SetGraph2.MainWindow.SpecAllView.OnceData, link);
-            SetGraph2.MainWindow._CamTracker.RecordSingleAction(2);
+            SetGraph2.MainWindow._CamTracker.RecordSingleAction(CAMTrackerActionIndex.PcpartPicker);
         }
 
         private void QuestionButton_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)

@@ -1314,13 +1314,13 @@ namespace CAMV2.V2_UserControl
                 {
                     if (CoolingPage.IsEditPageOpen)
                     {
-                        if (SetGraph2.MainWindow._CamTracker.preActionIndex == 20)
+                        if (SetGraph2.MainWindow._CamTracker.preActionIndex == CAMTrackerActionIndex.CoolingTab)
                         {
-                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(20, false);
+                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.CoolingTab, false);
                         }
                         if (SetGraph2.MainWindow._CamTracker.preActionIndex == -1)
                         {
-                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(26, true);    // -1 means Hardware start
+                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.GridV2CoolingEdit, true);    // -1 means Hardware start
                         }
                         else
                         {

@@ -785,14 +785,14 @@ namespace CAMV2.V2_UserControl
                 if (!SetMultipleServer.IsAnyAccountLogin ||
                     SetGraph2.MainWindow.Visibility != Visibility.Visible) return;
                 if (!CoolingPage.IsEditPageOpen) return;
-                if (SetGraph2.MainWindow._CamTracker.preActionIndex == 20)
+                if (SetGraph2.MainWindow._CamTracker.preActionIndex == CAMTrackerActionIndex.CoolingTab)
                 {
-                    SetGraph2.MainWindow._CamTracker.RecordTimeAction(20, false);
+                    SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.CoolingTab, false);
                 }
 
                 if (SetGraph2.MainWindow._CamTracker.preActionIndex == -1)
                 {
-                    SetGraph2.MainWindow._CamTracker.RecordTimeAction(24, true);
+                    SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.KrakenXCoolingEdit, true);
                 }
                 else
                 {

@@ -61,7 +61,7 @@ namespace CAMV2.V2_UserControl
         {
             SetGraph2.MainWindow.CpuTempPopup.Visibility = Visibility.Hidden;
 
-            SetGraph2.MainWindow._CamTracker.RecordSingleAction(3);
+            SetGraph2.MainWindow._CamTracker.RecordSingleAction(CAMTrackerActionIndex.CommunityCpu);
         }
 
         private void GpuDetailInfo_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
@@ -73,7 +73,7 @@ namespace CAMV2.V2_UserControl
         {
             SetGraph2.MainWindow.GpuTempPopup.Visibility = Visibility.Hidden;
 
-            SetGraph2.MainWindow._CamTracker.RecordSingleAction(4);
+            SetGraph2.MainWindow._CamTracker.RecordSingleAction(CAMTrackerActionIndex.CommunityGpu);
         }
 
         public void CheckIfReBuild(MyComputer data)
@@ -674,7 +674,7 @@ namespace CAMV2.V2_UserControl
                             SetGraph2.MainWindow._CamTracker.RecordTimeAction(SetGraph2.MainWindow._CamTracker.preActionIndex, false);
                         }
 
-                        SetGraph2.MainWindow._CamTracker.RecordTimeAction(9, true);
+                        SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.DashboardTab, true);
                     }
                     else
                     {

@@ -14,8 +14,8 @@ namespace CAMV2.Core
         static Dictionary<string, string> ListIP()
         {
             Dictionary<string, string> dicSubMask = new Dictionary<string, string>();
-            var name = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces();
-            foreach (System.Net.NetworkInformation.NetworkInterface local in name)
+            var interfaces = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces();
+            foreach (System.Net.NetworkInformation.NetworkInterface local in interfaces)
             {
                 if (local.NetworkInterfaceType == System.Net.NetworkInformation.NetworkInterfaceType.Loopback) continue;
 

@@ -148,7 +148,7 @@ namespace CAMV2.Hardware.Detect
         private static CloudStorageAccount _storageAccount = new CloudStorageAccount(new StorageCredentials(AccountName, AccountKey), true);
         private static CloudTableClient _tableClient = null;
         private static CloudTable _nvidiaVendors = null;
-        private static CloudTable _nvidiagpus = null;
+        private static CloudTable _amdGpus = null;
         private static List<AMDVendor> _cachedVendor = new List<AMDVendor>();
         private static List<AMDGPU> _cachedGPU = new List<AMDGPU>();
 
@@ -156,7 +156,7 @@ namespace CAMV2.Hardware.Detect
         {
             _tableClient = _storageAccount.CreateCloudTableClient();
             _nvidiaVendors = _tableClient.GetTableReference("nvidiavendors");
-            _nvidiagpus = _tableClient.GetTableReference("amdgpusex2");
+            _amdGpus = _tableClient.GetTableReference("amdgpusex2");
 
             UpdateOrLoadCache();
         }
@@ -178,7 +178,7 @@ namespace CAMV2.Hardware.Detect
                 }
 
                 var q2 = new TableQuery<AMDGPU>();
-                _cachedGPU = _nvidiagpus.ExecuteQuery(q2).ToList();
+                _cachedGPU = _amdGpus.ExecuteQuery(q2).ToList();
 
                 if (File.Exists("amdgpu.dat"))
                     File.Delete("amdgpu.dat");

@@ -265,16 +265,16 @@ namespace KrakenX_Backend
                                 break;
                             case "SMART":
                                 var smartSelectMode = LightingPageSetting.SmartTab.CurrentSelectMode;
-                                var sPF = smartSelectMode.ProfileIndex;
+                                var smartProfileIndex = smartSelectMode.ProfileIndex;
                                 Task.Run(() =>
-                                    RunSmartMode(whichKraken, smartSelectMode.ProfileInfoList[sPF], whichChannel, smartSelectMode.Name, LightingPageSetting.Channels, false));                              
+                                    RunSmartMode(whichKraken, smartSelectMode.ProfileInfoList[smartProfileIndex], whichChannel, smartSelectMode.Name, LightingPageSetting.Channels, false));                              
                                 break;
                             case "AUDIO":
                                 var audioSelectMode = LightingPageSetting.AudioTab.CurrentSelectMode;
                                 whichChannel = 0;
-                                var aPF = audioSelectMode.ProfileIndex;
+                                var audioProfileIndex = audioSelectMode.ProfileIndex;
                                 Task.Run(() =>
-                                    RunAudioMode(whichKraken, audioSelectMode.ProfileInfoList[aPF], whichChannel, audioSelectMode.Name, LightingPageSetting.Channels));
+                                    RunAudioMode(whichKraken, audioSelectMode.ProfileInfoList[audioProfileIndex], whichChannel, audioSelectMode.Name, LightingPageSetting.Channels));
                                 break;
                         }
                     }

@@ -29,8 +29,7 @@ namespace CAMV2.Core
 
         public string GetAccount()
         {
-            string un = LoginAccountAPI.IfAnyAccountLogin ? LoginAccountAPI.Account : "guest";
-            return un;
+            return LoginAccountAPI.IfAnyAccountLogin ? LoginAccountAPI.Account : "guest";
         }
 
         public OverlaySetting GetOverlaySetting()

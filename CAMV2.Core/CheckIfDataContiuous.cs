@@ -41,8 +41,8 @@ namespace CAMV2.Core
         public static void SetByPeriod(List<GraphXMLStructure> list, string unit, int count, MyComputer data)
         {
             DateTime newest = list.Count > 0 ? ToTime(list[0].NowTime) : DateTime.Now;
-            Func<DateTime, DateTime> period = unit == "Day" ? (Func<DateTime, DateTime>)(a => a.Date) : unit == "Hour" ? (Func<DateTime, DateTime>)(a => a.Date.AddHours(a.Hour)) : a => a.Date.AddHours(a.Hour).AddMinutes(a.Minute);
-            Func<DateTime, int, DateTime> back = unit == "Day" ? (Func<DateTime, int, DateTime>)((a, i) => a.AddDays(-i)) : unit == "Hour" ? (Func<DateTime, int, DateTime>)((a, i) => a.AddHours(-i)) : (a, i) => a.AddMinutes(-i);
+            Func<DateTime, DateTime> period = unit == "Day" ? a => a.Date : unit == "Hour" ? a => a.Date.AddHours(a.Hour) : a => a.Date.AddHours(a.Hour).AddMinutes(a.Minute);
+            Func<DateTime, int, DateTime> back = unit == "Day" ? (a, i) => a.AddDays(-i) : unit == "Hour" ? (a, i) => a.AddHours(-i) : (a, i) => a.AddMinutes(-i);
             var filled = new List<GraphXMLStructure>();
             for (int i = 0; i < count; i++)
             {

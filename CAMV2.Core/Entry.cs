@@ -703,7 +703,7 @@ namespace CAMV2.Core
         {
             try
             {
-                if ((MySerialPortProcess.GetPortFriendlyName() as List<object>).Count != MySerialPortProcess.DevicePortList.Count)
+                if (MySerialPortProcess.GetPortFriendlyName().Count != MySerialPortProcess.DevicePortList.Count)
                 {
                     GlobalMessageQueue.PostMessage("scaning port.", MessageType.Hint, 3);
 
@@ -1153,8 +1153,7 @@ namespace CAMV2.Core
         {
             try
             {
-                LightingSyncStructure result = GetCurrentSyncSettings(TuningSettings.AllComponentSyncSettings.LightingSync);
-                TuningSettings.AllComponentSyncSettings.LightingSync = result;
+                TuningSettings.AllComponentSyncSettings.LightingSync = GetCurrentSyncSettings(TuningSettings.AllComponentSyncSettings.LightingSync);
             }
             catch (Exception ex) { GlobalMessageQueue.PostMessage(ex.StackTrace, MessageType.Error); }
         }

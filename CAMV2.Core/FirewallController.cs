@@ -16,8 +16,7 @@ namespace CAMV2.Core
             try
             {
                 var type = Type.GetTypeFromCLSID(new Guid(CLSID_FIREWALL_MANAGER));
-                var retObj = Activator.CreateInstance(type) as NetFwTypeLib.INetFwMgr;
-                return retObj;
+                return Activator.CreateInstance(type) as NetFwTypeLib.INetFwMgr;
             }
             catch (Exception ex)
             {

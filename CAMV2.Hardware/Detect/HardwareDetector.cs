@@ -1659,7 +1659,7 @@ namespace CAMV2.Hardware.Detect
 
                     for (int i = 0; i < krakenCount; i++) {
                         _aComputer.KrakenX_Cooler[i] = new CAMV2.Data.KrakenX();
-                        _aComputer.KrakenX_Cooler[i].DeviceNumber = (int)allDeviceNumeber[i];
+                        _aComputer.KrakenX_Cooler[i].DeviceNumber = allDeviceNumeber[i];
                         _aComputer.KrakenX_Cooler[i].LiquidTemperature = -1;
                         _aComputer.KrakenX_Cooler[i].PumpRPM = -1;
                         _aComputer.KrakenX_Cooler[i].FanRPM = -1;
@@ -1695,7 +1695,7 @@ namespace CAMV2.Hardware.Detect
 
                     for (int i = 0; i < lumiH7Count; i++) {
                         _aComputer.LumiH7_Cooler[i] = new CAMV2.Data.LumiH7();
-                        _aComputer.LumiH7_Cooler[i].DeviceNumber = (int)allDeviceNumeber[i];
+                        _aComputer.LumiH7_Cooler[i].DeviceNumber = allDeviceNumeber[i];
                         _aComputer.LumiH7_Cooler[i].DataUpdateDate = DateTime.MinValue;
                         _aComputer.LumiH7_Cooler[i].FirmwareVersion = null;
                         if (allSeriralNumeber.Count > 0 && allSeriralNumeber[i] != "") {

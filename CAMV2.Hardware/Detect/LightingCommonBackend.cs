@@ -29,9 +29,9 @@ namespace CAMV2.Hardware.Detect
             switch (mode)
             {
                 case "CPU TEMP":
-                    return data.CPUs != null && data.CPUs.Length > 0 ? data.CPUs.Average(c => (double)c.Temperature) : 0;
+                    return data.CPUs != null && data.CPUs.Length > 0 ? data.CPUs.Average(c => c.Temperature) : 0;
                 case "GPU TEMP":
-                    return data.GPUs != null && data.GPUs.Length > 0 ? data.GPUs.Average(g => (double)g.Temperature) : 0;
+                    return data.GPUs != null && data.GPUs.Length > 0 ? data.GPUs.Average(g => g.Temperature) : 0;
                 case "FPS":
                     return Math.Max(0, FPSRecordProcessor.CurrentGameFps);
                 default:

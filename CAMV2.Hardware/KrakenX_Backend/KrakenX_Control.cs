@@ -498,9 +498,9 @@ namespace KrakenX_Backend
 
                     for (int j = 0; j < 8; j++)
                     {
-                        writeToDevicePackage[(int)USB_ConstValue.Write_KrakenXSettings_CycleColor_R[j]] = lightingSetting.ColorThList[i].R;
-                        writeToDevicePackage[(int)USB_ConstValue.Write_KrakenXSettings_CycleColor_G[j]] = lightingSetting.ColorThList[i].G;
-                        writeToDevicePackage[(int)USB_ConstValue.Write_KrakenXSettings_CycleColor_B[j]] = lightingSetting.ColorThList[i].B;
+                        writeToDevicePackage[USB_ConstValue.Write_KrakenXSettings_CycleColor_R[j]] = lightingSetting.ColorThList[i].R;
+                        writeToDevicePackage[USB_ConstValue.Write_KrakenXSettings_CycleColor_G[j]] = lightingSetting.ColorThList[i].G;
+                        writeToDevicePackage[USB_ConstValue.Write_KrakenXSettings_CycleColor_B[j]] = lightingSetting.ColorThList[i].B;
                     }
 
                     CheckIsLedOnOff(whichKraken, channelIndex, Channels, ref writeToDevicePackage, (byte)modeIndex, (byte)lightingSetting.Direction, (byte)lightingSetting.OptionByte);
@@ -525,9 +525,9 @@ namespace KrakenX_Backend
                 {
                     for (int j = 0; j < 8; j++)
                     {
-                        writeToDevicePackage[(int)USB_ConstValue.Write_KrakenXSettings_CycleColor_R[j]] = 0;
-                        writeToDevicePackage[(int)USB_ConstValue.Write_KrakenXSettings_CycleColor_G[j]] = 0;
-                        writeToDevicePackage[(int)USB_ConstValue.Write_KrakenXSettings_CycleColor_B[j]] = 0;
+                        writeToDevicePackage[USB_ConstValue.Write_KrakenXSettings_CycleColor_R[j]] = 0;
+                        writeToDevicePackage[USB_ConstValue.Write_KrakenXSettings_CycleColor_G[j]] = 0;
+                        writeToDevicePackage[USB_ConstValue.Write_KrakenXSettings_CycleColor_B[j]] = 0;
 
                     }
 
@@ -570,9 +570,9 @@ namespace KrakenX_Backend
 
                     for (int j = 0; j < 8; j++)
                     {
-                        writeToDevicePackage[(int)USB_ConstValue.Write_KrakenXSettings_CycleColor_R[j]] = 0;
-                        writeToDevicePackage[(int)USB_ConstValue.Write_KrakenXSettings_CycleColor_G[j]] = 0;
-                        writeToDevicePackage[(int)USB_ConstValue.Write_KrakenXSettings_CycleColor_B[j]] = 0;
+                        writeToDevicePackage[USB_ConstValue.Write_KrakenXSettings_CycleColor_R[j]] = 0;
+                        writeToDevicePackage[USB_ConstValue.Write_KrakenXSettings_CycleColor_G[j]] = 0;
+                        writeToDevicePackage[USB_ConstValue.Write_KrakenXSettings_CycleColor_B[j]] = 0;
 
                     }
                     if (modeIndex == 1 || modeIndex == 2 || modeIndex == 9)
@@ -617,9 +617,9 @@ namespace KrakenX_Backend
 
                     for (int j = 0; j < ringSetting.ColorThList.Count; j++)
                     {
-                        writeToDevicePackage[(int)USB_ConstValue.Write_KrakenXSettings_CycleColor_R[j]] = ringSetting.ColorThList[j].R;
-                        writeToDevicePackage[(int)USB_ConstValue.Write_KrakenXSettings_CycleColor_G[j]] = ringSetting.ColorThList[j].G;
-                        writeToDevicePackage[(int)USB_ConstValue.Write_KrakenXSettings_CycleColor_B[j]] = ringSetting.ColorThList[j].B;
+                        writeToDevicePackage[USB_ConstValue.Write_KrakenXSettings_CycleColor_R[j]] = ringSetting.ColorThList[j].R;
+                        writeToDevicePackage[USB_ConstValue.Write_KrakenXSettings_CycleColor_G[j]] = ringSetting.ColorThList[j].G;
+                        writeToDevicePackage[USB_ConstValue.Write_KrakenXSettings_CycleColor_B[j]] = ringSetting.ColorThList[j].B;
                     }
 
                     CheckIsLedOnOff(whichKraken, channelIndex, Channels, ref writeToDevicePackage, (byte)modeIndex, 0, 0);
@@ -940,8 +940,7 @@ namespace KrakenX_Backend
         {
             try {
                 _notification.SetAlertLimit(AlertType.Fan, new AlertLimit { UpperAlertValue = 100000, LowerAlertValue = fanLowerLimit, IfPreviStatusInLimit = true });
-                Action<KeyValuePair<AlertType, AlertLimit>> TempCompareAct = FanCheck;
-                _notification.AddCofResposity(AlertType.Fan, TempCompareAct);
+                _notification.AddCofResposity(AlertType.Fan, FanCheck);
             }
             catch (Exception ex)
             {
@@ -954,8 +953,7 @@ namespace KrakenX_Backend
             try
             {
                 _notification.SetAlertLimit(AlertType.Pump, new AlertLimit { UpperAlertValue = 100000, LowerAlertValue = pumpLowerLimit, IfPreviStatusInLimit = true });
-                Action<KeyValuePair<AlertType, AlertLimit>> TempCompareAct = PumpCheck;
-                _notification.AddCofResposity(AlertType.Pump, TempCompareAct);
+                _notification.AddCofResposity(AlertType.Pump, PumpCheck);
             }
             catch (Exception ex)
             {
@@ -968,8 +966,7 @@ namespace KrakenX_Backend
             try
             {
                 _notification.SetAlertLimit(AlertType.Water, new AlertLimit { UpperAlertValue = waterTempUpperLimit,  LowerAlertValue = 0, IfPreviStatusInLimit = true });
-                Action<KeyValuePair<AlertType, AlertLimit>> TempCompareAct = WaterTempCheck;
-                _notification.AddCofResposity(AlertType.Water, TempCompareAct);
+                _notification.AddCofResposity(AlertType.Water, WaterTempCheck);
             }
             catch (Exception ex)
             {

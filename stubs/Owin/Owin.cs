@@ -180,8 +180,7 @@ namespace Microsoft.Owin.Hosting
             var builder = new global::Owin.AppBuilder();
             object startup = Activator.CreateInstance(typeof(TStartup));
             typeof(TStartup).GetMethod("Configuration", new[] { typeof(global::Owin.IAppBuilder) }).Invoke(startup, new object[] { builder });
-            var server = new Server(builder.Build(), url.EndsWith("/") ? url : url + "/");
-            return server;
+            return new Server(builder.Build(), url.EndsWith("/") ? url : url + "/");
         }
 
         private class Server : IDisposable

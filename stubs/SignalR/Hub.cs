@@ -88,7 +88,7 @@ namespace Microsoft.AspNet.SignalR
 
         public IHubCallerConnectionContext<dynamic> Clients
         {
-            get => _clients ?? (_clients = (IHubCallerConnectionContext<dynamic>)new HubClients(SignalRServer.HubNameOf(GetType()), null));
+            get => _clients ?? (_clients = new HubClients(SignalRServer.HubNameOf(GetType()), null));
             set => _clients = value;
         }
 
@@ -111,7 +111,7 @@ namespace Microsoft.AspNet.SignalR
     {
         public HubContext(string hub)
         {
-            Clients = (IHubConnectionContext<dynamic>)new HubClients(hub, null);
+            Clients = new HubClients(hub, null);
         }
 
         public IHubConnectionContext<dynamic> Clients { get; }

@@ -133,7 +133,7 @@ namespace Microsoft.AspNet.SignalR
                     values[i] = args[i].ToObject(parameters[i].ParameterType, Serializer);
                 var hub = (Hub)Activator.CreateInstance(hubType);
                 hub.Context = new HubCallerContext(connectionId);
-                hub.Clients = (IHubCallerConnectionContext<dynamic>)new HubClients(HubNameOf(hubType), connectionId);
+                hub.Clients = new HubClients(HubNameOf(hubType), connectionId);
                 object result;
                 try
                 {

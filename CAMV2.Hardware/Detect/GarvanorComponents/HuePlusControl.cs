@@ -174,8 +174,7 @@ namespace CAMV2.Hardware.Detect.GarvanorComponents
         public int GenerateRandomID()
         {
             Random random = new Random();
-            int idNum = random.Next(300, 60000);
-            return idNum;
+            return random.Next(300, 60000);
         }
 
         public bool IfThisIDAlreadyExists(MyComputer _data, int idNum)

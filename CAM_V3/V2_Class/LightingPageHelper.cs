@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using PluginHelper = CAMV2.Core.XMLRecord.DeepCloneHelper;
+using DeepCloneHelper = CAMV2.Core.XMLRecord.DeepCloneHelper;
 
 namespace CAMV2.V2_Class
 {
@@ -430,11 +430,11 @@ namespace CAMV2.V2_Class
         {
             try
             {
-                _setting.LightingPage = PluginHelper.DeepClone(lightingPage);
+                _setting.LightingPage = DeepCloneHelper.DeepClone(lightingPage);
                 _setting.WhichChannelSelect = selectChannel;
                 _setting.UpdateDate = updateTime;
 
-                _preSetting = PluginHelper.DeepClone(_setting);
+                _preSetting = DeepCloneHelper.DeepClone(_setting);
 
                 _lightingTabControlPanel.GamePage.SetSettingToUi(lightingPage.GameTab);
                 _lightingTabControlPanel.PresetPage.SetSettingToUi(lightingPage.PresetTab);

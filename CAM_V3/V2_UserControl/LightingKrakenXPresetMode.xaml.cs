@@ -77,11 +77,11 @@ namespace CAMV2.V2_UserControl
         }
         public event Action CurrentSelectTabChange
         {
-            add { tl += value; }
-            remove { tl -= value; }
+            add { _currentSelectTabChange += value; }
+            remove { _currentSelectTabChange -= value; }
         }
 
-        private Action tl;
+        private Action _currentSelectTabChange;
 
         private string _currentSelectTab = "";
 
@@ -91,10 +91,10 @@ namespace CAMV2.V2_UserControl
             set
             {
                 
-                if (tl != null)
+                if (_currentSelectTabChange != null)
                 {
                     _currentSelectTab = value;
-                    tl();
+                    _currentSelectTabChange();
                 }
             }
         }

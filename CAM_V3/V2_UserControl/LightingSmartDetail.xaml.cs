@@ -17,7 +17,7 @@ namespace CAMV2.V2_UserControl
     /// </summary>
     public partial class LightingSmartDetail : UserControl
     {
-        private Action tr;
+        private Action _isUiChangedHandlers;
         //save current local ui settings
         LightingSmartStructure LocalUiSettings;
         private int AllColorPanelSelectIndex = 0;
@@ -32,25 +32,25 @@ namespace CAMV2.V2_UserControl
         {
             add
             {
-                Action tmpEventHandler = tr;
+                Action tmpEventHandler = _isUiChangedHandlers;
                 Action obj;
                 do
                 {
                     obj = tmpEventHandler;
-                    Action tmpEventHandler2 = (Action)(Delegate.Combine((Delegate)obj, (Delegate)value));
-                    tmpEventHandler = System.Threading.Interlocked.CompareExchange(ref tr, tmpEventHandler2, obj);
+                    Action tmpEventHandler2 = (Action)(Delegate.Combine(obj, value));
+                    tmpEventHandler = System.Threading.Interlocked.CompareExchange(ref _isUiChangedHandlers, tmpEventHandler2, obj);
                 }
                 while ((object)tmpEventHandler != obj);
             }
             remove
             {
-                Action tmpEventHandler = tr;
+                Action tmpEventHandler = _isUiChangedHandlers;
                 Action obj;
                 do
                 {
                     obj = tmpEventHandler;
-                    Action tmpEventHandler2 = (Action)(Delegate.Remove((Delegate)obj, (Delegate)value));
-                    tmpEventHandler = System.Threading.Interlocked.CompareExchange(ref tr, tmpEventHandler2, obj);
+                    Action tmpEventHandler2 = (Action)(Delegate.Remove(obj, value));
+                    tmpEventHandler = System.Threading.Interlocked.CompareExchange(ref _isUiChangedHandlers, tmpEventHandler2, obj);
                 }
                 while ((object)tmpEventHandler != obj);
             }
@@ -60,10 +60,10 @@ namespace CAMV2.V2_UserControl
             get => _isUiChanged;
             set
             {
-                if (tr != null)
+                if (_isUiChangedHandlers != null)
                 {
                     _isUiChanged = value;
-                    tr.Invoke();
+                    _isUiChangedHandlers.Invoke();
                 }
             }
         }
@@ -595,8 +595,7 @@ namespace CAMV2.V2_UserControl
         {
             string _presentStation = JsonConvert.SerializeObject(CurrentUiSettings);
             string _lastStation = JsonConvert.SerializeObject(LocalUiSettings);
-            bool _isUiChanged = !_presentStation.Equals(_lastStation);
-            CurrentUiChanged = _isUiChanged;
+            CurrentUiChanged = !_presentStation.Equals(_lastStation);
         }
         #endregion
         #region Public functions

@@ -4,7 +4,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Visibility = System.Windows.Visibility;
 using SetGraph2 = CAMV2.SetGraph2;
-using et = CAMV2.Hardware.Detect.GlobalMessageQueue;
+using GlobalMessageQueue = CAMV2.Hardware.Detect.GlobalMessageQueue;
 using Detect = CAMV2.Hardware.Detect;
 using Telerik.Charting;
 using CAMV2.V2_Class;
@@ -85,7 +85,7 @@ namespace CAMV2.V2_UserControl
                 }
                 catch (Exception ex)
                 {
-                    et.PostMessage(ex.StackTrace, Detect.MessageType.Error);
+                    GlobalMessageQueue.PostMessage(ex.StackTrace, Detect.MessageType.Error);
                 }
             };
             V2_Class.DarkModeActionBucket.PushAction(this, action);
@@ -124,7 +124,7 @@ namespace CAMV2.V2_UserControl
             }
             catch (Exception ex)
             {
-                et.PostMessage(ex.StackTrace, Detect.MessageType.Error);
+                GlobalMessageQueue.PostMessage(ex.StackTrace, Detect.MessageType.Error);
             }
         }
 
@@ -147,7 +147,7 @@ namespace CAMV2.V2_UserControl
             }
             catch (Exception ex)
             {
-                et.PostMessage(ex.StackTrace, Detect.MessageType.Error);
+                GlobalMessageQueue.PostMessage(ex.StackTrace, Detect.MessageType.Error);
             }
         }
         #endregion
@@ -212,7 +212,7 @@ namespace CAMV2.V2_UserControl
             }
             catch (Exception ex)
             {
-                et.PostMessage(ex.StackTrace, Detect.MessageType.Error);
+                GlobalMessageQueue.PostMessage(ex.StackTrace, Detect.MessageType.Error);
             }
         }
 
@@ -272,7 +272,7 @@ namespace CAMV2.V2_UserControl
             }
             catch (Exception ex)
             {
-                et.PostMessage(ex.StackTrace, Detect.MessageType.Error);
+                GlobalMessageQueue.PostMessage(ex.StackTrace, Detect.MessageType.Error);
             }
         }
         /// <summary>
@@ -330,7 +330,7 @@ namespace CAMV2.V2_UserControl
             }
             catch (Exception ex)
             {
-                et.PostMessage(ex.StackTrace, Detect.MessageType.Error);
+                GlobalMessageQueue.PostMessage(ex.StackTrace, Detect.MessageType.Error);
             }
         }
         /// <summary>
@@ -389,7 +389,7 @@ namespace CAMV2.V2_UserControl
             }
             catch (Exception ex)
             {
-                et.PostMessage(ex.StackTrace, Detect.MessageType.Error);
+                GlobalMessageQueue.PostMessage(ex.StackTrace, Detect.MessageType.Error);
             }
         }
         /// <summary>
@@ -449,7 +449,7 @@ namespace CAMV2.V2_UserControl
             }
             catch (Exception ex)
             {
-                et.PostMessage(ex.StackTrace, Detect.MessageType.Error);
+                GlobalMessageQueue.PostMessage(ex.StackTrace, Detect.MessageType.Error);
             }
         }
 
@@ -465,7 +465,7 @@ namespace CAMV2.V2_UserControl
             }
             catch (Exception ex)
             {
-                et.PostMessage(ex.StackTrace, Detect.MessageType.Error);
+                GlobalMessageQueue.PostMessage(ex.StackTrace, Detect.MessageType.Error);
             }
         }
         #endregion
@@ -541,7 +541,7 @@ namespace CAMV2.V2_UserControl
             }
             catch (Exception ex)
             {
-                et.PostMessage(ex.StackTrace, Detect.MessageType.Error);
+                GlobalMessageQueue.PostMessage(ex.StackTrace, Detect.MessageType.Error);
             }
         }
 

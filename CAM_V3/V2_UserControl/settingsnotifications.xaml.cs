@@ -18,7 +18,6 @@ using CAMV2.Data;
 
 namespace CAMV2.V2_UserControl
 {
-    using V2_UserControl = CAMV2;
     public partial class SettingsNotifications : UserControl, INotificationHandelr, IConnectionReadyNotifyHandler
     {
         private const int _notificationComponentPageChildCount = 12;
@@ -96,13 +95,13 @@ namespace CAMV2.V2_UserControl
 
             if (CAMV2.V2_Class.SetMultipleServer.CamPageRoot.CAMSetting.IsFahrenheit)
             {
-                CpuHeat.NotifyTitle.Content = "CPU " + V2_UserControl.MainWindow.MyresourceManager.GetString("Temperature",V2_UserControl.MainWindow.MycultureInfo);
+                CpuHeat.NotifyTitle.Content = "CPU " + MainWindow.MyresourceManager.GetString("Temperature",MainWindow.MycultureInfo);
                 CpuHeat.NotifyUnit.Content = "°F";
                 CpuHeat.NotifySlider.Minimum = Math.Round(30d * 9 / 5 + 32, 0);
                 CpuHeat.NotifySlider.Maximum = Math.Round(100.0d * 9 / 5 + 32, 0);
 
 
-                GpuHeat.NotifyTitle.Content = "GPU " + V2_UserControl.MainWindow.MyresourceManager.GetString("Temperature", V2_UserControl.MainWindow.MycultureInfo);
+                GpuHeat.NotifyTitle.Content = "GPU " + MainWindow.MyresourceManager.GetString("Temperature", MainWindow.MycultureInfo);
                 GpuHeat.NotifyUnit.Content = "°F";
                 GpuHeat.NotifySlider.Minimum = Math.Round(30d * 9 / 5 + 32, 0);
                 GpuHeat.NotifySlider.Maximum = Math.Round(100.0d * 9 / 5 + 32, 0);
@@ -110,13 +109,13 @@ namespace CAMV2.V2_UserControl
 
             else
             {
-                CpuHeat.NotifyTitle.Content = "CPU " + V2_UserControl.MainWindow.MyresourceManager.GetString("Temperature", V2_UserControl.MainWindow.MycultureInfo);
+                CpuHeat.NotifyTitle.Content = "CPU " + MainWindow.MyresourceManager.GetString("Temperature", MainWindow.MycultureInfo);
                 CpuHeat.NotifyUnit.Content = "°C";
                 CpuHeat.NotifySlider.Minimum = 30;
                 CpuHeat.NotifySlider.Maximum = 100;
 
 
-                GpuHeat.NotifyTitle.Content = "GPU " + V2_UserControl.MainWindow.MyresourceManager.GetString("Temperature", V2_UserControl.MainWindow.MycultureInfo);
+                GpuHeat.NotifyTitle.Content = "GPU " + MainWindow.MyresourceManager.GetString("Temperature", MainWindow.MycultureInfo);
                 GpuHeat.NotifyUnit.Content = "°C";
                 GpuHeat.NotifySlider.Minimum = 30;
                 GpuHeat.NotifySlider.Maximum = 100;
@@ -125,23 +124,23 @@ namespace CAMV2.V2_UserControl
             isTempChange = CAMV2.V2_Class.SetMultipleServer.CamPageRoot.CAMSetting.IsFahrenheit;
 
             // CPU
-            CpuLoad.NotifyTitle.Content = "CPU " + V2_UserControl.MainWindow.MyresourceManager.GetString("Load", V2_UserControl.MainWindow.MycultureInfo);
+            CpuLoad.NotifyTitle.Content = "CPU " + MainWindow.MyresourceManager.GetString("Load", MainWindow.MycultureInfo);
             CpuLoad.NotifyUnit.Content = "%";
 
 
 
 
 
-            CpuFan.NotifyTitle.Content = "CPU " + V2_UserControl.MainWindow.MyresourceManager.GetString("Fan", V2_UserControl.MainWindow.MycultureInfo);
+            CpuFan.NotifyTitle.Content = "CPU " + MainWindow.MyresourceManager.GetString("Fan", MainWindow.MycultureInfo);
             CpuFan.NotifyUnit.Content = "RPM";
             CpuFan.NotifyUnit.Margin = new Thickness(0, 0, 0, 11);
 
             CpuFan.NotifySlider.Maximum = 500;
 
-            GpuLoad.NotifyTitle.Content = "GPU " + V2_UserControl.MainWindow.MyresourceManager.GetString("Load", V2_UserControl.MainWindow.MycultureInfo);
+            GpuLoad.NotifyTitle.Content = "GPU " + MainWindow.MyresourceManager.GetString("Load", MainWindow.MycultureInfo);
             GpuLoad.NotifyUnit.Content = "%";
 
-            HddLoad.NotifyTitle.Content = "HDD " + V2_UserControl.MainWindow.MyresourceManager.GetString("Load", V2_UserControl.MainWindow.MycultureInfo);
+            HddLoad.NotifyTitle.Content = "HDD " + MainWindow.MyresourceManager.GetString("Load", MainWindow.MycultureInfo);
             HddLoad.NotifyContent.Content = "Notify when load reaches:";
             HddLoad.NotifyUnit.Content = "%";
         }
@@ -825,24 +824,24 @@ namespace CAMV2.V2_UserControl
         {
             ChangeSliderWidth();
             SetBasicSettingText(); //temperature unit updated.
-            NotificationTitleText.Text = V2_UserControl.MainWindow.MyresourceManager.GetString("NOTIFICATIONSETTINGS2", V2_UserControl.MainWindow.MycultureInfo);
-            SaveChangeButton.Content = V2_UserControl.MainWindow.MyresourceManager.GetString("Save", V2_UserControl.MainWindow.MycultureInfo) + " " + V2_UserControl.MainWindow.MyresourceManager.GetString("Change2", V2_UserControl.MainWindow.MycultureInfo);
-            CancelButton.Content = V2_UserControl.MainWindow.MyresourceManager.GetString("Cancel", V2_UserControl.MainWindow.MycultureInfo);
-            ResetDefault.Content = V2_UserControl.MainWindow.MyresourceManager.GetString("Reset", V2_UserControl.MainWindow.MycultureInfo) + " " + V2_UserControl.MainWindow.MyresourceManager.GetString("SETTINGS", V2_UserControl.MainWindow.MycultureInfo);
-            CpuTitleText.Text = "CPU " + V2_UserControl.MainWindow.MyresourceManager.GetString("NOTIFICATIONS", V2_UserControl.MainWindow.MycultureInfo);
-            GpuTitleText.Text = "GPU " + V2_UserControl.MainWindow.MyresourceManager.GetString("NOTIFICATIONS", V2_UserControl.MainWindow.MycultureInfo);
-            HddTitleText.Text = "HDD " + V2_UserControl.MainWindow.MyresourceManager.GetString("NOTIFICATIONS", V2_UserControl.MainWindow.MycultureInfo);
-            NotifySettingWording.Text = V2_UserControl.MainWindow.MyresourceManager.GetString("NotifySetting", V2_UserControl.MainWindow.MycultureInfo);
-            DisableNotifyCheck.Content = V2_UserControl.MainWindow.MyresourceManager.GetString("DisableNotify", V2_UserControl.MainWindow.MycultureInfo);
-            CpuLoad.NotifyContent.Content = V2_UserControl.MainWindow.MyresourceManager.GetString("NotifyLoad", V2_UserControl.MainWindow.MycultureInfo);
-            CpuHeat.NotifyContent.Content = V2_UserControl.MainWindow.MyresourceManager.GetString("NotifyTemp", V2_UserControl.MainWindow.MycultureInfo);
-            CpuFan.NotifyContent.Content = V2_UserControl.MainWindow.MyresourceManager.GetString("NotifyFan", V2_UserControl.MainWindow.MycultureInfo);
-            GpuLoad.NotifyContent.Content = V2_UserControl.MainWindow.MyresourceManager.GetString("NotifyLoad", V2_UserControl.MainWindow.MycultureInfo);
-            GpuHeat.NotifyContent.Content = V2_UserControl.MainWindow.MyresourceManager.GetString("NotifyTemp", V2_UserControl.MainWindow.MycultureInfo);
-            HddLoad.NotifyContent.Content = V2_UserControl.MainWindow.MyresourceManager.GetString("NotifyLoad", V2_UserControl.MainWindow.MycultureInfo);
-            PopUpCheck.Content = V2_UserControl.MainWindow.MyresourceManager.GetString("AllowPopUpNotification", V2_UserControl.MainWindow.MycultureInfo);
-            DisableGarvanorComponentNotifyCheck.Content = V2_UserControl.MainWindow.MyresourceManager.GetString("DisableComponentNotify", V2_UserControl.MainWindow.MycultureInfo);
-            KrakenDetectionCheckBox.Content = V2_UserControl.MainWindow.MyresourceManager.GetString("EnableKrakenDetection", V2_UserControl.MainWindow.MycultureInfo);
+            NotificationTitleText.Text = MainWindow.MyresourceManager.GetString("NOTIFICATIONSETTINGS2", MainWindow.MycultureInfo);
+            SaveChangeButton.Content = MainWindow.MyresourceManager.GetString("Save", MainWindow.MycultureInfo) + " " + MainWindow.MyresourceManager.GetString("Change2", MainWindow.MycultureInfo);
+            CancelButton.Content = MainWindow.MyresourceManager.GetString("Cancel", MainWindow.MycultureInfo);
+            ResetDefault.Content = MainWindow.MyresourceManager.GetString("Reset", MainWindow.MycultureInfo) + " " + MainWindow.MyresourceManager.GetString("SETTINGS", MainWindow.MycultureInfo);
+            CpuTitleText.Text = "CPU " + MainWindow.MyresourceManager.GetString("NOTIFICATIONS", MainWindow.MycultureInfo);
+            GpuTitleText.Text = "GPU " + MainWindow.MyresourceManager.GetString("NOTIFICATIONS", MainWindow.MycultureInfo);
+            HddTitleText.Text = "HDD " + MainWindow.MyresourceManager.GetString("NOTIFICATIONS", MainWindow.MycultureInfo);
+            NotifySettingWording.Text = MainWindow.MyresourceManager.GetString("NotifySetting", MainWindow.MycultureInfo);
+            DisableNotifyCheck.Content = MainWindow.MyresourceManager.GetString("DisableNotify", MainWindow.MycultureInfo);
+            CpuLoad.NotifyContent.Content = MainWindow.MyresourceManager.GetString("NotifyLoad", MainWindow.MycultureInfo);
+            CpuHeat.NotifyContent.Content = MainWindow.MyresourceManager.GetString("NotifyTemp", MainWindow.MycultureInfo);
+            CpuFan.NotifyContent.Content = MainWindow.MyresourceManager.GetString("NotifyFan", MainWindow.MycultureInfo);
+            GpuLoad.NotifyContent.Content = MainWindow.MyresourceManager.GetString("NotifyLoad", MainWindow.MycultureInfo);
+            GpuHeat.NotifyContent.Content = MainWindow.MyresourceManager.GetString("NotifyTemp", MainWindow.MycultureInfo);
+            HddLoad.NotifyContent.Content = MainWindow.MyresourceManager.GetString("NotifyLoad", MainWindow.MycultureInfo);
+            PopUpCheck.Content = MainWindow.MyresourceManager.GetString("AllowPopUpNotification", MainWindow.MycultureInfo);
+            DisableGarvanorComponentNotifyCheck.Content = MainWindow.MyresourceManager.GetString("DisableComponentNotify", MainWindow.MycultureInfo);
+            KrakenDetectionCheckBox.Content = MainWindow.MyresourceManager.GetString("EnableKrakenDetection", MainWindow.MycultureInfo);
             if (_krakenSettingComponent != null)
             {
                 for (int i = 0; i < _krakenSettingComponent.Length; i++)
@@ -860,27 +859,27 @@ namespace CAMV2.V2_UserControl
             try
             {
                 int sliderwidth = 200;
-                if (V2_UserControl.MainWindow.MycultureInfo.Name == "fr-FR")
+                if (MainWindow.MycultureInfo.Name == "fr-FR")
                 {
                     sliderwidth = 150;
                 }
-                else if (V2_UserControl.MainWindow.MycultureInfo.Name == "de-DE")
+                else if (MainWindow.MycultureInfo.Name == "de-DE")
                 {
                     sliderwidth = 170;
                 }
-                else if (V2_UserControl.MainWindow.MycultureInfo.Name == "ru-RU")
+                else if (MainWindow.MycultureInfo.Name == "ru-RU")
                 {
                     sliderwidth = 120;
                 }
-                else if (V2_UserControl.MainWindow.MycultureInfo.Name == "es-ES")
+                else if (MainWindow.MycultureInfo.Name == "es-ES")
                 {
                     sliderwidth = 150;
                 }
-                else if (V2_UserControl.MainWindow.MycultureInfo.Name == "pt-BR")
+                else if (MainWindow.MycultureInfo.Name == "pt-BR")
                 {
                     sliderwidth = 150;
                 }
-                else if (V2_UserControl.MainWindow.MycultureInfo.Name == "it-IT")
+                else if (MainWindow.MycultureInfo.Name == "it-IT")
                 {
                     sliderwidth = 170;
                 }

@@ -198,17 +198,17 @@ namespace CAMV2.V2_UserControl
                 {
                     if (LightingPage.IsEditPageOpen && SetGraph2.MainWindow.FullScreenWindowView.Visibility != Visibility.Visible)
                     {
-                        if (SetGraph2.MainWindow._CamTracker.preActionIndex == 21)
+                        if (SetGraph2.MainWindow._CamTracker.preActionIndex == CAMTrackerActionIndex.LightingTab)
                         {
-                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(21, false);
+                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.LightingTab, false);
                         }
-                        if (SetGraph2.MainWindow._CamTracker.preActionIndex == 12)
+                        if (SetGraph2.MainWindow._CamTracker.preActionIndex == CAMTrackerActionIndex.TuningTab)
                         {
-                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(12, false);
+                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.TuningTab, false);
                         }
                         if (SetGraph2.MainWindow._CamTracker.preActionIndex == -1)
                         {
-                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(28, true);
+                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.KrakenXLightingEdit, true);
                         }
                         else
                         {

@@ -177,18 +177,18 @@ namespace CAMV2.V2_UserControl
                     if (LightingPage.IsEditPageOpen && SetGraph2.MainWindow.FullScreenWindowView.Visibility != Visibility.Visible)
                     {
                         // ADD TRACKER
-                        if (SetGraph2.MainWindow._CamTracker.preActionIndex == 21 || SetGraph2.MainWindow._CamTracker.preActionIndex == 12)
+                        if (SetGraph2.MainWindow._CamTracker.preActionIndex == V2_Class.CAMTrackerActionIndex.LightingTab || SetGraph2.MainWindow._CamTracker.preActionIndex == V2_Class.CAMTrackerActionIndex.TuningTab)
                         {
-                            if (SetGraph2.MainWindow._CamTracker.preActionIndex == 21)
+                            if (SetGraph2.MainWindow._CamTracker.preActionIndex == V2_Class.CAMTrackerActionIndex.LightingTab)
                             {
-                                SetGraph2.MainWindow._CamTracker.RecordTimeAction(21, false);
+                                SetGraph2.MainWindow._CamTracker.RecordTimeAction(V2_Class.CAMTrackerActionIndex.LightingTab, false);
                             }
-                            if (SetGraph2.MainWindow._CamTracker.preActionIndex == 12)
+                            if (SetGraph2.MainWindow._CamTracker.preActionIndex == V2_Class.CAMTrackerActionIndex.TuningTab)
                             {
-                                SetGraph2.MainWindow._CamTracker.RecordTimeAction(12, false);
+                                SetGraph2.MainWindow._CamTracker.RecordTimeAction(V2_Class.CAMTrackerActionIndex.TuningTab, false);
                             }
                         }
-                        if(SetGraph2.MainWindow._CamTracker.preActionIndex == -1) SetGraph2.MainWindow._CamTracker.RecordTimeAction(30, true);
+                        if(SetGraph2.MainWindow._CamTracker.preActionIndex == -1) SetGraph2.MainWindow._CamTracker.RecordTimeAction(V2_Class.CAMTrackerActionIndex.LumiH7LightingEdit, true);
                         else
                         {
                             SetGraph2.MainWindow._CamTracker.RecordTimeAction(SetGraph2.MainWindow._CamTracker.preActionIndex, false);

@@ -1109,7 +1109,7 @@ namespace CAMV2.V2_UserControl
                 if (IsEditPageOpen)
                 {
                     IsEditPageOpen = false;
-                    SetGraph2.MainWindow._CamTracker.RecordTimeAction(21, true);
+                    SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.LightingTab, true);
                 }
             }
             catch (Exception ex)
@@ -1126,22 +1126,22 @@ namespace CAMV2.V2_UserControl
                 {
                     if (!IsEditPageOpen)
                     {
-                        if (SetGraph2.MainWindow._CamTracker.preActionIndex == 12)
+                        if (SetGraph2.MainWindow._CamTracker.preActionIndex == CAMTrackerActionIndex.TuningTab)
                         {
-                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(12, false);
+                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.TuningTab, false);
                         }
                         if (SetGraph2.MainWindow._CamTracker.preActionIndex == -1)
                         {
-                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(21, true);
+                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.LightingTab, true);
                         }
                         else
                         {
                             SetGraph2.MainWindow._CamTracker.RecordTimeAction(SetGraph2.MainWindow._CamTracker.preActionIndex, false);
                         }
                     }
-                    else if (SetGraph2.MainWindow._CamTracker.preActionIndex == 12)
+                    else if (SetGraph2.MainWindow._CamTracker.preActionIndex == CAMTrackerActionIndex.TuningTab)
                     {
-                        SetGraph2.MainWindow._CamTracker.RecordTimeAction(12, false);
+                        SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.TuningTab, false);
                     }
                 }
             }

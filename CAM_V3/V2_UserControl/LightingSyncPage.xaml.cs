@@ -170,17 +170,17 @@ namespace CAMV2.V2_UserControl
                 {
                     if (LightingPage.IsEditPageOpen && SetGraph2.MainWindow.FullScreenWindowView.Visibility!= Visibility.Visible)
                     {
-                        if (SetGraph2.MainWindow._CamTracker.preActionIndex == 21)
+                        if (SetGraph2.MainWindow._CamTracker.preActionIndex == CAMTrackerActionIndex.LightingTab)
                         {
-                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(21, false); // 選擇lighting 如果離開client 要把lighting選擇的相關統計收起來
+                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.LightingTab, false); // 選擇lighting 如果離開client 要把lighting選擇的相關統計收起來
                         }
-                        if (SetGraph2.MainWindow._CamTracker.preActionIndex == 12)
+                        if (SetGraph2.MainWindow._CamTracker.preActionIndex == CAMTrackerActionIndex.TuningTab)
                         {
-                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(12, false); // 開啟editor 如果離開client 要把editor開關的相關統計收起來
+                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.TuningTab, false); // 開啟editor 如果離開client 要把editor開關的相關統計收起來
                         }
                         if (SetGraph2.MainWindow._CamTracker.preActionIndex == -1)
                         {
-                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(31, true);
+                            SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.SyncLightingEdit, true);
                         }
                         else
                         {

@@ -271,22 +271,22 @@ namespace CAMV2.V2_UserControl {
             try {
                 switch (Name) {
                     case "SpecsBlack":
-                        index = 10;
+                        index = CAMTrackerActionIndex.BuildTab;
                         break;
                     case "FpsBlack":
-                        index = 11;
+                        index = CAMTrackerActionIndex.GameTab;
                         break;
                     case "TuningBlack":
-                        index = 12;
+                        index = CAMTrackerActionIndex.TuningTab;
                         break;
                     case "KrakenBlack":
-                        index = 13;
+                        index = CAMTrackerActionIndex.KrakenTab;
                         break;
                     case "GridBlack":
-                        index = 14;
+                        index = CAMTrackerActionIndex.GridTab;
                         break;
                     case "HuePlusBlack":
-                        index = 15;
+                        index = CAMTrackerActionIndex.HueTab;
                         break;
                     default:
                         index = -1;
@@ -311,7 +311,7 @@ namespace CAMV2.V2_UserControl {
                         SetGraph2.MainWindow._CamTracker.RecordTimeAction(index, true);
                     }
                     else {
-                        if (index != 12)//tuning沒有登入頁面
+                        if (index != CAMTrackerActionIndex.TuningTab)//tuning沒有登入頁面
                             SetGraph2.MainWindow._CamTracker.RecordTimeAction(index, false);
                     }
                 }

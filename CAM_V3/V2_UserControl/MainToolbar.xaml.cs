@@ -782,7 +782,7 @@ namespace CAMV2.V2_UserControl
                 myBrush.AlignmentY = AlignmentY.Top;
                 SetGraph2.MainWindow.ScreenShotWindows.picStream = new MemoryStream();
                 encoder.Save(SetGraph2.MainWindow.ScreenShotWindows.picStream);
-                SetGraph2.MainWindow.ScreenShotWindows.ScreenShotPic.Background = (Brush)myBrush;
+                SetGraph2.MainWindow.ScreenShotWindows.ScreenShotPic.Background = myBrush;
             }
             catch (Exception ex)
             {
@@ -1122,7 +1122,7 @@ namespace CAMV2.V2_UserControl
             _closePopMenuTime = DateTime.Now;
 
             //Track user behavior
-            SetGraph2.MainWindow._CamTracker.RecordTimeAction(18, false);
+            SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.Notification, false);
             SetGraph2.MainWindow._CamTracker.RecordTimeAction(preActionIndex, true);
         }
         private void NotificationMenu_Opened(object sender, EventArgs e)
@@ -1131,7 +1131,7 @@ namespace CAMV2.V2_UserControl
 
             //Track user behavior
             preActionIndex = SetGraph2.MainWindow._CamTracker.preActionIndex;
-            SetGraph2.MainWindow._CamTracker.RecordTimeAction(18, true);
+            SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.Notification, true);
 
 
         }

@@ -381,8 +381,7 @@ namespace CAMV2.V2_UserControl
         public bool IsNumeric(string strNumber)
         {
             decimal decimalNumber = new decimal(0);
-            bool bIsDecimal = Decimal.TryParse(strNumber, out decimalNumber);
-            return bIsDecimal;
+            return Decimal.TryParse(strNumber, out decimalNumber);
         }
 
         private void ClockVariety(int coreValue, int memoryValue)
@@ -616,7 +615,7 @@ namespace CAMV2.V2_UserControl
             try
             {
                 if (!_isSaveEnable) return;
-                SetGraph2.MainWindow._CamTracker.RecordSingleAction(7);
+                SetGraph2.MainWindow._CamTracker.RecordSingleAction(CAMTrackerActionIndex.TunningSave);
                 UpdateSetting(ref OverclockPage.GpuOverclokSettings, _tempSetting);
 
                 OverclockPage.GpuOverclokSettings.IsOC = true;
@@ -1622,13 +1621,13 @@ namespace CAMV2.V2_UserControl
         {
             if (SetMultipleServer.IsAnyAccountLogin && SetGraph2.MainWindow.Visibility == System.Windows.Visibility.Visible)
             {
-                if (SetGraph2.MainWindow._CamTracker.preActionIndex == 12)
+                if (SetGraph2.MainWindow._CamTracker.preActionIndex == CAMTrackerActionIndex.TuningTab)
                 {
-                    SetGraph2.MainWindow._CamTracker.RecordTimeAction(12, false);
+                    SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.TuningTab, false);
                 }
                 if (SetGraph2.MainWindow._CamTracker.preActionIndex == -1)
                 {
-                    SetGraph2.MainWindow._CamTracker.RecordTimeAction(22, true);
+                    SetGraph2.MainWindow._CamTracker.RecordTimeAction(CAMTrackerActionIndex.OverClockingTab, true);
                 }
                 else
                 {
@@ -1668,7 +1667,7 @@ namespace CAMV2.V2_UserControl
             else
             {
                 CustomDraggedItem = ((sender as Ellipse).DataContext as CategoricalDataPoint).DataItem as CustomLinePlotInfo;
-                CustomDraggedItemFake = ((CategoricalDataPoint)CustomLineFake.DataPoints[(int)dataPosition.FirstValue / 10]).DataItem as CustomLinePlotInfo;
+                CustomDraggedItemFake = CustomLineFake.DataPoints[(int)dataPosition.FirstValue / 10].DataItem as CustomLinePlotInfo;
                 TemperatureValue2.Visibility = System.Windows.Visibility.Visible;
                 FanSpeedValue2.Visibility = System.Windows.Visibility.Visible;
                 TemperatureValue2.Margin = new Thickness()
@@ -1690,8 +1689,7 @@ namespace CAMV2.V2_UserControl
         {
             if (target.Content.ToString().Length > limit)
             {
-                string temp = target.Content.ToString();
-                target.ToolTip = temp;
+                target.ToolTip = target.Content.ToString();
                 target.Content = target.Content.ToString().Remove(limit, target.Content.ToString().Length - limit) + "...";
             }
             else target.ToolTip = null;

@@ -25,7 +25,7 @@ namespace CAMV2.V2_UserControl
             if (picStream == null || dialog.ShowDialog() != true)
                 return;
             File.WriteAllBytes(dialog.FileName, picStream.ToArray());
-            SetGraph2.MainWindow._CamTracker.RecordSingleAction(0);
+            SetGraph2.MainWindow._CamTracker.RecordSingleAction(V2_Class.CAMTrackerActionIndex.ScreenShotLocal);
             Close();
         }
 

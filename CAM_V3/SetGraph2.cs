@@ -1666,7 +1666,7 @@ namespace CAMV2
                 foreach (DataPointInfo info in e.Context.DataPointInfos)
                 {
                     info.DisplayHeader = info.DataPoint.Label.ToString();
-                    TraceGraphPointV2.NodeIndex = ((ChartNode)info.DataPoint).Index;
+                    TraceGraphPointV2.NodeIndex = info.DataPoint.Index;
                 }
 
                 if (TraceGraphPointV2.ComponentIndex == 0)
@@ -1729,7 +1729,7 @@ namespace CAMV2
                 foreach (DataPointInfo info in e.Context.DataPointInfos)
                 {
                     info.DisplayHeader = info.DataPoint.Label.ToString();
-                    TraceGraphPointV2.NodeIndex2 = ((ChartNode)info.DataPoint).Index;
+                    TraceGraphPointV2.NodeIndex2 = info.DataPoint.Index;
                 }
 
                 if (TraceGraphPointV2.ComponentIndex2 == 0)
@@ -1791,7 +1791,7 @@ namespace CAMV2
                 foreach (DataPointInfo info in e.Context.DataPointInfos)
                 {
                     info.DisplayHeader = info.DataPoint.Label.ToString();
-                    V2_Class.SetGraphFPS.ChartIndex = ((ChartNode)info.DataPoint).Index;
+                    V2_Class.SetGraphFPS.ChartIndex = info.DataPoint.Index;
                 }
 
                 if (TraceGraphPointV2.FpsPeriodIndex == 0)

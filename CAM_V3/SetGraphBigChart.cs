@@ -51,13 +51,13 @@ namespace CAMV2
 
                         if (SetGraph2.SetAndCleanCharts.LineCpuSecH != null)
                         {
-                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedCpuPart.DetailTemperature.Foreground = ((CategoricalStrokedSeries)SetGraph2.SetAndCleanCharts.LineCpuSecH[TraceGraphPointV2.CpuBigChartIndex]).Stroke;
-                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedCpuPart.DetailLoad.Foreground = ((CategoricalStrokedSeries)SetGraph2.SetAndCleanCharts.LineCpuSecL[TraceGraphPointV2.CpuBigChartIndex]).Stroke;
+                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedCpuPart.DetailTemperature.Foreground = SetGraph2.SetAndCleanCharts.LineCpuSecH[TraceGraphPointV2.CpuBigChartIndex].Stroke;
+                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedCpuPart.DetailLoad.Foreground = SetGraph2.SetAndCleanCharts.LineCpuSecL[TraceGraphPointV2.CpuBigChartIndex].Stroke;
                         }
                         if (TraceGraphPointV2.IfMouseInAnyBigChart == false)
                         {
-                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedCpuPart.DetailTemperature.Content = V2_Class.CommonMethod.DegreeString(TraceGraphPointV2.GetTemperatureNow((int)TraceGraphPointV2.ComponentIndex));
-                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedCpuPart.DetailLoad.Content = TraceGraphPointV2.GetLoadNow((int)TraceGraphPointV2.ComponentIndex).ToString().Replace("-1", "N/A");
+                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedCpuPart.DetailTemperature.Content = V2_Class.CommonMethod.DegreeString(TraceGraphPointV2.GetTemperatureNow(TraceGraphPointV2.ComponentIndex));
+                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedCpuPart.DetailLoad.Content = TraceGraphPointV2.GetLoadNow(TraceGraphPointV2.ComponentIndex).ToString().Replace("-1", "N/A");
                             if (!SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedCpuPart.DetailLoad.Content.ToString().Contains("N/A"))
                                 SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedCpuPart.DetailLoad.Content += "%";
 
@@ -84,13 +84,13 @@ namespace CAMV2
 
                         if (SetGraph2.SetAndCleanCharts.LineGpuSecH != null)
                         {
-                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedGpuPart.DetailTemperature.Foreground = ((CategoricalStrokedSeries)SetGraph2.SetAndCleanCharts.LineGpuSecH[TraceGraphPointV2.GpuBigChartIndex]).Stroke;
-                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedGpuPart.DetailLoad.Foreground = ((CategoricalStrokedSeries)SetGraph2.SetAndCleanCharts.LineGpuSecL[TraceGraphPointV2.GpuBigChartIndex]).Stroke;
+                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedGpuPart.DetailTemperature.Foreground = SetGraph2.SetAndCleanCharts.LineGpuSecH[TraceGraphPointV2.GpuBigChartIndex].Stroke;
+                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedGpuPart.DetailLoad.Foreground = SetGraph2.SetAndCleanCharts.LineGpuSecL[TraceGraphPointV2.GpuBigChartIndex].Stroke;
                         }
                         if (TraceGraphPointV2.IfMouseInAnyBigChart == false)
                         {
-                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedGpuPart.DetailTemperature.Content = V2_Class.CommonMethod.DegreeString(TraceGraphPointV2.GetTemperatureNow((int)TraceGraphPointV2.ComponentIndex));
-                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedGpuPart.DetailLoad.Content = TraceGraphPointV2.GetLoadNow((int)TraceGraphPointV2.ComponentIndex).ToString().Replace("-1", "N/A");
+                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedGpuPart.DetailTemperature.Content = V2_Class.CommonMethod.DegreeString(TraceGraphPointV2.GetTemperatureNow(TraceGraphPointV2.ComponentIndex));
+                            SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedGpuPart.DetailLoad.Content = TraceGraphPointV2.GetLoadNow(TraceGraphPointV2.ComponentIndex).ToString().Replace("-1", "N/A");
                             if (!SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedGpuPart.DetailLoad.Content.ToString().Contains("N/A"))
                                 SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedGpuPart.DetailLoad.Content += "%";
 
@@ -115,7 +115,7 @@ namespace CAMV2
 
                     if (SetGraph2.SetAndCleanCharts.LineRamSecFakeHeat != null)
                     {
-                        SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedRamPart.DetailLoad.Foreground = ((CategoricalStrokedSeries)SetGraph2.SetAndCleanCharts.LineRamSec[TraceGraphPointV2.RamBigChartIndex]).Stroke;
+                        SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedRamPart.DetailLoad.Foreground = SetGraph2.SetAndCleanCharts.LineRamSec[TraceGraphPointV2.RamBigChartIndex].Stroke;
                         SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedRamPart.LoadUnit.Foreground = SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedRamPart.DetailLoad.Foreground;
                         SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedRamPart.DetailLoadGB.Foreground = SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedRamPart.DetailLoad.Foreground;
                         SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedRamPart.LoadGBUnit.Foreground = SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedRamPart.DetailLoad.Foreground;
@@ -164,13 +164,13 @@ namespace CAMV2
 
                         if (SetGraph2.SetAndCleanCharts2.LineCpuSecH != null)
                         {
-                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedCpuPart.DetailTemperature.Foreground = ((CategoricalStrokedSeries)SetGraph2.SetAndCleanCharts2.LineCpuSecH[TraceGraphPointV2.CpuBigChartIndex2]).Stroke;
-                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedCpuPart.DetailLoad.Foreground = ((CategoricalStrokedSeries)SetGraph2.SetAndCleanCharts2.LineCpuSecL[TraceGraphPointV2.CpuBigChartIndex2]).Stroke;
+                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedCpuPart.DetailTemperature.Foreground = SetGraph2.SetAndCleanCharts2.LineCpuSecH[TraceGraphPointV2.CpuBigChartIndex2].Stroke;
+                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedCpuPart.DetailLoad.Foreground = SetGraph2.SetAndCleanCharts2.LineCpuSecL[TraceGraphPointV2.CpuBigChartIndex2].Stroke;
                         }
                         if (TraceGraphPointV2.IfMouseInAnyBigChart2 == false)
                         {
-                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedCpuPart.DetailTemperature.Content = V2_Class.CommonMethod.DegreeString(TraceGraphPointV2.GetTemperatureNow2((int)TraceGraphPointV2.ComponentIndex2));
-                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedCpuPart.DetailLoad.Content = TraceGraphPointV2.GetLoadNow2((int)TraceGraphPointV2.ComponentIndex2).ToString().Replace("-1", "N/A");
+                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedCpuPart.DetailTemperature.Content = V2_Class.CommonMethod.DegreeString(TraceGraphPointV2.GetTemperatureNow2(TraceGraphPointV2.ComponentIndex2));
+                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedCpuPart.DetailLoad.Content = TraceGraphPointV2.GetLoadNow2(TraceGraphPointV2.ComponentIndex2).ToString().Replace("-1", "N/A");
                             if (!SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedCpuPart.DetailLoad.Content.ToString().Contains("N/A"))
                                 SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedCpuPart.DetailLoad.Content += "%";
 
@@ -197,13 +197,13 @@ namespace CAMV2
 
                         if (SetGraph2.SetAndCleanCharts2.LineGpuSecH != null)
                         {
-                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedGpuPart.DetailTemperature.Foreground = ((CategoricalStrokedSeries)SetGraph2.SetAndCleanCharts2.LineGpuSecH[TraceGraphPointV2.GpuBigChartIndex2]).Stroke;
-                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedGpuPart.DetailLoad.Foreground = ((CategoricalStrokedSeries)SetGraph2.SetAndCleanCharts2.LineGpuSecL[TraceGraphPointV2.GpuBigChartIndex2]).Stroke;
+                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedGpuPart.DetailTemperature.Foreground = SetGraph2.SetAndCleanCharts2.LineGpuSecH[TraceGraphPointV2.GpuBigChartIndex2].Stroke;
+                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedGpuPart.DetailLoad.Foreground = SetGraph2.SetAndCleanCharts2.LineGpuSecL[TraceGraphPointV2.GpuBigChartIndex2].Stroke;
                         }
                         if (TraceGraphPointV2.IfMouseInAnyBigChart2 == false)
                         {
-                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedGpuPart.DetailTemperature.Content = V2_Class.CommonMethod.DegreeString(TraceGraphPointV2.GetTemperatureNow2((int)TraceGraphPointV2.ComponentIndex2));
-                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedGpuPart.DetailLoad.Content = TraceGraphPointV2.GetLoadNow2((int)TraceGraphPointV2.ComponentIndex2).ToString().Replace("-1", "N/A");
+                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedGpuPart.DetailTemperature.Content = V2_Class.CommonMethod.DegreeString(TraceGraphPointV2.GetTemperatureNow2(TraceGraphPointV2.ComponentIndex2));
+                            SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedGpuPart.DetailLoad.Content = TraceGraphPointV2.GetLoadNow2(TraceGraphPointV2.ComponentIndex2).ToString().Replace("-1", "N/A");
                             if (!SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedGpuPart.DetailLoad.Content.ToString().Contains("N/A"))
                                 SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedGpuPart.DetailLoad.Content += "%";
 
@@ -228,7 +228,7 @@ namespace CAMV2
 
                     if (SetGraph2.SetAndCleanCharts2.LineRamSecFakeHeat != null)
                     {
-                        SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedRamPart.DetailLoad.Foreground = ((CategoricalStrokedSeries)SetGraph2.SetAndCleanCharts2.LineRamSec[TraceGraphPointV2.RamBigChartIndex2]).Stroke;
+                        SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedRamPart.DetailLoad.Foreground = SetGraph2.SetAndCleanCharts2.LineRamSec[TraceGraphPointV2.RamBigChartIndex2].Stroke;
                         SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedRamPart.LoadUnit.Foreground = SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedRamPart.DetailLoad.Foreground;
                         SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedRamPart.DetailLoadGB.Foreground = SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedRamPart.DetailLoad.Foreground;
                         SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedRamPart.LoadGBUnit.Foreground = SetGraph2.MainWindow.DashboardAdvancedPanel2.V2AdvancedRamPart.DetailLoad.Foreground;
@@ -325,8 +325,8 @@ namespace CAMV2
                         bigChartLineHeat.DataPoints[j].Value = heatCollection[rowIndex].ValueList[j];
                     }
                 }
-                bigChartLineLoad.Stroke = ((CategoricalStrokedSeries)_lineLoad[rowIndex]).Stroke;
-                bigChartLineHeat.Stroke = ((CategoricalStrokedSeries)_lineHeat[rowIndex]).Stroke;
+                bigChartLineLoad.Stroke = _lineLoad[rowIndex].Stroke;
+                bigChartLineHeat.Stroke = _lineHeat[rowIndex].Stroke;
                 PrintBigChartV2TimeLabel(periodIndex, bigChartNowTime, bigChartPastTime);
             }
             catch (Exception ex) { GlobalMessageQueue.PostMessage(ex.StackTrace, MessageType.Error); }

@@ -149,7 +149,7 @@ namespace CAMV2.Testing
 
         public string CurrentVersion()
         {
-            return "2.5.05";
+            return App._currentVesrion;
         }
 
         public double GetStopWatch(string type)

@@ -294,7 +294,7 @@ namespace CAMV2.V2_Class
                 foreach (DataPointInfo info in e.Context.DataPointInfos)
                 {
                     info.DisplayHeader = info.DataPoint.Label.ToString();
-                    helper.NodeIndex = ((ChartNode)info.DataPoint).Index;
+                    helper.NodeIndex = info.DataPoint.Index;
                 }
 
                 if (_componentType == "Fps")

@@ -447,8 +447,7 @@ namespace CAMV2.V2_UserControl
         {
             string cloneSetting = JsonConvert.SerializeObject(this.CurrentUiSettings);
             string localSetting = JsonConvert.SerializeObject(this.LocalUiSettings);
-            var isChanged = !cloneSetting.Equals(localSetting);
-            CurrentUiChanged = isChanged;
+            CurrentUiChanged = !cloneSetting.Equals(localSetting);
         }
         private void ProfileComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {

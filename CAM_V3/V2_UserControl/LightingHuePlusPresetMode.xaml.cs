@@ -144,13 +144,13 @@ namespace CAMV2.V2_UserControl
 			SolidColorBrush MarqueeColor = new SolidColorBrush(Color.FromRgb(000, 000, 000));
 			Brush MarqueeColors = MarqueeColor;
 			marquee10led.Background = MarqueeColor;
-			marquee9led.Background = MarqueeColors = MarqueeColors;
-			marquee7led.Background = MarqueeColors = MarqueeColors;
-			marquee6led.Background = MarqueeColors = MarqueeColors;
-			marquee5led.Background = MarqueeColors = MarqueeColors;
-			marquee4led.Background = MarqueeColors = MarqueeColors;
-			marquee3led.Background = MarqueeColors = MarqueeColors;
-			marquee2led.Background = MarqueeColors = MarqueeColors;
+			marquee9led.Background = MarqueeColors;
+			marquee7led.Background = MarqueeColors;
+			marquee6led.Background = MarqueeColors;
+			marquee5led.Background = MarqueeColors;
+			marquee4led.Background = MarqueeColors;
+			marquee3led.Background = MarqueeColors;
+			marquee2led.Background = MarqueeColors;
 			marquee1led.Background = MarqueeColors;
 			///////////////// Set Covering Marquee Led Grid ////////////////////
 			var coveringMarquee7led = CoveringMarqueeLed.Led7;
@@ -160,8 +160,8 @@ namespace CAMV2.V2_UserControl
             SolidColorBrush CoveringMarqueeColor = new SolidColorBrush(Color.FromRgb(000, 200, 000));
 			Brush CoveringMarqueeColors = CoveringMarqueeColor;
 			coveringMarquee10led.Background = CoveringMarqueeColor;
-			coveringMarquee9led.Background = CoveringMarqueeColors = CoveringMarqueeColors;
-			coveringMarquee8led.Background = CoveringMarqueeColors = CoveringMarqueeColors;
+			coveringMarquee9led.Background = CoveringMarqueeColors;
+			coveringMarquee8led.Background = CoveringMarqueeColors;
 			coveringMarquee7led.Background = CoveringMarqueeColors;
 			///////////////// Set Alternating Led Grid ////////////////////  
 			var alternating1801led = AlternatingLed.Led1;
@@ -172,9 +172,9 @@ namespace CAMV2.V2_UserControl
             SolidColorBrush Alternating180 = new SolidColorBrush(Color.FromRgb(000, 000, 255));
 			Brush Alternating180s = Alternating180;
 			alternating1809led.Background = Alternating180;
-			alternating1807led.Background = Alternating180s = Alternating180s;
-			alternating1805led.Background = Alternating180s = Alternating180s;
-			alternating1803led.Background = Alternating180s = Alternating180s;
+			alternating1807led.Background = Alternating180s;
+			alternating1805led.Background = Alternating180s;
+			alternating1803led.Background = Alternating180s;
 			alternating1801led.Background = Alternating180s;
 			var alternating1802led = AlternatingLed.Led2;
 			var alternating1804led = AlternatingLed.Led4;
@@ -184,9 +184,9 @@ namespace CAMV2.V2_UserControl
             SolidColorBrush Alternating0 = new SolidColorBrush(Color.FromRgb(255, 000, 000));
 			Brush Alternating0s = Alternating0;
 			alternating1810led.Background = Alternating0;
-			alternating1808led.Background = Alternating0s = Alternating0s;
-			alternating1806led.Background = Alternating0s = Alternating0s;
-			alternating1804led.Background = Alternating0s = Alternating0s;
+			alternating1808led.Background = Alternating0s;
+			alternating1806led.Background = Alternating0s;
+			alternating1804led.Background = Alternating0s;
 			alternating1802led.Background = Alternating0s;
 
 			//////////////// Set Spectrum Led Grid ////////////////////////
@@ -224,14 +224,14 @@ namespace CAMV2.V2_UserControl
             SolidColorBrush Candle380 = new SolidColorBrush(Color.FromRgb(228, 060, 000));
 			Brush Candle380s = Candle380;
 			Candle3810led.Background = Candle380;
-			Candle3809led.Background = Candle380s = Candle380s;
-			Candle3808led.Background = Candle380s = Candle380s;
-			Candle3807led.Background = Candle380s = Candle380s;
-			Candle3806led.Background = Candle380s = Candle380s;
-			Candle3805led.Background = Candle380s = Candle380s;
-			Candle3804led.Background = Candle380s = Candle380s;
-			Candle3803led.Background = Candle380s = Candle380s;
-			Candle3802led.Background = Candle380s = Candle380s;
+			Candle3809led.Background = Candle380s;
+			Candle3808led.Background = Candle380s;
+			Candle3807led.Background = Candle380s;
+			Candle3806led.Background = Candle380s;
+			Candle3805led.Background = Candle380s;
+			Candle3804led.Background = Candle380s;
+			Candle3803led.Background = Candle380s;
+			Candle3802led.Background = Candle380s;
 			Candle3801led.Background = Candle380s;
 		}
 		public void ChangeLanguage()

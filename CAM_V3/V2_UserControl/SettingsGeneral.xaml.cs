@@ -447,7 +447,7 @@ namespace CAMV2.V2_UserControl
                
             _preIsPictureBanner = IsPictureBanner;
             _languageCount = LanguageComboBox.SelectedIndex;
-            SetMultipleServer.CamPageRoot.CAMSetting.Language = _comboBoxItem[(int)LanguageComboBox.SelectedIndex].Content.ToString();
+            SetMultipleServer.CamPageRoot.CAMSetting.Language = _comboBoxItem[LanguageComboBox.SelectedIndex].Content.ToString();
             SetMultipleServer.CamPageRoot.CAMSetting.InterfaceAccentColor.R = ((SolidColorBrush)InterfaceColor.Background).Color.R;
             SetMultipleServer.CamPageRoot.CAMSetting.InterfaceAccentColor.G = ((SolidColorBrush)InterfaceColor.Background).Color.G;
             SetMultipleServer.CamPageRoot.CAMSetting.InterfaceAccentColor.B = ((SolidColorBrush)InterfaceColor.Background).Color.B;
@@ -461,8 +461,7 @@ namespace CAMV2.V2_UserControl
             SetMultipleServer.CamPageRoot.CAMSetting.EnableHysteresis = FanCheckBox.IsChecked.Value;
             if (SetMultipleServer.CamPageRoot.CAMSetting.IsBetaTest)
             {
-                var s = "CheckBox";
-                File.WriteAllText("betachecked.txt", s);
+                File.WriteAllText("betachecked.txt", "CheckBox");
             }
             else
             {

@@ -224,7 +224,7 @@ namespace CAMV2.V2_UserControl
         {
             try
             {
-                if ((object)SetGraph2.MainWindow == null) return;
+                if (SetGraph2.MainWindow == null) return;
                 if (SetGraph2.MainWindow.DashboardAdvancedPanel.V2AdvancedGpuPart.ScrollViewMinute.Visibility == Visibility.Visible)
                 {
                     IsSecSelected1 = true;

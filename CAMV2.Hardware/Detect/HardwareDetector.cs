@@ -1377,7 +1377,6 @@ namespace CAMV2.Hardware.Detect
 
                     if (_ifFirstRun) {
                         _ifFirstRun = false;
-                        UpdateDiskPart1();
 
                         try {
                             _aComputer.IfLapTop = DeskTopChecker.IsLaptop().ToString();

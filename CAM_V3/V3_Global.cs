@@ -202,13 +202,10 @@ namespace CAMV2
             try
             {
                 GlobalMessageQueue.PostMessage("get monitor dpi", MessageType.Info);
-                string d = System.AppDomain.CurrentDomain.BaseDirectory + "Icon\\CAMV3.ico";
-                var bmp = new System.Drawing.Bitmap(d);
                 var s = System.Drawing.Graphics.FromHwnd(IntPtr.Zero);
                 DpiX = s.DpiX;
                 DpiY = s.DpiY;
                 s.Dispose();
-                bmp.Dispose();
                 ScaleX = (DpiX / 96d);
                 ScaleY = (DpiY / 96d);
             }

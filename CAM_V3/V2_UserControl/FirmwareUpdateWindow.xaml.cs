@@ -218,6 +218,7 @@ namespace CAMV2.V2_UserControl
                         }
                     }));
 
+                    result = false;
                     return result;
                 }
 
@@ -273,9 +274,13 @@ namespace CAMV2.V2_UserControl
 
                         if (await FirmwareUpdateProcessor.Connection.Invoke<bool>("KrakenXDriveWrite", index, bytes) == false)
                         {
-                            FirmwareUpdateProcessor.ResetResultDialog();
-                            FirmwareUpdateProcessor.FwUpdateResultDialog.SetText("Kraken FW update FAILED...at point 1, File index: " + fileIndexCounter);
-                            FirmwareUpdateProcessor.FwUpdateStatusDialog.Close();
+                            result = false;
+                            await Dispatcher.BeginInvoke((Action)(() =>
+                            {
+                                FirmwareUpdateProcessor.ResetResultDialog();
+                                FirmwareUpdateProcessor.FwUpdateResultDialog.SetText("Kraken FW update FAILED...at point 1, File index: " + fileIndexCounter);
+                                FirmwareUpdateProcessor.FwUpdateStatusDialog.Close();
+                            }));
 
                             break;
                         }
@@ -285,9 +290,13 @@ namespace CAMV2.V2_UserControl
 
                             if (readBytes[0x0F] != 0x1E)
                             {
-                                FirmwareUpdateProcessor.ResetResultDialog();
-                                FirmwareUpdateProcessor.FwUpdateResultDialog.SetText("Kraken FW update FAILED...at point 1, File index: " + fileIndexCounter);
-                                FirmwareUpdateProcessor.FwUpdateStatusDialog.Close();
+                                result = false;
+                                await Dispatcher.BeginInvoke((Action)(() =>
+                                {
+                                    FirmwareUpdateProcessor.ResetResultDialog();
+                                    FirmwareUpdateProcessor.FwUpdateResultDialog.SetText("Kraken FW update FAILED...at point 1, File index: " + fileIndexCounter);
+                                    FirmwareUpdateProcessor.FwUpdateStatusDialog.Close();
+                                }));
 
                                 break;
                             }
@@ -303,7 +312,7 @@ namespace CAMV2.V2_UserControl
                         }
                     }
 
-                    if (fileIndexCounter == fileLength)
+                    if (result && fileIndexCounter == fileLength)
                     {
                         byte[] data = new byte[2];
 
@@ -323,6 +332,16 @@ namespace CAMV2.V2_UserControl
                             FirmwareUpdateProcessor.FwUpdateStatusDialog.Close();
                         }));
                     }
+                }
+                else
+                {
+                    result = false;
+                    await Dispatcher.BeginInvoke((Action)(() =>
+                    {
+                        FirmwareUpdateProcessor.ResetResultDialog();
+                        FirmwareUpdateProcessor.FwUpdateResultDialog.SetText("Kraken FW update FAILED...at point 0, reply message: " + readBytes[0x0F]);
+                        FirmwareUpdateProcessor.FwUpdateStatusDialog.Close();
+                    }));
                 }
             }
             catch (Exception ex)

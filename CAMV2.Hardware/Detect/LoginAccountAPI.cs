@@ -93,11 +93,11 @@ namespace CAMV2.Hardware.Detect
 
                 if (accountType == LoginAccountAPI.AccountType.Facebook)
                 {
-                    jsonString = webClient.DownloadString(string.Format("https://api.vendor.example/v1/facebook_auth?email={0}&social_id={1}", mailAddress, socialID));
+                    jsonString = webClient.DownloadString(string.Format("https://api.vendor.example/v1/facebook_auth?email={0}&social_id={1}", HttpUtility.UrlEncode(mailAddress), socialID));
                 }
                 else if (accountType == LoginAccountAPI.AccountType.Google)
                 {
-                    jsonString = webClient.DownloadString(string.Format("https://api.vendor.example/v1/google_auth?email={0}&social_id={1}", mailAddress, socialID));
+                    jsonString = webClient.DownloadString(string.Format("https://api.vendor.example/v1/google_auth?email={0}&social_id={1}", HttpUtility.UrlEncode(mailAddress), socialID));
                 }
                 else if (accountType == LoginAccountAPI.AccountType.QQ)
                 {
@@ -145,7 +145,7 @@ namespace CAMV2.Hardware.Detect
                 // Authorization: Basic APIKEY
                 string encoded = System.Convert.ToBase64String(System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes("YOUR_API_KEY:"));
                 
-                string url = string.Format("https://api.vendor.example/v1/auth?email={0}&password={1}", mailAddress, password);
+                string url = string.Format("https://api.vendor.example/v1/auth?email={0}&password={1}", HttpUtility.UrlEncode(mailAddress), password);
                 
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
                 req.Method = "GET";

@@ -254,6 +254,33 @@ namespace CAM.Tests.Core
             }
         }
 
+        [Fact]
+        public void HubLoginSendsTheEmailAndPasswordAsTyped()
+        {
+            var sent = new List<Uri>();
+            System.Net.WebRequest.RegisterPrefix("https://api.vendor.example/", new RecordingRequestCreator(sent));
+
+            new ComputerDataHub().AuthenticateAccount("ann+cam@example.com", "p&ss+1");
+
+            var query = sent.Single().Query.TrimStart('?').Split('&').Select(p => p.Split('='))
+                .ToDictionary(p => p[0], p => System.Net.WebUtility.UrlDecode(p[1]));
+            Assert.Equal("ann+cam@example.com", query["email"]);
+            Assert.Equal("p&ss+1", query["password"]);
+        }
+
+        private class RecordingRequestCreator : System.Net.IWebRequestCreate
+        {
+            private readonly List<Uri> _sent;
+
+            public RecordingRequestCreator(List<Uri> sent) { _sent = sent; }
+
+            public System.Net.WebRequest Create(Uri uri)
+            {
+                _sent.Add(uri);
+                throw new System.Net.WebException("no account server here");
+            }
+        }
+
         private class RecordingStream : MemoryStream
         {
             public readonly List<byte[]> Reports = new List<byte[]>();

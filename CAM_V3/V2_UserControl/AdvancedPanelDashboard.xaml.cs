@@ -219,16 +219,16 @@ namespace CAMV2.V2_UserControl
                         //set the min list to min graph
                         Task.Run(async () =>
                         {
-                            DataListPerMin.Clear();
+                            var minList = new List<GraphDataCache>();
                             if (MainWindow.IfConnectingToRealtimeServer)
                             {
-                                var datalist = DataListPerMin;
+                                var datalist = minList;
                                 var count = 0;
                                 var minuteData = await _connection.Invoke<AD.MyComputer>("GetMinuteList", 59, true);
                                 datalist.Insert(count, GraphDataCacheHelper.CloneGraphDataCache(minuteData));
                                 for (int i = 58; i > -1; i--)
                                 {
-                                    var list = DataListPerMin;
+                                    var list = minList;
                                     var got = 0;
                                     var getData = await _connection.Invoke<AD.MyComputer>("GetMinuteList", i, false);
                                     list.Insert(got, GraphDataCacheHelper.CloneGraphDataCache(getData));
@@ -240,18 +240,19 @@ namespace CAMV2.V2_UserControl
                                 for (int i = GetCloudData.ListFromCloudByMinute.Count - 1; i >= 0; --i)
                                 {
                                     TransferRecordAndData.TransferGraphRecordToData(GetCloudData.ListFromCloudByMinute[i], ref _tempData);
-                                    DataListPerMin.Insert(0, GraphDataCacheHelper.CloneGraphDataCache(_tempData));
+                                    minList.Insert(0, GraphDataCacheHelper.CloneGraphDataCache(_tempData));
                                 }
                             }
 
                             UpdateLoadingBar(20);
 
-                            DataListPerMin = DataListPerMin.ToList();
-                            DataTimePerMin.Clear();
-                            for (int i =0; i < DataListPerMin.Count; i++)
+                            var timeList = new List<string>();
+                            for (int i =0; i < minList.Count; i++)
                             {
-                                DataTimePerMin.Add(DataListPerMin[i].LastUpdateTime.ToString("yyyy.MM.dd-HH:mm:ss"));
+                                timeList.Add(minList[i].LastUpdateTime.ToString("yyyy.MM.dd-HH:mm:ss"));
                             }
+                            DataListPerMin = minList;
+                            DataTimePerMin = timeList;
 
                             await Dispatcher.BeginInvoke(new Action(() =>
                             {
@@ -401,18 +402,19 @@ namespace CAMV2.V2_UserControl
                     Task.Run(async () =>
                     {
                         var _tempData = new AD.MyComputer();
-                        DataListPerMin.Clear();
+                        var minList = new List<GraphDataCache>();
                         for (int i = GetCloudData.ListFromCloudByMinute.Count - 1; i >= 0; --i)
                         {
                             TransferRecordAndData.TransferGraphRecordToData(GetCloudData.ListFromCloudByMinute[i], ref _tempData);
-                            DataListPerMin.Insert(0, GraphDataCacheHelper.CloneGraphDataCache(_tempData));
+                            minList.Insert(0, GraphDataCacheHelper.CloneGraphDataCache(_tempData));
                         }
-                        DataListPerMin = DataListPerMin.ToList();
-                        DataTimePerMin.Clear();
-                        for (int i = 0; i < DataListPerMin.Count; i++)
+                        var timeList = new List<string>();
+                        for (int i = 0; i < minList.Count; i++)
                         {
-                            DataTimePerMin.Add(DataListPerMin[i].LastUpdateTime.ToString("yyyy.MM.dd-HH:mm:ss"));
+                            timeList.Add(minList[i].LastUpdateTime.ToString("yyyy.MM.dd-HH:mm:ss"));
                         }
+                        DataListPerMin = minList;
+                        DataTimePerMin = timeList;
 
                         await Dispatcher.BeginInvoke(new Action(() =>
                         {
